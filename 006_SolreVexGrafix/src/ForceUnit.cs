@@ -1,0 +1,12 @@
+namespace SolreVex.Grafix
+{
+    /// <summary>
+    /// N is first, so it is the default for an unset value.
+    /// </summary>
+    public enum ForceUnit
+    {
+        N, 
+        kN, 
+        MN
+    }
+}

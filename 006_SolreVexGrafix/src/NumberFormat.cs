@@ -1,0 +1,13 @@
+namespace SolreVex.Grafix
+{
+    /// <summary>
+    /// How numbers are formatted for display.
+    /// </summary>
+    public enum NumberFormat
+    {
+        Fixed,
+        MeterCentimeter,
+        MeterMillimeter,
+        Millimeter
+    }
+}

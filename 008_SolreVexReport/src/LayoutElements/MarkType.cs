@@ -1,0 +1,8 @@
+namespace SolreVex.Report.LayoutElements
+{
+    public enum MarkType
+    {
+        PageBreak,
+        PageGap
+    }
+}

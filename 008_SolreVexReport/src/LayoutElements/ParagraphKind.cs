@@ -1,0 +1,9 @@
+namespace SolreVex.Report.LayoutElements
+{
+    public enum ParagraphKind
+    {
+        BindingContent,
+        StaticContent,
+        TableContent
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolreVex.Report.LayoutElements
+{
+    public enum RefAddingMode
+    {
+        Intact,
+        Shrunk,
+        Replace
+    }
+}

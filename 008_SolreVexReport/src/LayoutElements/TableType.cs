@@ -1,0 +1,9 @@
+namespace SolreVex.Report.LayoutElements
+{
+    public enum TableType
+    {
+        Long,
+        Short,
+        Static
+    }
+}

@@ -1,0 +1,9 @@
+namespace SolreVex.Report.LayoutElements
+{
+    public enum TextKind
+    {
+        Normal,
+        Binding,
+        Sum
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolreVex.Report.PageMaster
+{
+    public enum UndoRedoType
+    {
+        GridOperation
+    }
+}

@@ -1,0 +1,10 @@
+namespace SolreVex.Report.TableFormat
+{
+    public enum ColumnKind
+    {
+        Text,
+        Number,
+        Mixed,
+        Unsortable
+    }
+}

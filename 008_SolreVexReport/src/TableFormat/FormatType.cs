@@ -1,0 +1,8 @@
+namespace SolreVex.Report.TableFormat
+{
+    public enum FormatType
+    {
+        ZebraLongTable,
+        LongTable
+    }
+}

@@ -1,0 +1,8 @@
+namespace SolreVex.Report.UserModifications
+{
+    public enum EInsertDirection
+    {
+        Before,
+        After
+    }
+}

@@ -1,0 +1,8 @@
+namespace SolreVex.Report.UserModifications
+{
+    public enum SortDirection
+    {
+        Ascending,
+        Descending
+    }
+}

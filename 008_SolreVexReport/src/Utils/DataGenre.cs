@@ -1,0 +1,9 @@
+namespace SolreVex.Report.Utils
+{
+    internal enum DataGenre
+    {
+        Numeric,
+        Text,
+        Space
+    }
+}

@@ -1,0 +1,11 @@
+namespace SolreVex.Report.Utils
+{
+    public enum TextDecoration
+    {
+        None,
+        OverLine,
+        Strikethrough,
+        Underline,
+        Baseline
+    }
+}

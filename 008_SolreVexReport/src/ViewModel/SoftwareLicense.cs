@@ -1,0 +1,11 @@
+namespace SolreVex.Report.ViewModel
+{
+    internal enum SoftwareLicense
+    {
+        Trial,
+        Student,
+        University,
+        Demo,
+        Paid
+    }
+}

@@ -1,0 +1,67 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SolreVex.Report.WeakEvents
+{
+	/// <summary>Manages the listeners for the <see cref="Button.Click"/> event
+	/// and the propagation of the event to them.</summary>
+	public sealed class ClickManager : WeakEventManager
+	{
+		/// <summary>Gets the manager for the current thread.</summary>
+		private static ClickManager CurrentWeakEventManager
+		{
+			// One manager is kept per type for the current thread and is created on first use.
+			get
+			{
+				var type = typeof(ClickManager);
+				if (GetCurrentManager(type) is not ClickManager manager)
+				{
+					manager = new ClickManager();
+					SetCurrentManager(type, manager);
+				}
+
+				return manager;
+			}
+		}
+
+		/// <summary>Adds a listener for the <see cref="Button.Click"/> event attached to the source.</summary>
+		/// <param name="source">The source.</param>
+		/// <param name="listener">The listener.</param>
+		public static void AddListener(object source, IWeakEventListener listener)
+		{
+			// The listener is held weakly, so the button or menu item does not keep it alive.
+			CurrentWeakEventManager.ProtectedAddListener(source, listener);
+		}
+
+		/// <summary>Removes a listener for the <see cref="Button.Click"/> event attached to the source.</summary>
+		/// <param name="source">The source.</param>
+		/// <param name="listener">The listener.</param>
+		public static void RemoveListener(object source, IWeakEventListener listener)
+		{
+			CurrentWeakEventManager.ProtectedRemoveListener(source, listener);
+		}
+
+		/// <summary>Starts listening for the event on the given source.</summary>
+		/// <param name="source"></param>
+		protected override void StartListening(object source)
+		{
+			// Both Button and MenuItem sources are accepted; any other source gets no handler, and
+			// its listeners are never called.
+			if (source is Button btSource)
+				btSource.Click += DeliverEvent;
+			else if (source is MenuItem miSource)
+				miSource.Click += DeliverEvent;
+		}
+
+		/// <summary>Stops listening for the event on the given source.</summary>
+		/// <param name="source">The source.</param>
+		protected override void StopListening(object source)
+		{
+			// Must test types in the same order as StartListening so the same handler is removed.
+			if (source is Button btSource)
+				btSource.Click -= DeliverEvent;
+			else if (source is MenuItem miSource)
+				miSource.Click -= DeliverEvent;
+		}
+	}
+}

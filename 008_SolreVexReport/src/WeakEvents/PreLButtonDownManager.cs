@@ -1,0 +1,67 @@
+using System.Windows;
+
+namespace SolreVex.Report.WeakEvents
+{
+	/// <summary>Manages the listeners for the <see cref="UIElement.PreviewMouseLeftButtonDown"/> event
+	/// and the propagation of the event to them.</summary>
+	internal class PreLButtonDownManager : WeakEventManager
+	{
+		/// <summary>Gets the manager for the current thread.</summary>
+		private static PreLButtonDownManager CurrentWeakEventManager
+		{
+			// One manager is kept per type for the current thread and is created on first use.
+			get
+			{
+				var type = typeof(PreLButtonDownManager);
+				if (GetCurrentManager(type) is not PreLButtonDownManager manager)
+				{
+					manager = new PreLButtonDownManager();
+					SetCurrentManager(type, manager);
+				}
+
+				return manager;
+			}
+		}
+
+		/// <summary>Adds a listener for the <see cref="UIElement.PreviewMouseLeftButtonDown"/> event attached to the source.</summary>
+		/// <param name="source">The source.</param>
+		/// <param name="listener">The listener.</param>
+		public static void AddListener(object source, IWeakEventListener listener)
+		{
+			// The listener is held weakly, so the source does not keep it alive; it hears the
+			// tunnelling event before bubbling handlers run.
+			CurrentWeakEventManager.ProtectedAddListener(source, listener);
+		}
+
+		/// <summary>Removes a listener for the <see cref="UIElement.PreviewMouseLeftButtonDown"/> event attached to the source.</summary>
+		/// <param name="source">The source.</param>
+		/// <param name="listener">The listener.</param>
+		public static void RemoveListener(object source, IWeakEventListener listener)
+		{
+			CurrentWeakEventManager.ProtectedRemoveListener(source, listener);
+		}
+
+		/// <summary>Starts listening for the event on the given source.</summary>
+		/// <param name="source"></param>
+		protected override void StartListening(object source)
+		{
+			// Only UIElement and Window sources are hooked; any other source gets no handler, and
+			// its listeners are never called.
+			if (source is UIElement uieElement)
+				uieElement.PreviewMouseLeftButtonDown += DeliverEvent;
+			else if (source is Window eventSource)
+				eventSource.PreviewMouseLeftButtonDown += DeliverEvent;
+		}
+
+		/// <summary>Stops listening for the event on the given source.</summary>
+		/// <param name="source">The source.</param>
+		protected override void StopListening(object source)
+		{
+			// Must test types in the same order as StartListening so the same handler is removed.
+			if (source is UIElement uieElement)
+				uieElement.PreviewMouseLeftButtonDown -= DeliverEvent;
+			else if (source is Window eventSource)
+				eventSource.PreviewMouseLeftButtonDown -= DeliverEvent;
+		}
+	}
+}
