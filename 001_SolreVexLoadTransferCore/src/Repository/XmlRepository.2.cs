@@ -3,7 +3,6 @@ using SolreVex.LoadTransferCore.DatabaseRepresentation;
 using SolreVex.LoadTransferCore.Interfaces;
 using SolreVex.LoadTransferCore.LoadCombinationResults;
 using SolreVex.LoadTransferCore.LoadSuperpositionResults;
-using SolreVex.LoadTransferCore.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;

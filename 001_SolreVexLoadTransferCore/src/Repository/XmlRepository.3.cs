@@ -1,11 +1,8 @@
 using SolreVex.LoadTransferCore.CurveTypes;
 using SolreVex.LoadTransferCore.DatabaseRepresentation;
-using SolreVex.LoadTransferCore.Exceptions;
-using SolreVex.LoadTransferCore.Extensions;
 using SolreVex.LoadTransferCore.Interfaces;
 using SolreVex.LoadTransferCore.LoadCombinationResults;
 using SolreVex.LoadTransferCore.LoadSuperpositionResults;
-using SolreVex.LoadTransferCore.Tools;
 using SolreVex.Tools;
 using System.Linq;
 using System.Xml.Serialization;

@@ -1,10 +1,8 @@
 using System.Linq;
 using SolreVex.LoadTransferCore.CurveTypes;
-using SolreVex.LoadTransferCore.Database;
 using SolreVex.LoadTransferCore.DatabaseRepresentation;
 using SolreVex.LoadTransferCore.Interfaces;
 using SolreVex.LoadTransferCore.LoadSuperpositionResults;
-using SolreVex.LoadTransferCore.UsefullMethods;
 
 namespace SolreVex.LoadTransferCore.Repository
 {

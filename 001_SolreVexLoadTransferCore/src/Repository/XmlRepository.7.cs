@@ -11,7 +11,6 @@ using CubicParabola = SolreVex.LoadTransferCore.CurveTypes.CubicParabola;
 using CircularArc = SolreVex.LoadTransferCore.CurveTypes.CircularArc;
 using StraightLine = SolreVex.LoadTransferCore.CurveTypes.StraightLine;
 using Part = SolreVex.LoadTransferCore.DatabaseRepresentation.Part;
-using LoadTransferXmlDatabase = SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferXmlDatabase;
 using CurveResult = SolreVex.LoadTransferCore.DatabaseRepresentation.CurveResult;
 using LoadCaseResult = SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseResult;
 using LoadCombinationResult = SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCombinationResult;
