@@ -1,0 +1,13 @@
+namespace SolreVex.Utensils
+{
+    public static class Random
+    {
+        /// <summary>
+        /// A random non-negative integer.
+        /// </summary>
+        public static int GetInteger()
+        {
+            return System.Random.Shared.Next();
+        }
+    }
+}
