@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
-using Standard;
 using LoadTrans.Core.Clr;
 using FoundationDesignSuperpositionPointResultNetWrapper = SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionPointResult;
 using FoundationDesignSuperpositionQuadraticParabolaPartResultNetWrapper = SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionQuadraticParabolaPartResult;
@@ -12,10 +11,6 @@ using LoadCaseNetWrapper = SolreVex.LoadTransferCore.DatabaseRepresentation.Load
 
 internal partial class Module1
 {
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    [SuppressUnmanagedCodeSecurity]
-    internal static extern unsafe void delete(void* pointer, ulong size);
-
     internal unsafe static FoundationDesignSuperpositionPointResult* AllocatePointResult(FoundationDesignSuperpositionPointResult* r)
     {
         // The wrapper is one 8-byte cell that stores a GCHandle as a 64-bit integer, so this

@@ -19,7 +19,7 @@ internal partial class Module1
     /// this overload and is never read. Each InitializePair below follows the same rule for its own
     /// result type.
     /// </summary>
-    internal static unsafe ks* InitializePair(ks* r, _Zero_then_variadic_args_t tag, LoadCombinationQuadraticParabolaPartResult** s)
+    internal static unsafe PairSourceKs* InitializePair(PairSourceKs* r, _Zero_then_variadic_args_t tag, LoadCombinationQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -31,7 +31,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCombinationCubicParabolaPartResult** Forward(LoadCombinationCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe kq* InitializePair(kq* r, _Zero_then_variadic_args_t tag, LoadCombinationCubicParabolaPartResult** s)
+    internal static unsafe PairSourceKq* InitializePair(PairSourceKq* r, _Zero_then_variadic_args_t tag, LoadCombinationCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -39,7 +39,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionPointResult** Forward(LoadSuperpositionPointResult** _Arg) => _Arg;
 
-    internal static unsafe ko* InitializePair(ko* r, _Zero_then_variadic_args_t tag, LoadSuperpositionPointResult** s)
+    internal static unsafe LoadSuperpositionPointOwner* InitializePair(LoadSuperpositionPointOwner* r, _Zero_then_variadic_args_t tag, LoadSuperpositionPointResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -47,7 +47,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionStraightLinePartResult** Forward(LoadSuperpositionStraightLinePartResult** _Arg) => _Arg;
 
-    internal static unsafe km* InitializePair(km* r, _Zero_then_variadic_args_t tag, LoadSuperpositionStraightLinePartResult** s)
+    internal static unsafe PairSourceKm* InitializePair(PairSourceKm* r, _Zero_then_variadic_args_t tag, LoadSuperpositionStraightLinePartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -55,7 +55,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionCircularArcPartResult** Forward(LoadSuperpositionCircularArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe kk* InitializePair(kk* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCircularArcPartResult** s)
+    internal static unsafe PairSourceKk* InitializePair(PairSourceKk* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCircularArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -63,7 +63,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionEllipticalArcPartResult** Forward(LoadSuperpositionEllipticalArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe ki* InitializePair(ki* r, _Zero_then_variadic_args_t tag, LoadSuperpositionEllipticalArcPartResult** s)
+    internal static unsafe PairSourceKi* InitializePair(PairSourceKi* r, _Zero_then_variadic_args_t tag, LoadSuperpositionEllipticalArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -71,7 +71,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionQuadraticParabolaPartResult** Forward(LoadSuperpositionQuadraticParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe kg* InitializePair(kg* r, _Zero_then_variadic_args_t tag, LoadSuperpositionQuadraticParabolaPartResult** s)
+    internal static unsafe PairSourceKg* InitializePair(PairSourceKg* r, _Zero_then_variadic_args_t tag, LoadSuperpositionQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -79,7 +79,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionCubicParabolaPartResult** Forward(LoadSuperpositionCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe ke* InitializePair(ke* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCubicParabolaPartResult** s)
+    internal static unsafe PairSourceKe* InitializePair(PairSourceKe* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -87,7 +87,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationPointResult** Forward(FoundationDesignCombinationPointResult** _Arg) => _Arg;
 
-    internal static unsafe kc* InitializePair(kc* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationPointResult** s)
+    internal static unsafe FoundationCombinationPointOwner* InitializePair(FoundationCombinationPointOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationPointResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -95,7 +95,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationStraightLinePartResult** Forward(FoundationDesignCombinationStraightLinePartResult** _Arg) => _Arg;
 
-    internal static unsafe ka* InitializePair(ka* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationStraightLinePartResult** s)
+    internal static unsafe PairSourceKa* InitializePair(PairSourceKa* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationStraightLinePartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -103,7 +103,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationCircularArcPartResult** Forward(FoundationDesignCombinationCircularArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe jy* InitializePair(jy* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCircularArcPartResult** s)
+    internal static unsafe PairSourceJy* InitializePair(PairSourceJy* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCircularArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -111,7 +111,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationEllipticalArcPartResult** Forward(FoundationDesignCombinationEllipticalArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe jw* InitializePair(jw* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationEllipticalArcPartResult** s)
+    internal static unsafe PairSourceJw* InitializePair(PairSourceJw* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationEllipticalArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -119,7 +119,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationQuadraticParabolaPartResult** Forward(FoundationDesignCombinationQuadraticParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe ju* InitializePair(ju* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationQuadraticParabolaPartResult** s)
+    internal static unsafe PairSourceJu* InitializePair(PairSourceJu* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -127,7 +127,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationCubicParabolaPartResult** Forward(FoundationDesignCombinationCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe js* InitializePair(js* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCubicParabolaPartResult** s)
+    internal static unsafe PairSourceJs* InitializePair(PairSourceJs* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -135,7 +135,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionPointResult** Forward(FoundationDesignSuperpositionPointResult** _Arg) => _Arg;
 
-    internal static unsafe jq* InitializePair(jq* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionPointResult** s)
+    internal static unsafe FoundationSuperpositionPointOwner* InitializePair(FoundationSuperpositionPointOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionPointResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -143,7 +143,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionStraightLinePartResult** Forward(FoundationDesignSuperpositionStraightLinePartResult** _Arg) => _Arg;
 
-    internal static unsafe jo* InitializePair(jo* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionStraightLinePartResult** s)
+    internal static unsafe PairSourceJo* InitializePair(PairSourceJo* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionStraightLinePartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -151,7 +151,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionCircularArcPartResult** Forward(FoundationDesignSuperpositionCircularArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe jm* InitializePair(jm* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionCircularArcPartResult** s)
+    internal static unsafe PairSourceJm* InitializePair(PairSourceJm* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionCircularArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -159,7 +159,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionEllipticalArcPartResult** Forward(FoundationDesignSuperpositionEllipticalArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe jk* InitializePair(jk* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionEllipticalArcPartResult** s)
+    internal static unsafe PairSourceJk* InitializePair(PairSourceJk* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionEllipticalArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -167,7 +167,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionQuadraticParabolaPartResult** Forward(FoundationDesignSuperpositionQuadraticParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe ji* InitializePair(ji* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionQuadraticParabolaPartResult** s)
+    internal static unsafe PairSourceJi* InitializePair(PairSourceJi* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -180,8 +180,6 @@ internal partial class Module1
         *(long*)r = *(long*)s;
         return r;
     }
-
-    internal static unsafe double* Forward(double* _Arg) => _Arg;
 
     internal static unsafe double* Dereference(double** _Val) => *_Val;
     #endregion Unmanaged
@@ -270,39 +268,34 @@ internal partial class Module1
 
     internal static unsafe double* ForwardToConstruct(double* _Arg) => _Arg;
 
-    /// <summary>
-    /// Copies one value into _Ptr. The allocator argument is never used.
-    /// </summary>
-    internal static unsafe void Construct(lc* allocator, double* _Ptr, double* r) => *_Ptr = *r;
-
     internal static unsafe LoadCase* ForwardToConstruct(LoadCase* _Arg) => _Arg;
 
     /// <summary>
     /// Moves through MoveLoadCase, so r is left in its moved-from state afterwards.
     /// </summary>
-    internal static unsafe void ConstructByMove(lp* allocator, LoadCase* _Ptr, LoadCase* r) => MoveLoadCase(_Ptr, r);
+    internal static unsafe void ConstructByMove(LoadCaseAllocator* allocator, LoadCase* _Ptr, LoadCase* r) => MoveLoadCase(_Ptr, r);
 
     internal static unsafe Point* ForwardToConstruct(Point* _Arg) => _Arg;
 
     /// <summary>
     /// Leaves r null, which makes a later DestroyPoint on it do nothing.
     /// </summary>
-    internal static unsafe void ConstructByMove(lz* allocator, Point* _Ptr, Point* r) => MovePoint(_Ptr, r);
+    internal static unsafe void ConstructByMove(PointAllocator* allocator, Point* _Ptr, Point* r) => MovePoint(_Ptr, r);
 
     internal static unsafe int* ForwardToConstruct(int* _Arg) => _Arg;
 
-    internal static unsafe void Construct(ma* allocator, int* _Ptr, int* r) => *_Ptr = *r;
+    internal static unsafe void Construct(IntAllocator* allocator, int* _Ptr, int* r) => *_Ptr = *r;
 
     internal static unsafe LoadCase* ForwardToCopy(LoadCase* _Arg) => _Arg;
 
-    internal static unsafe void ConstructByCopy(lp* allocator, LoadCase* _Ptr, LoadCase* r) => CopyLoadCase(_Ptr, r);
+    internal static unsafe void ConstructByCopy(LoadCaseAllocator* allocator, LoadCase* _Ptr, LoadCase* r) => CopyLoadCase(_Ptr, r);
 
     internal static unsafe Point* ForwardToCopy(Point* _Arg) => _Arg;
 
     /// <summary>
     /// The new point shares r's DbPoint, as described at CopyConstructPoint.
     /// </summary>
-    internal static unsafe void ConstructByCopy(lz* allocator, Point* _Ptr, Point* r) => CopyConstructPoint(_Ptr, r);
+    internal static unsafe void ConstructByCopy(PointAllocator* allocator, Point* _Ptr, Point* r) => CopyConstructPoint(_Ptr, r);
 
     internal static ulong GetByteCount(ulong _Count)
     {
@@ -504,7 +497,7 @@ internal partial class Module1
     /// The native string is converted by esp before it is stored. The managed name therefore does
     /// not refer to the native buffer afterwards.
     /// </summary>
-    internal static unsafe void SetPointName(Point* r, NativeString* name) => GetTarget(*(PointHandle**)r).PointName = esp(name);
+    internal static unsafe void SetPointName(Point* r, NativeString* name) => GetTarget(*(PointHandle**)r).PointName = ToManagedString(name);
 
     internal static unsafe double GetX(Point* r) => GetTarget(*(PointHandle**)r).X;
 

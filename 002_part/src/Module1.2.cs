@@ -18,7 +18,7 @@ internal partial class Module1
   /// allocates a new handle, which must be released with a matching Free, or the target stays
   /// rooted.
   /// </summary>
-  internal static unsafe EllipticalArcHandle* AllocEllipticalArcHandle(EllipticalArcHandle* r, EllipticalArc t)
+  internal static unsafe EllipticalArcHandle* AllocEllipticalArcHandle(EllipticalArcHandle* r, SolreVex.LoadTransferCore.CurveTypes.EllipticalArc t)
   {
     *(long*) r = (long) (IntPtr) GCHandle.Alloc((object) t);
     return r;

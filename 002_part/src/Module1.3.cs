@@ -508,14 +508,14 @@ internal static partial class Module1
         ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)ReadPointResult(*(FoundationCombinationPointHolder**)self)).LoadCombinationNumber = loadCombinationNumber;
     }
 
-    internal static unsafe global::LoadTrans.Core.Clr.CombinationCriterion GetLoadCombinationCriterion(
+    internal static unsafe CombinationCriterion GetLoadCombinationCriterion(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResult* self
     )
     => ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)ReadPointResult(*(FoundationCombinationPointHolder**)self)).LoadCombinationCriterion;
 
     internal static unsafe void SetLoadCombinationCriterion(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResult* self,
-        global::LoadTrans.Core.Clr.CombinationCriterion loadCombinationCriterion)
+        CombinationCriterion loadCombinationCriterion)
     {
         ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)ReadPointResult(*(FoundationCombinationPointHolder**)self)).LoadCombinationCriterion = loadCombinationCriterion;
     }
@@ -528,7 +528,7 @@ internal static partial class Module1
         global::std.NativeString* loadCombinationDescription)
     {
         var p = ReadPointResult(*(FoundationCombinationPointHolder**)self);
-        var string1 = esp(loadCombinationDescription);
+        var string1 = ToManagedString(loadCombinationDescription);
 
         ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)p).LoadCombinationDescription = string1;
     }
@@ -581,14 +581,14 @@ internal static partial class Module1
         ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)ReadPointResult(*(FoundationCombinationPointHolder**)self)).PointZ = z;
     }
 
-    internal static unsafe global::LoadTrans.Core.Clr.SupportType GetSupportType(
+    internal static unsafe SupportType GetSupportType(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResult* self
     )
     => ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)ReadPointResult(*(FoundationCombinationPointHolder**)self)).SupportType;
 
     internal static unsafe void SetSupportType(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResult* self,
-        global::LoadTrans.Core.Clr.SupportType supportType)
+        SupportType supportType)
     {
         ((SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult)ReadPointResult(*(FoundationCombinationPointHolder**)self)).SupportType = supportType;
     }
@@ -983,13 +983,13 @@ internal static partial class Module1
         global::LoadTrans.Core.Clr.LoadSuperpositionCurvePartResultWrapper* self,
         SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCurvePartResult obj)
     {
-        fif((CurvePartHandle2*)self, obj);
+        SetCurvePart((CurvePartHandle2*)self, obj);
     }
 
     internal static unsafe void DisposeCurvePartResultWrapper(
         global::LoadTrans.Core.Clr.LoadSuperpositionCurvePartResultWrapper* self)
     {
-        fig((CurvePartHandle2*)self);
+        FreeCurvePart((CurvePartHandle2*)self);
     }
 
     /// <summary>

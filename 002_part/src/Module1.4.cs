@@ -449,7 +449,7 @@ internal partial class Module1
         LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
         // The conversion runs before the assignment, so the property is never left half-set if the
         // conversion throws.
-        string text = Module1.esp(description);
+        string text = Module1.ToManagedString(description);
         loadSuperpositionCurvePartResult.LoadSuperpositionDescription = text;
     }
 

@@ -767,12 +767,12 @@ internal partial class Module1
     /// <summary>
     /// The state attribute is passed through as the same token type in both directions.
     /// </summary>
-    internal static unsafe global::Standard.StateAttributeToken GetLoadCaseStateAttribute(LoadCasePointResult* r)
+    internal static unsafe StateAttributeToken GetLoadCaseStateAttribute(LoadCasePointResult* r)
     {
         return GetPointResultObject((LoadCasePointHandle*)(*(long*)r)).LoadCaseStateAttribute;
     }
 
-    internal static unsafe void SetLoadCaseStateAttribute(LoadCasePointResult* r, global::Standard.StateAttributeToken stateAttribute)
+    internal static unsafe void SetLoadCaseStateAttribute(LoadCasePointResult* r, StateAttributeToken stateAttribute)
     {
         GetPointResultObject((LoadCasePointHandle*)(*(long*)r)).LoadCaseStateAttribute = stateAttribute;
     }

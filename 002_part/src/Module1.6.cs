@@ -158,7 +158,7 @@ internal unsafe partial class Module1
     internal static void SetLoadCombinationDescription(LoadCombinationPointResult* r, NativeString* description)
     {
         ManagedPointResult result = GetLoadCombinationPointResult(*(LoadCombinationPointHandle**)r);
-        string text = esp(description);
+        string text = ToManagedString(description);
         result.LoadCombinationDescription = text;
     }
 
@@ -647,7 +647,7 @@ internal unsafe partial class Module1
         }
         *(LoadSuperpositionCurvePartResultWrapper**)r = wrapper;
         // The target is taken from rhs's handle, so both results share one managed object.
-        ManagedCurvePartResult source = fmx(*(CurvePartHandle2**)rhs);
+        ManagedCurvePartResult source = ReadCurvePart(*(CurvePartHandle2**)rhs);
         // wrapper is dereferenced here without the null check used above, so this step relies on
         // @new having succeeded.
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)wrapper);
@@ -676,7 +676,7 @@ internal unsafe partial class Module1
     internal static LoadSuperpositionCurvePartResult* SetCurvePartResultTarget(LoadSuperpositionCurvePartResult* r, LoadSuperpositionCurvePartResult* rhs)
     {
         CurvePartHandle2* target = *(CurvePartHandle2**)r;
-        ManagedCurvePartResult source = fmx(*(CurvePartHandle2**)rhs);
+        ManagedCurvePartResult source = ReadCurvePart(*(CurvePartHandle2**)rhs);
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)target);
         handle.Target = source;
         return r;
@@ -695,12 +695,12 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int GetCurveNumber(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).CurveNumber;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).CurveNumber;
     }
 
     internal static void SetCurveNumber(LoadSuperpositionCurvePartResult* r, int curveNumber)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).CurveNumber = curveNumber;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).CurveNumber = curveNumber;
     }
 
     /// <summary>
@@ -709,8 +709,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void SetCurveName(LoadSuperpositionCurvePartResult* r, NativeString* curveName)
     {
-        ManagedCurvePartResult result = fmw(*(CurvePartHandle2**)r);
-        string name = esp(curveName);
+        ManagedCurvePartResult result = GetCurvePart(*(CurvePartHandle2**)r);
+        string name = ToManagedString(curveName);
         ((CurvePartResult)result).CurveName = name;
     }
 
@@ -719,97 +719,97 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CurveType GetCurveType(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).CurveType;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).CurveType;
     }
 
     internal static int GetStartPointId(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointId;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointId;
     }
 
     internal static void SetStartPointId(LoadSuperpositionCurvePartResult* r, int pointId)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointId = pointId;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointId = pointId;
     }
 
     internal static double GetStartPointX(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointX;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointX;
     }
 
     internal static void SetStartPointX(LoadSuperpositionCurvePartResult* r, double pointX)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointX = pointX;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointX = pointX;
     }
 
     internal static double GetStartPointY(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointY;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointY;
     }
 
     internal static void SetStartPointY(LoadSuperpositionCurvePartResult* r, double pointY)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointY = pointY;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointY = pointY;
     }
 
     internal static double GetStartPointZ(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointZ;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointZ;
     }
 
     internal static void SetStartPointZ(LoadSuperpositionCurvePartResult* r, double pointZ)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).StartPointZ = pointZ;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointZ = pointZ;
     }
 
     internal static int GetEndPointId(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointId;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointId;
     }
 
     internal static void SetEndPointId(LoadSuperpositionCurvePartResult* r, int pointId)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointId = pointId;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointId = pointId;
     }
 
     internal static double GetEndPointX(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointX;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointX;
     }
 
     internal static void SetEndPointX(LoadSuperpositionCurvePartResult* r, double pointX)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointX = pointX;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointX = pointX;
     }
 
     internal static double GetEndPointY(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointY;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointY;
     }
 
     internal static void SetEndPointY(LoadSuperpositionCurvePartResult* r, double pointY)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointY = pointY;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointY = pointY;
     }
 
     internal static double GetEndPointZ(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointZ;
+        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointZ;
     }
 
     internal static void SetEndPointZ(LoadSuperpositionCurvePartResult* r, double pointZ)
     {
-        ((CurvePartResult)fmw(*(CurvePartHandle2**)r)).EndPointZ = pointZ;
+        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointZ = pointZ;
     }
 
     internal static int GetLoadSuperpositionNumber(LoadSuperpositionCurvePartResult* r)
     {
-        return fmw(*(CurvePartHandle2**)r).LoadSuperpositionNumber;
+        return GetCurvePart(*(CurvePartHandle2**)r).LoadSuperpositionNumber;
     }
 
     internal static void SetLoadSuperpositionNumber(LoadSuperpositionCurvePartResult* r, int loadSuperpositionNumber)
     {
-        fmw(*(CurvePartHandle2**)r).LoadSuperpositionNumber = loadSuperpositionNumber;
+        GetCurvePart(*(CurvePartHandle2**)r).LoadSuperpositionNumber = loadSuperpositionNumber;
     }
 
     #endregion

@@ -4,13 +4,8 @@ using System.Runtime.InteropServices;
 using System.Security;
 using SolreVex.LoadTransferCore;
 using SolreVex.LoadTransferCore.DatabaseRepresentation;
-using SolreVex.LoadTransferCore.Design;
+using SolreVex.LoadTransferCore.Enumerations;
 using SolreVex.LoadTransferCore.LoadSuperpositionResults;
-using SolreVex.LoadTransferCore.LoadTransferSuperpositionData;
-using SolreVex.LoadTransferCore.LoadTransferSuperpositionData.FoundationSystem;
-using SolreVex.LoadTransferCore.LoadTransferSuperpositionData.LoadSystem;
-using SolreVex.LoadTransferCore.LoadTransferSuperpositionData.PoleSuperstructure;
-using SolreVex.LoadTransferCore.XmlSerialization;
 
 internal partial class Module1
 {
@@ -19,137 +14,137 @@ internal partial class Module1
     /// handle's target is cast to CurvePartResult, so this throws InvalidCastException if the
     /// handle holds some other part result type.
     /// </summary>
-    internal static unsafe LoadTrans.Core.Clr.SupportType GetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (LoadTrans.Core.Clr.SupportType)((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePartResultTarget(*(long*)r)).CurveSupportType;
+    internal static unsafe SupportType GetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (SupportType)((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r)).CurveSupportType;
 
     /// <summary>
     /// The enum is converted by its numeric value with no range check, so the native and managed
     /// SupportType values must stay in step. The same cast rule applies to every criterion getter
     /// and setter below.
     /// </summary>
-    internal static unsafe void SetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, LoadTrans.Core.Clr.SupportType supportType) { ((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePartResultTarget(*(long*)r)).CurveSupportType = (SupportType)supportType; }
+    internal static unsafe void SetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, SupportType supportType) { ((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r)).CurveSupportType = (SupportType)supportType; }
 
     /// <summary>
     /// The native string is turned into a new managed string on each call. Later changes to the
     /// native buffer do not reach the result object.
     /// </summary>
-    internal static unsafe void SetCurvePartDescription(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, NativeString* description) { Module1.GetCurvePartResultTarget(*(long*)r).LoadSuperpositionDescription = Module1.ToManagedString(description); }
+    internal static unsafe void SetCurvePartDescription(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, NativeString* description) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).LoadSuperpositionDescription = Module1.ToManagedString(description); }
     /// <summary>
     /// This converts between the managed and native CombinationCriterion by number, so both enums
     /// must keep matching values.
     /// </summary>
-    internal static unsafe LoadTrans.Core.Clr.CombinationCriterion GetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (LoadTrans.Core.Clr.CombinationCriterion)Module1.GetCurvePartResultTarget(*(long*)r).CombinationCriterion;
+    internal static unsafe CombinationCriterion GetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (CombinationCriterion)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).CombinationCriterion;
 
-    internal static unsafe void SetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, LoadTrans.Core.Clr.CombinationCriterion criterion) { Module1.GetCurvePartResultTarget(*(long*)r).CombinationCriterion = (CombinationCriterion)criterion; }
+    internal static unsafe void SetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, CombinationCriterion criterion) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).CombinationCriterion = (CombinationCriterion)criterion; }
 
-    internal static unsafe LoadTrans.Core.Clr.LeadingResultCriterion GetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (LoadTrans.Core.Clr.LeadingResultCriterion)Module1.GetCurvePartResultTarget(*(long*)r).LeadingResultCriterion;
+    internal static unsafe LeadingResultCriterion GetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (LeadingResultCriterion)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).LeadingResultCriterion;
 
-    internal static unsafe void SetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, LoadTrans.Core.Clr.LeadingResultCriterion criterion) { Module1.GetCurvePartResultTarget(*(long*)r).LeadingResultCriterion = (LeadingResultCriterion)criterion; }
-    internal static unsafe int GetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartNumber;
+    internal static unsafe void SetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, LeadingResultCriterion criterion) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).LeadingResultCriterion = (LeadingResultCriterion)criterion; }
+    internal static unsafe int GetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartNumber;
 
-    internal static unsafe void SetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, int partNumber) { Module1.GetCurvePartResultTarget(*(long*)r).PartNumber = partNumber; }
-    internal static unsafe double GetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartXStartPosition;
+    internal static unsafe void SetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, int partNumber) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartNumber = partNumber; }
+    internal static unsafe double GetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXStartPosition;
 
-    internal static unsafe void SetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePartResultTarget(*(long*)r).PartXStartPosition = position; }
+    internal static unsafe void SetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXStartPosition = position; }
 
-    internal static unsafe double GetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartAxStart;
+    internal static unsafe double GetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxStart;
 
-    internal static unsafe void SetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePartResultTarget(*(long*)r).PartAxStart = ax; }
+    internal static unsafe void SetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxStart = ax; }
 
-    internal static unsafe double GetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartAyStart;
+    internal static unsafe double GetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyStart;
 
-    internal static unsafe void SetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePartResultTarget(*(long*)r).PartAyStart = ay; }
+    internal static unsafe void SetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyStart = ay; }
 
-    internal static unsafe double GetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartAzStart;
+    internal static unsafe double GetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzStart;
 
-    internal static unsafe void SetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePartResultTarget(*(long*)r).PartAzStart = az; }
+    internal static unsafe void SetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzStart = az; }
 
-    internal static unsafe double GetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartMxStart;
+    internal static unsafe double GetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxStart;
 
-    internal static unsafe void SetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePartResultTarget(*(long*)r).PartMxStart = mx; }
+    internal static unsafe void SetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxStart = mx; }
 
-    internal static unsafe double GetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartMyStart;
+    internal static unsafe double GetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyStart;
 
-    internal static unsafe void SetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePartResultTarget(*(long*)r).PartMyStart = my; }
+    internal static unsafe void SetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyStart = my; }
 
-    internal static unsafe double GetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartMzStart;
+    internal static unsafe double GetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzStart;
 
-    internal static unsafe void SetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePartResultTarget(*(long*)r).PartMzStart = mz; }
+    internal static unsafe void SetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzStart = mz; }
 
-    internal static unsafe double GetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDAxStart;
+    internal static unsafe double GetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxStart;
 
-    internal static unsafe void SetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePartResultTarget(*(long*)r).PartDAxStart = ax; }
+    internal static unsafe void SetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxStart = ax; }
 
-    internal static unsafe double GetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDAyStart;
+    internal static unsafe double GetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyStart;
 
-    internal static unsafe void SetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePartResultTarget(*(long*)r).PartDAyStart = ay; }
+    internal static unsafe void SetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyStart = ay; }
 
-    internal static unsafe double GetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDAzStart;
+    internal static unsafe double GetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzStart;
 
-    internal static unsafe void SetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePartResultTarget(*(long*)r).PartDAzStart = az; }
+    internal static unsafe void SetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzStart = az; }
 
-    internal static unsafe double GetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDMxStart;
+    internal static unsafe double GetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxStart;
 
-    internal static unsafe void SetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePartResultTarget(*(long*)r).PartDMxStart = mx; }
+    internal static unsafe void SetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxStart = mx; }
 
-    internal static unsafe double GetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDMyStart;
+    internal static unsafe double GetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyStart;
 
-    internal static unsafe void SetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePartResultTarget(*(long*)r).PartDMyStart = my; }
+    internal static unsafe void SetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyStart = my; }
 
-    internal static unsafe double GetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDMzStart;
+    internal static unsafe double GetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzStart;
 
-    internal static unsafe void SetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePartResultTarget(*(long*)r).PartDMzStart = mz; }
+    internal static unsafe void SetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzStart = mz; }
 
-    internal static unsafe double GetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartXEndPosition;
+    internal static unsafe double GetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXEndPosition;
 
-    internal static unsafe void SetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePartResultTarget(*(long*)r).PartXEndPosition = position; }
+    internal static unsafe void SetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXEndPosition = position; }
 
-    internal static unsafe double GetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartAxEnd;
+    internal static unsafe double GetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxEnd;
 
-    internal static unsafe void SetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePartResultTarget(*(long*)r).PartAxEnd = ax; }
+    internal static unsafe void SetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxEnd = ax; }
 
-    internal static unsafe double GetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartAyEnd;
+    internal static unsafe double GetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyEnd;
 
-    internal static unsafe void SetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePartResultTarget(*(long*)r).PartAyEnd = ay; }
+    internal static unsafe void SetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyEnd = ay; }
 
-    internal static unsafe double GetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartAzEnd;
+    internal static unsafe double GetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzEnd;
 
-    internal static unsafe void SetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePartResultTarget(*(long*)r).PartAzEnd = az; }
+    internal static unsafe void SetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzEnd = az; }
 
-    internal static unsafe double GetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartMxEnd;
+    internal static unsafe double GetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxEnd;
 
-    internal static unsafe void SetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePartResultTarget(*(long*)r).PartMxEnd = mx; }
+    internal static unsafe void SetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxEnd = mx; }
 
-    internal static unsafe double GetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartMyEnd;
+    internal static unsafe double GetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyEnd;
 
-    internal static unsafe void SetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePartResultTarget(*(long*)r).PartMyEnd = my; }
+    internal static unsafe void SetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyEnd = my; }
 
-    internal static unsafe double GetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartMzEnd;
+    internal static unsafe double GetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzEnd;
 
-    internal static unsafe void SetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePartResultTarget(*(long*)r).PartMzEnd = mz; }
+    internal static unsafe void SetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzEnd = mz; }
 
-    internal static unsafe double GetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDAxEnd;
+    internal static unsafe double GetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxEnd;
 
-    internal static unsafe void SetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePartResultTarget(*(long*)r).PartDAxEnd = ax; }
+    internal static unsafe void SetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxEnd = ax; }
 
-    internal static unsafe double GetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDAyEnd;
+    internal static unsafe double GetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyEnd;
 
-    internal static unsafe void SetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePartResultTarget(*(long*)r).PartDAyEnd = ay; }
+    internal static unsafe void SetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyEnd = ay; }
 
-    internal static unsafe double GetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDAzEnd;
+    internal static unsafe double GetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzEnd;
 
-    internal static unsafe void SetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePartResultTarget(*(long*)r).PartDAzEnd = az; }
+    internal static unsafe void SetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzEnd = az; }
 
-    internal static unsafe double GetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDMxEnd;
+    internal static unsafe double GetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxEnd;
 
-    internal static unsafe void SetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePartResultTarget(*(long*)r).PartDMxEnd = mx; }
+    internal static unsafe void SetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxEnd = mx; }
 
-    internal static unsafe double GetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDMyEnd;
+    internal static unsafe double GetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyEnd;
 
-    internal static unsafe void SetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePartResultTarget(*(long*)r).PartDMyEnd = my; }
+    internal static unsafe void SetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyEnd = my; }
 
-    internal static unsafe double GetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePartResultTarget(*(long*)r).PartDMzEnd;
+    internal static unsafe double GetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzEnd;
 
-    internal static unsafe void SetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePartResultTarget(*(long*)r).PartDMzEnd = mz; }
+    internal static unsafe void SetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzEnd = mz; }
 
     /// <summary>
     /// Bit 0 of flags decides whether the 24-byte native object is deleted after its contents are
@@ -297,12 +292,12 @@ internal partial class Module1
     internal static unsafe int GetLoadSuperpositionNumber(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LoadSuperpositionNumber;
     internal static unsafe void SetLoadSuperpositionNumber(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, int loadSuperpositionNumber) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LoadSuperpositionNumber = loadSuperpositionNumber; }
 
-    internal static unsafe LoadTrans.Core.Clr.CombinationCriterion GetPointCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => (LoadTrans.Core.Clr.CombinationCriterion)Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).CombinationCriterion;
+    internal static unsafe CombinationCriterion GetPointCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => (CombinationCriterion)Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).CombinationCriterion;
 
-    internal static unsafe void SetPointCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, LoadTrans.Core.Clr.CombinationCriterion loadCombinationCriterion) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).CombinationCriterion = (CombinationCriterion)loadCombinationCriterion; }
-    internal static unsafe LoadTrans.Core.Clr.LeadingResultCriterion GetPointLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => (LoadTrans.Core.Clr.LeadingResultCriterion)Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LeadingResultCriterion;
+    internal static unsafe void SetPointCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, CombinationCriterion loadCombinationCriterion) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).CombinationCriterion = (CombinationCriterion)loadCombinationCriterion; }
+    internal static unsafe LeadingResultCriterion GetPointLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => (LeadingResultCriterion)Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LeadingResultCriterion;
 
-    internal static unsafe void SetPointLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, LoadTrans.Core.Clr.LeadingResultCriterion criterion) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LeadingResultCriterion = (LeadingResultCriterion)criterion; }
+    internal static unsafe void SetPointLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, LeadingResultCriterion criterion) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LeadingResultCriterion = (LeadingResultCriterion)criterion; }
 
     internal static unsafe void SetPointLoadSuperpositionDescription(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, NativeString* loadSuperpositionDescription) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).LoadSuperpositionDescription = Module1.ToManagedString(loadSuperpositionDescription); }
     internal static unsafe int GetPointNumber(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).PointNumber;
@@ -321,9 +316,9 @@ internal partial class Module1
 
     internal static unsafe void SetPointZ(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, double z) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).PointZ = z; }
 
-    internal static unsafe LoadTrans.Core.Clr.SupportType GetPointSupportType(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => (LoadTrans.Core.Clr.SupportType)Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).SupportType;
+    internal static unsafe SupportType GetPointSupportType(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => (SupportType)Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).SupportType;
 
-    internal static unsafe void SetPointSupportType(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, LoadTrans.Core.Clr.SupportType supportType) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).SupportType = (SupportType)supportType; }
+    internal static unsafe void SetPointSupportType(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r, SupportType supportType) { Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).SupportType = (SupportType)supportType; }
 
     internal static unsafe double GetPointResultAx(LoadTrans.Core.Clr.LoadSuperpositionPointResult* r) => Module1.GetPointResultFromHandle((PointResultHandle*)*(long*)r).PointResultAx;
 

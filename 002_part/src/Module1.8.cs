@@ -296,7 +296,7 @@ internal unsafe partial class Module1 {
     }
 
     internal static global::SolreVex.LoadTransferCore.Repository.XmlRepository GetXmlRepository(LoadTrans.Core.Clr.XmlRepositoryWrapper* r) {
-        return ResolveXmlRepository((global::XmlRepositoryGcHandle*)r);
+        return GetXmlRepository((global::XmlRepositoryGcHandle*)r);
     }
 
     /// <summary>
@@ -308,7 +308,7 @@ internal unsafe partial class Module1 {
     }
 
     internal static void DestroyXmlRepository(LoadTrans.Core.Clr.XmlRepository* r) {
-        ReleaseRepositoryHandle((global::std.ScaleSlot*)r);
+        DeleteXmlRepositoryWrapper((global::std.ScaleSlot*)r);
     }
 
     /// <summary>
@@ -316,7 +316,7 @@ internal unsafe partial class Module1 {
     /// native caller.
     /// </summary>
     internal static void SaveXmlRepository(LoadTrans.Core.Clr.XmlRepository* r, global::std.NativeString* filePath) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
         string typeMarshalled = ToManagedString(filePath);
         typeManagedValue.serialize(typeMarshalled);
     }
@@ -326,7 +326,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     [return: global::System.Runtime.InteropServices.MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool LoadXmlRepository(LoadTrans.Core.Clr.XmlRepository* r, global::std.NativeString* filePath) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
         string typeMarshalled = ToManagedString(filePath);
         return typeManagedValue.deserialize(typeMarshalled);
     }
@@ -336,7 +336,7 @@ internal unsafe partial class Module1 {
     /// info are therefore visible to the repository until it is saved.
     /// </summary>
     internal static void SetXmlLoadTransferInfo(LoadTrans.Core.Clr.XmlRepository* r, LoadTrans.Core.Clr.LoadTransferInfo* info) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue2 = ResolveLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(info));
         typeManagedValue.setLoadTransferInfo(typeManagedValue2);
     }
@@ -346,31 +346,31 @@ internal unsafe partial class Module1 {
     /// object through. Each one requires result to hold a live handle.
     /// </summary>
     internal static void SetXmlLoadCasePointResult(LoadTrans.Core.Clr.XmlRepository* r, LoadTrans.Core.Clr.LoadCasePointResult* result) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult typeManagedValue2 = ReadPointResult((global::LoadCasePointResultHandle*)*(void**)(result));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult typeManagedValue2 = ReadPointResult((global::LoadCasePointHandle*)*(void**)(result));
         typeManagedValue.setLoadCasePointResult(typeManagedValue2);
     }
 
     internal static void SetXmlLoadCombinationPointResult(LoadTrans.Core.Clr.XmlRepository* r, LoadTrans.Core.Clr.LoadCombinationPointResult* result) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
-        global::SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult typeManagedValue2 = ReadLoadCombinationPointResult((global::LoadCombinationPointResultHandle*)*(void**)(result));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.LoadCombinationResults.LoadCombinationPointResult typeManagedValue2 = ReadLoadCombinationPointResult((global::LoadCombinationPointHandle*)*(void**)(result));
         typeManagedValue.setLoadCombinationPointResult(typeManagedValue2);
     }
 
     internal static void SetXmlLoadSuperpositionPointResult(LoadTrans.Core.Clr.XmlRepository* r, LoadTrans.Core.Clr.LoadSuperpositionPointResult* result) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
-        global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionPointResult typeManagedValue2 = GetPointResultTarget((global::LoadSuperpositionPointResultHandle*)*(void**)(result));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionPointResult typeManagedValue2 = GetPointResultTarget((global::PointResultHandle*)*(void**)(result));
         typeManagedValue.setLoadSuperpositionPointResult(typeManagedValue2);
     }
 
     internal static void SetXmlFoundationDesignCombinationPointResult(LoadTrans.Core.Clr.XmlRepository* r, LoadTrans.Core.Clr.FoundationDesignCombinationPointResult* result) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
         global::SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationPointResult typeManagedValue2 = ReadPointResultCopy((global::FoundationCombinationPointHolder*)*(void**)(result));
         typeManagedValue.setFoundationDesignCombinationPointResult(typeManagedValue2);
     }
 
     internal static void SetXmlFoundationDesignSuperpositionPointResult(LoadTrans.Core.Clr.XmlRepository* r, LoadTrans.Core.Clr.FoundationDesignSuperpositionPointResult* result) {
-        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = ResolveXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
+        global::SolreVex.LoadTransferCore.Repository.XmlRepository typeManagedValue = GetXmlRepository((global::XmlRepositoryGcHandle*)*(void**)(r));
         global::SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionPointResult typeManagedValue2 = GetPointResultFromHandleRef((global::FoundationSuperpositionPointHolder*)*(void**)(result));
         typeManagedValue.setFoundationDesignSuperpositionPointResult(typeManagedValue2);
     }

@@ -68,143 +68,40 @@ internal partial class Module1
 	[SecurityCritical]
 	public unsafe static extern void* EncodePointer(void* _Ptr);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void* memmove(void* p0, void* p1, ulong p2);
+	// The C runtime imports of the mixed-mode image, as managed bodies: native memory through
+	// NativeMemory, block copy through Buffer, and text as UTF-8 (code pages have no Linux counterpart).
+	internal unsafe static void* memmove(void* p0, void* p1, ulong p2)
+	{
+		Buffer.MemoryCopy(p1, p0, p2, p2);
+		return p0;
+	}
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void ilh(sbyte* p0);
+	internal static unsafe void* @new(ulong p0) => NativeMemory.Alloc((nuint)p0);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void* @new(ulong p0);
+	internal static unsafe void delete(void* p0, ulong p1) => NativeMemory.Free(p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern void _invalid_parameter_noinfo_noreturn();
+	internal static unsafe void* AllocateMemory(ulong p0) => NativeMemory.Alloc((nuint)p0);
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
+	internal static unsafe void FreeMemoryBlock(void* p0) => NativeMemory.Free(p0);
 
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void FreeMemory(void* p0, ulong p1);
+	/// <summary>
+	/// Returns the number of UTF-16 characters for the p3 bytes at p2 when p4 is null or p5 is 0,
+	/// otherwise converts them into p4 and returns the number written. p0 (code page) and p1 (flags)
+	/// are not used: the text is UTF-8.
+	/// </summary>
+	internal unsafe static int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5)
+	{
+		if (p4 == null || p5 == 0)
+		{
+			return System.Text.Encoding.UTF8.GetCharCount((byte*)p2, p3);
+		}
+		return System.Text.Encoding.UTF8.GetChars((byte*)p2, p3, p4, p5);
+	}
 
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void __std_exception_destroy(__std_exception_data* p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void delete(void* p0, ulong p1);
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void __std_exception_copy(__std_exception_data* p0, __std_exception_data* p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void* AllocateMemory(ulong p0);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void FreeMemoryBlock(void* p0);
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5);
-
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern int __CxxQueryExceptionSize();
-
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "")]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern int __CxxDetectRethrow(void* p0);
-
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
-
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void __ExceptionPtrDestroy(void* p0);
-
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	internal unsafe static extern void __ExceptionPtrCopy(void* p0, void* p1);
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void* _getFiberPtrId();
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern void _cexit();
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern void Sleep(uint p0);
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern void abort();
-
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern void __security_init_cookie();
-
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern void** __current_exception_context();
-
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "")]
-	internal static extern void terminate();
-
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	internal unsafe static extern void** __current_exception();
-
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal unsafe static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+	// exception_ptr holds nothing on the managed side.
+	internal unsafe static void __ExceptionPtrDestroy(void* p0)
+	{
+	}
 
 	/// <summary>
 	/// Runs eol as the destructor, then frees the 24-byte object only when bit 0 of the flags is
