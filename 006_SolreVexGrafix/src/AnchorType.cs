@@ -10,6 +10,10 @@ namespace SolreVex.Grafix
         /// <summary>Plate anchor type</summary>
         Plate,
         /// <summary>Head anchor type</summary>
-        Head
+        Head,
+        /// <summary>No anchor head is drawn.</summary>
+        Undefined,
+        /// <summary>H-profile anchor; its cap is sized from "flange" and "web".</summary>
+        H
     }
 }

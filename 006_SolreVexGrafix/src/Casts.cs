@@ -193,7 +193,7 @@ namespace SolreVex.Grafix
             return result;
         }
 
-        public static System.Windows.Media.Color StringToRgbColor(string colorText)
+        public static System.Windows.Media.Color StringToRgbColor(this string colorText)
         {
             var subStrings = colorText.Split(new char[] { ' ' });
 
@@ -586,7 +586,7 @@ namespace SolreVex.Grafix
         /// <summary>
         /// Combines words separated by spaces as flags. Unknown words are ignored.
         /// </summary>
-        public static TextStyle StringToTextStyle(string fontStyleText)
+        public static TextStyle StringToTextStyle(this string fontStyleText)
         {
             TextStyle fontStyle = TextStyle.Regular;
             var fontStyles = fontStyleText.Split(new char[] { ' ' });
@@ -601,7 +601,7 @@ namespace SolreVex.Grafix
             return fontStyle;
         }
 
-        public static Alignment StringToAlignment(string text)
+        public static Alignment StringToAlignment(this string text)
 
         {
             Alignment result = Alignment.None;

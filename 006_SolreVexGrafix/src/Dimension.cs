@@ -696,7 +696,7 @@ namespace SolreVex.Grafix {
         }
 
         private void ShiftTexts(GeoParts geoParts, List<Double> tags, Double sizeFactor) {
-            if (DimType != DimensionType.Italics && DimType != DimensionType.Line) {
+            if (DimType != DimensionType.Italics && DimType != DimensionType.Simple) {
                 return;
             }
             // True when the tags rise from first to last; otherwise the texts run right to left

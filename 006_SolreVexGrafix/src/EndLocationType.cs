@@ -10,6 +10,8 @@ namespace SolreVex.Grafix
         /// <summary>The end is considered to be left of the view.</summary>
         Left,
         /// <summary>The end is considered to be right of the view.</summary>
-        Right
+        Right,
+        /// <summary>Name Support uses for Inner: the support sits inside and is drawn at both ends.</summary>
+        Double = Inner
     }
 }

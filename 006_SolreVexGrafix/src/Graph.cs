@@ -204,7 +204,7 @@ namespace SolreVex.Grafix
         {
             // y is flipped for a downward axis and then scaled. With Direction.Down and scaleY
             // 0.5, a y of 4 becomes -2. x is never changed.
-            double sign = directionY == Direction.Up ? +1.0 : -1.0;
+            double sign = directionY == Direction.Positive ? +1.0 : -1.0;
 
             List<Point> lpoints = new List<Point>();
             // SampledPoints is recomputed on each access, so every call to this method resamples

@@ -46,7 +46,7 @@ namespace SolreVex.Grafix
                 // Alignment flips for any rotation, so rotated text still ends at the anchor
                 // point.
                 Text text = new Text( position, (System.Math.Abs( effAngle ) > 0.0) ? 
-                    Alignment.RightMid : Alignment.LeftMid, TextStyle.Regular, effAngle, 
+                    Alignment.RightCentreY : Alignment.LeftCentreY, TextStyle.Regular, effAngle, 
                     offset, this.Font, this.TextSize, this.TextColor, this.Tag, "", "", 
                     this.IsLatex );
                 text.DrawSelf( drawing, argument );
@@ -63,7 +63,7 @@ namespace SolreVex.Grafix
                 // The lower label is mirrored: the offset is negated and the alignment is swapped.
                 Offset offset = new Offset( -1.0 * (this.Offset + tickOffset), 0.0, UnitType.Millimeter, UnitType.Millimeter );
                 Text text = new Text( position, (System.Math.Abs( effAngle ) > 0.0) ? 
-                    Alignment.LeftMid : Alignment.RightMid, TextStyle.Regular, effAngle,
+                    Alignment.LeftCentreY : Alignment.RightCentreY, TextStyle.Regular, effAngle,
                     offset, this.Font, this.TextSize, this.TextColor, this.LowerTag, "", "", 
                     this.IsLatex );
                 text.DrawSelf( drawing, argument );
@@ -105,11 +105,11 @@ namespace SolreVex.Grafix
                 // the vertical alignment flips because the text is upside down.
                 Alignment alignment = ((int)direcY == (int)Direction.Positive) ?
                     ( Maths.IsFuzzyEqual( System.Math.Abs( effAngle ), 90.0, 1e-06 ) ? 
-                    Alignment.LeftMid : ((System.Math.Abs( effAngle ) > 90.0) ? 
-                    Alignment.MidTop : Alignment.MidBottom) ) : 
+                    Alignment.LeftCentreY : ((System.Math.Abs( effAngle ) > 90.0) ? 
+                    Alignment.CentreXTop : Alignment.CentreXBottom) ) : 
                     (Maths.IsFuzzyEqual( System.Math.Abs( effAngle ), 90.0, 1e-06 ) ? 
-                    Alignment.RightMid : ((System.Math.Abs( effAngle ) > 90.0) ? 
-                    Alignment.MidBottom : Alignment.MidTop));
+                    Alignment.RightCentreY : ((System.Math.Abs( effAngle ) > 90.0) ? 
+                    Alignment.CentreXBottom : Alignment.CentreXTop));
                 Text text = new Text( position, alignment, TextStyle.Regular,
                     effAngle, offset, this.Font, this.TextSize, this.TextColor, this.Tag, "",
                     "", this.IsLatex );
@@ -133,11 +133,11 @@ namespace SolreVex.Grafix
                 // other end of the axis.
                 Alignment alignment = ((int)direcY == (int)Direction.Positive) ?
                     ( Maths.IsFuzzyEqual( System.Math.Abs( effAngle ), 90.0, 1e-06 ) ? 
-                    Alignment.LeftMid : ((System.Math.Abs( effAngle ) > 90.0) ? 
-                    Alignment.MidBottom : Alignment.MidTop) ) : 
+                    Alignment.LeftCentreY : ((System.Math.Abs( effAngle ) > 90.0) ? 
+                    Alignment.CentreXBottom : Alignment.CentreXTop) ) : 
                     (Maths.IsFuzzyEqual( System.Math.Abs( effAngle ), 90.0, 1e-06 ) ? 
-                    Alignment.RightMid : ((System.Math.Abs( effAngle ) > 90.0) ? 
-                    Alignment.MidTop : Alignment.MidBottom));
+                    Alignment.RightCentreY : ((System.Math.Abs( effAngle ) > 90.0) ? 
+                    Alignment.CentreXTop : Alignment.CentreXBottom));
                 Text text = new Text( position, alignment, TextStyle.Regular,
                     effAngle, offset, this.Font, this.TextSize, this.TextColor,
                     this.LowerTag, "", "", this.IsLatex );

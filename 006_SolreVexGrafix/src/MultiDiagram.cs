@@ -42,7 +42,7 @@ namespace SolreVex.Grafix
             get
             {
                 // Returns 1 only for TopIsUp and -1 for every other direction.
-                if (DirectionY != Direction.TopIsUp)
+                if (DirectionY != Direction.Positive)
                     return -1;
                 else
                     return 1;
@@ -265,7 +265,7 @@ namespace SolreVex.Grafix
 
                 double lower = ret.Lower;
                 double upper = ret.Upper;
-                if (DirectionY == Direction.TopIsUp)
+                if (DirectionY == Direction.Positive)
                 {
                     if (RangeY.Upper != double.MaxValue)
                         lower = scaling * RangeY.Upper;

@@ -2462,7 +2462,7 @@ namespace SolreVex.Grafix
         Casts.StringToNullableDouble);
 
       item.MinHeight = attr.PickOpt(
-        "min_width",
+        "min_height",
         0.0,
         Casts.StringToDouble);
 

@@ -59,7 +59,7 @@ namespace SolreVex.Grafix
 				gDrawing.Brush = new SolidColorBrush(_fillColor);
 			gDrawing.Pen = new Pen(new SolidColorBrush(_strokeColor), _thick * penScale);
 			gDrawing.Pen.DashStyle = DashHelper.CreateDashStyle(_pattern);
-			if (_pattern != DashType.SolidLine)
+			if (_pattern != DashType.Solid)
 				gDrawing.Pen.DashCap = PenLineCap.Flat;
 			drawing.Children.Add(gDrawing);
 

@@ -209,7 +209,7 @@ namespace SolreVex.Grafix
 					drawGeometry.Geometry = geometryGroup;
 					drawGeometry.Pen = new Pen(new SolidColorBrush(Stroke), Thick * penScale);
 					drawGeometry.Pen.DashStyle = DashHelper.CreateDashStyle(Pattern);
-					if (Pattern != DashType.SolidLine)
+					if (Pattern != DashType.Solid)
 						drawGeometry.Pen.DashCap = PenLineCap.Flat;
 					drawing.Children.Add(drawGeometry);
 					break;
@@ -239,7 +239,7 @@ namespace SolreVex.Grafix
 					drawGeometry.Geometry = geometryGroup;
 					drawGeometry.Pen = new Pen(new SolidColorBrush(Stroke), Thick * penScale);
 					drawGeometry.Pen.DashStyle = DashHelper.CreateDashStyle(Pattern);
-					if (Pattern != DashType.SolidLine)
+					if (Pattern != DashType.Solid)
 						drawGeometry.Pen.DashCap = PenLineCap.Flat;
 					drawing.Children.Add(drawGeometry);
 					break;
@@ -396,7 +396,7 @@ namespace SolreVex.Grafix
 						drawGeometry.Brush = new SolidColorBrush(Fill);
 					drawGeometry.Pen = new Pen(new SolidColorBrush(Stroke), Thick * penScale);
 					drawGeometry.Pen.DashStyle = DashHelper.CreateDashStyle(Pattern);
-					if (Pattern != DashType.SolidLine)
+					if (Pattern != DashType.Solid)
 						drawGeometry.Pen.DashCap = PenLineCap.Flat;
 					drawing.Children.Add(drawGeometry);
 					break;

@@ -370,7 +370,7 @@ namespace SolreVex.Grafix
         /// Positive runs go to LowerPath, negative and zero runs to UpperPath. Both paths are empty
         /// when there are fewer than two points.
         /// </summary>
-        public static PathGeometries MakePaths(List<Point> curvePoints, bool isStroked, double baseY, Range effRangeX = null)
+        public static PathGeometries MakePaths(List<Point> curvePoints, bool isStroked, double baseY = 0.0, Range effRangeX = null)
         {
             var pathGeoms = new PathGeometries();
             pathGeoms.UpperPath = new PathGeometry();

@@ -4,7 +4,7 @@ using System.Windows.Media;
 namespace SolreVex.Grafix {
   internal class Ring : Circle {
     public Ring(Point center, double radius, double startAngle, double endAngle, double height, double lineThick, DashType pattern, Color fillColor, Color strokeColor, Hatch hatch)
-      : base(center, radius, startAngle, endAngle, lineThick, pattern, fillColor, strokeColor, hatch, isRing: true) {
+      : base(center, radius, startAngle, endAngle, lineThick, pattern, fillColor, strokeColor, hatch, isSegment: true) {
 
       Height = height;
     }

@@ -47,7 +47,7 @@ namespace SolreVex.Grafix
             gmeDrawing.Pen = new Pen(new SolidColorBrush(Stroke), Thick * penScale);
             gmeDrawing.Pen.DashStyle = DashHelper.CreateDashStyle(Pattern);
             // Flat dash caps keep each dash at its stated length, with no cap added to its ends.
-            if (Pattern != DashType.None)
+            if (Pattern != DashType.Solid)
                 gmeDrawing.Pen.DashCap = PenLineCap.Flat;
 
             // Only the solid types get a brush. Hollow and open types are stroked only.
@@ -372,7 +372,7 @@ namespace SolreVex.Grafix
             gmeDrawing.Pen = new Pen(new SolidColorBrush(StrokeColor), Thick * penScale);
             gmeDrawing.Brush = MakeBrush(argument);
             gmeDrawing.Pen.DashStyle = DashHelper.CreateDashStyle(Pattern);
-            if (Pattern != DashType.None)
+            if (Pattern != DashType.Solid)
                 gmeDrawing.Pen.DashCap = PenLineCap.Flat;
 
             drawing.Children.Add(gmeDrawing);

@@ -22,7 +22,7 @@ namespace SolreVex.Grafix {
 			return 96.0 / 25.4 * lengthInMm; // 1 Wpf-Length = 1/96 inch = 25.4/96 mm = 0.2645833333333333333333333333333 mm.
 		}
 
-		public static double ConvertLength(double scale, double val, LengthUnit unit) {
+		public static double ConvertLength(this double scale, double val, LengthUnit unit) {
 			double lengthScale = scale;
 			switch (unit) {
 				case LengthUnit.Millimeter: lengthScale *= 1.0; break;

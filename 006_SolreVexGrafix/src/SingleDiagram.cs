@@ -35,19 +35,19 @@ namespace SolreVex.Grafix
         /// <summary>
         /// 【x座標】
         /// </summary>
-        public Vertex StartAxisX { get; protected set; } = null;
+        public Vertex StartAxisX { get; protected set; }
 
         /// <summary>
         /// 【x座標】
         /// </summary>
-        public Vertex EndAxisX { get; protected set; } = null;
+        public Vertex EndAxisX { get; protected set; }
 
         protected List<Point> CurvePoints { get; set; } = new List<Point>();
 
         /// <summary>
         /// 【xおよびy座標】
         /// </summary>
-        public Direction DirectionY { get; protected set; } = Direction.Up;
+        public Direction DirectionY { get; protected set; } = Direction.Positive;
 
         /// <summary>
         /// 【y座標】
@@ -90,7 +90,7 @@ namespace SolreVex.Grafix
         {
             get
             {
-                return DirectionY == Direction.Up ? 1.0 : -1.0;
+                return DirectionY == Direction.Positive ? 1.0 : -1.0;
             }
         }
 
@@ -347,7 +347,7 @@ namespace SolreVex.Grafix
         {
             // Scaled y values were multiplied by the Y direction sign and ScaleY, negated.
             // Dividing by this factor maps them back to the units of RangeY. For example, with
-            // Direction.Up and ScaleY 2 the factor is -2, so a scaled y of -6 is compared against
+            // Direction.Positive and ScaleY 2 the factor is -2, so a scaled y of -6 is compared against
             // RangeY as 3.
             double signOfArea = -1.0 * this.DirectionSignY * this.ScaleY;
             double baseY = DiagramHelper.GetBaseY(this, rangeY, argument.SizeFactor);

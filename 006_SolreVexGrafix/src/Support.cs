@@ -4042,7 +4042,7 @@ internal class Support : IGrafix
 		// init must run before AdjustSupportSize, because the working fields are zero until it
 		// copies the constants in.
 		init();
-		if (this._size.Unit == DOffsetUnit.Fraction)
+		if (this._size.Unit == UnitType.None)
 		{
 			AdjustSupportSize(this._size.Value);
 		}
@@ -4156,14 +4156,14 @@ internal class Support : IGrafix
 		double penScale = argument.PenScale;
 		double sizeFactor = argument.SizeFactor;
 
-		// A Fraction size with no scale relation also multiplies by the caller's size factor. This
-		// works on lengths already scaled in the constructor and by earlier DrawSelf calls,
-		// without resetting them first.
-		if (_size.Unit == DOffsetUnit.Fraction && _scaleRelation == ScaleRelationType.None)
+		// A unitless size relative to the scale also multiplies by the caller's size factor. The
+		// lengths are reset first, so drawing again does not scale them twice.
+		if (_size.Unit == UnitType.None && _scaleRelation == ScaleRelationType.Relative)
 		{
-			AdjustSupportSize(sizeFactor);
+			init();
+			AdjustSupportSize(_size.Value * sizeFactor);
 		}
-		else if (_size.Unit != DOffsetUnit.Fraction)
+		else if (_size.Unit != UnitType.None)
 		{
 			// Other size units reset to the base lengths and scale so that the baseline equals the
 			// computed size. For example, a size of 90 gives a factor of 0.5 and a 90-unit

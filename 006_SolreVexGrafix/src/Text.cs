@@ -70,7 +70,7 @@ namespace SolreVex.Grafix
             double angle = 0.0;
             Offset offset = new Offset(0.0, UnitType.None);
             string fontName = Parse.GetDefaultStyleAttr("font");
-            double textSize = Convert.ToDouble(Parse.GetDefaultStyleAttr("textsize"));
+            double textSize = Casts.StringToDouble(Parse.GetDefaultStyleAttr("textsize"));
             Color textColor = Parse.GetDefaultStyleAttr("textcolor").StringToRgbColor();
             string content = "";
             string superscript = "";
@@ -122,7 +122,7 @@ namespace SolreVex.Grafix
                     // This is a measuring pass. The part is built once to learn its width, then
                     // built again at the advanced position.
                     var retTmpBounds = new Text(partialPosition, alignment, textStyle, angle, offset,
-                        fontName, size, tmpTextColor, strMain, strSub, strSuper, isLatex).GetTextGeometry(sizeFactor, onlyBoundingBox, pixelsPerDip).Bounds;
+                        fontName, size, tmpTextColor, strMain, strSuper, strSub, isLatex).GetTextGeometry(sizeFactor, onlyBoundingBox, pixelsPerDip).Bounds;
                     // Offset between the previous text and the new text
                     partialPosition.X += retTmpBounds.Width / 2.0;
                     GeometryGroup tmpGG = new Text(partialPosition, alignment, textStyle, angle, offset, fontName, size, tmpTextColor, strMain, strSuper, strSub,
@@ -179,8 +179,9 @@ namespace SolreVex.Grafix
 
             Rect mainBoundingBox = textGeometry.Bounds;
             // Flattening turns the glyph curves into line segments, so the bounds and the drawing
-            // both use that approximation.
-            PathGeometry textPathGeo = textGeometry.GetFlattenedPathGeometry();
+            // both use that approximation. The tolerance follows the text size, as the drawing
+            // units are those of the data file.
+            PathGeometry textPathGeo = textGeometry.GetFlattenedPathGeometry(0.01 * TextSize * dSizeFactor, ToleranceType.Absolute);
 
             GeometryGroup ret = new GeometryGroup();
             // With Nonzero, overlapping glyph contours and the sub/super parts all fill instead of
@@ -237,8 +238,8 @@ namespace SolreVex.Grafix
                 superTextGeo = formattedSuperscript.BuildGeometry(superOrigin);
                 subTextGeo = formattedSubscript.BuildGeometry(subOrigin);
 
-                PathGeometry superTextPath = superTextGeo.GetFlattenedPathGeometry();
-                PathGeometry subTextPath = subTextGeo.GetFlattenedPathGeometry();
+                PathGeometry superTextPath = superTextGeo.GetFlattenedPathGeometry(0.004 * TextSize * dSizeFactor, ToleranceType.Absolute);
+                PathGeometry subTextPath = subTextGeo.GetFlattenedPathGeometry(0.004 * TextSize * dSizeFactor, ToleranceType.Absolute);
 
                 ret.Children.Add(superTextPath);
                 ret.Children.Add(subTextPath);

@@ -61,7 +61,7 @@ namespace SolreVex.Grafix
             XLabel xLabel = diagram.XLabel;
             // Only a label of type RIGHT is placed at the axis end; other label types are drawn
             // elsewhere.
-            if (xLabel != null && xLabel.Type == XLabelType.RIGHT)
+            if (xLabel != null && xLabel.Type == XyLabelType.Axis)
             {
                 xLabel.Draw(drawing, argument, diagram, end, 0d);
             }

@@ -50,7 +50,7 @@ namespace SolreVex.Grafix
                                                        Type == TickType.Border
                                                            ? new TickLine(effRangeY.Lower - borderOffset.Y, true, drawUpperBorder)
                                                            : null,
-                                                       Type == TickType.Origin ? new TickLine(0, false, true) : null,
+                                                       Type == TickType.Axis ? new TickLine(0, false, true) : null,
                                                        Type == TickType.Border
                                                            ? new TickLine(effRangeY.Upper + borderOffset.Y, false, drawLowerBorder)
                                                            : null

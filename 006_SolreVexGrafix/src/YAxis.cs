@@ -59,7 +59,7 @@ namespace SolreVex.Grafix
             // Draw the Y-axis label.
             YLabel yLabel = diagram.YLabel;
             // Only a label of type TOP is placed at the axis end.
-            if (yLabel != null && yLabel.Type == YLabelType.TOP)
+            if (yLabel != null && yLabel.Type == XyLabelType.Axis)
             {
                 yLabel.Draw(drawing, argument, diagram, end, 0d);
             }

@@ -141,7 +141,7 @@ namespace SolreVex.Grafix
             var inputTicks = new List<TickLine>()
             {
                 this.Type == TickType.Border ? new TickLine(effRangeX.Lower - borderOffset.X, false, true) : null,
-                this.Type == TickType.Zero ? new TickLine(0.0, false, true) : null,
+                this.Type == TickType.Axis ? new TickLine(0.0, false, true) : null,
                 this.Type == TickType.Border ? new TickLine(effRangeX.Upper + borderOffset.X, true, false) : null,
             };
 
@@ -347,7 +347,7 @@ namespace SolreVex.Grafix
                 double eAngle = DiagramHelper.ComputeEffectiveAngle(diagram, this.TagAngle);
 
                 // determine text alignment
-                Alignment alignment = Math.Abs(this.TagAngle) == 90.0 ? Alignment.CentreH : (isReflected ? ((Math.Abs(eAngle) > 90.0) ? Alignment.Right : Alignment.Left) : ((Math.Abs(eAngle) > 90.0) ? Alignment.Left : Alignment.Right));
+                Alignment alignment = Math.Abs(this.TagAngle) == 90.0 ? Alignment.CentreX : (isReflected ? ((Math.Abs(eAngle) > 90.0) ? Alignment.Right : Alignment.Left) : ((Math.Abs(eAngle) > 90.0) ? Alignment.Left : Alignment.Right));
 
                 // draw tag
                 var offset = new Offset(isReflected ? this.Offset : -this.Offset, 0.0, UnitType.Millimeter, UnitType.Millimeter);

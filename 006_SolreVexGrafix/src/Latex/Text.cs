@@ -54,9 +54,9 @@ namespace SolreVex.Grafix.Latex
         private void DrawInner(GeometryGroup textGeo, Option option, Work work)
         {
             // Determine text style.
-            var isItalic = (option.TextStyle & TextStyle.Italic) != TextStyle.None;
-            var isBold = (option.TextStyle & TextStyle.Bold) != TextStyle.None;
-            var isUnderline = (option.TextStyle & TextStyle.Underline) != TextStyle.None;
+            var isItalic = (option.TextStyle & TextStyle.Italic) != TextStyle.Regular;
+            var isBold = (option.TextStyle & TextStyle.Bold) != TextStyle.Regular;
+            var isUnderline = (option.TextStyle & TextStyle.Underline) != TextStyle.Regular;
 
             // Prevent potential divide by zero later.
             double pixelsPerDip = option.PixelsPerDip > 0 ? option.PixelsPerDip : 1.0;
@@ -93,7 +93,8 @@ namespace SolreVex.Grafix.Latex
                 : format.BuildGeometry(new Point(work.Right, work.Top));
             // The geometry is flattened so the transform set below does not change the geometry
             // that was just built.
-            var flattenedTextGeometry = textGeometry.GetFlattenedPathGeometry();
+            // The tolerance follows the text size, as the drawing units are those of the data file.
+            var flattenedTextGeometry = textGeometry.GetFlattenedPathGeometry(0.01 * option.TextSize * work.SizeFactor, ToleranceType.Absolute);
 
             TranslateTransform transform = null;
             // A word wraps when it would pass MaxTextWidth; the first word on a line also wraps if
