@@ -4,8 +4,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 
-using RtGrafix;
-
 using SolreVex.Utensils;
 using SolreVex.DebugReceiver;
 

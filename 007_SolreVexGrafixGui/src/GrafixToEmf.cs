@@ -11,6 +11,8 @@ using System.Linq;
 using SolreVex.DebugReceiver;
 using SolreVex.Utensils;
 using System.Diagnostics;
+using Directory = System.IO.Directory;
+using File = System.IO.File;
 
 namespace SolreVex.Grafix.Gui
 {
@@ -104,9 +106,9 @@ namespace SolreVex.Grafix.Gui
                 foreach (string f in formats)
                 {
                     // Input is lowercased before comparing, so "PNG" works, because the entries in
-                    // formats are lowercase. An unrecognised value leaves the default ".emf" in
-                    // place without any message.
-                    if (format.ToLower() == f)
+                    // formats are lowercase. An unrecognised or missing value leaves the default
+                    // ".emf" in place without any message.
+                    if (format != null && format.ToLower() == f)
                     {
                         extension = "." + f;
                         break;
@@ -118,9 +120,10 @@ namespace SolreVex.Grafix.Gui
 
         public static void ConvertOnCommandLine(string[] args)
         {
-            // In GUI mode the command-line conversion is not run and the process ends with
-            // success.
-            if (IsGui(args)) {
+            // In GUI mode, or when only help was asked for, the command-line conversion is not
+            // run and the process ends with success. The help box was shown by IsGui in App.
+            if (args.Length == 0 || Arguments.HasArgument(args, GuiFlag)
+                || (Arguments.HasArgument(args, HelpFlag) && !Arguments.HasArgument(args, InputFlag))) {
                 Environment.Exit((int)ExitCode.Success);
             }
 
@@ -199,9 +202,12 @@ namespace SolreVex.Grafix.Gui
                     if (node.NodeType == XmlNodeType.Element) {
                         string spicture = node.Attributes["name"].Value;
 
-                        pictureSingleCheck = (singlePictureName != null && spicture == singlePictureName);
+                        bool isSinglePicture = (singlePictureName != null && spicture == singlePictureName);
+                        if (isSinglePicture) {
+                            pictureSingleCheck = true;
+                        }
 
-                        if (singlePictureName == null || pictureSingleCheck.Equals(true)) {
+                        if (singlePictureName == null || isSinglePicture) {
                             // 3. Parse Grafix picture data
                             Picture picture = Parse.ParseDataFile(picturesFilePath, spicture);
                             // A drawing that parses to null produces no file and no message.

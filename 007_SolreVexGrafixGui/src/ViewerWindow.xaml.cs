@@ -16,6 +16,7 @@ using System.Windows.Xps.Packaging;
 using System.Xml;
 using SolreVex.Utensils;
 using Cursors = System.Windows.Input.Cursors;
+using File = System.IO.File;
 using MessageBox = System.Windows.MessageBox;
 using Path = System.IO.Path;
 
@@ -395,6 +396,8 @@ namespace SolreVex.Grafix.Gui
 
         private int _lastPictureIndex = -1;
 
+        private bool _isReloadingForFailedPicture;
+
         /// <summary>
         /// The index is saved before Reload because Reload clears comboPic, which resets its
         /// selection. It is set back to -1 afterwards so that later loads start at the first
@@ -489,11 +492,13 @@ namespace SolreVex.Grafix.Gui
             else
             {
                 // When the selected picture cannot be parsed but names are still listed,
-                // everything is reloaded. If parsing still fails after the reload,
-                // SelectionChanged and Reload can keep calling each other.
-                if (comboPic.Items.Count > 0)
+                // everything is reloaded once. If parsing still fails after the reload, the
+                // picture is left empty.
+                if (comboPic.Items.Count > 0 && !this._isReloadingForFailedPicture)
                 {
+                    this._isReloadingForFailedPicture = true;
                     this.Reload();
+                    this._isReloadingForFailedPicture = false;
                 }
             }
         }
