@@ -16,6 +16,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using SolreVex.Utensils;
 using SolreVex.DebugReceiver;
+using Directory = System.IO.Directory;
 
 namespace SolreVex.Report
 {

@@ -276,7 +276,7 @@ namespace SolreVex.Report.Docx
         }
 
         // Appends a paragraph holding a single page break.
-        public static void AppendPageBreakParagraph(OpenXmlElement docxElement)
+        public static void AppendPageBreakParagraph(this OpenXmlElement docxElement)
         {
             var breakElement = new DWw.Break()
             {

@@ -13,6 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using Style = DocumentFormat.OpenXml.Wordprocessing.Style;
+using DocumentFormat.OpenXml;
 
 namespace SolreVex.Report.Docx
 {
@@ -399,20 +400,20 @@ namespace SolreVex.Report.Docx
 			//---set page size & margin---
 			PageSize ps = new PageSize()
 			{
-				Width = (uint)(reportPageConfig.PageSize.Width * Constants.DocxFactorFromDIPToTwip),
-				Height = (uint)(reportPageConfig.PageSize.Height * Constants.DocxFactorFromDIPToTwip)
+				Width = (uint)(reportPageConfig.PageSize.Width * Constants.UNIT_DXA_PER_WPFUNIT),
+				Height = (uint)(reportPageConfig.PageSize.Height * Constants.UNIT_DXA_PER_WPFUNIT)
 			};
 
 			// Top and Bottom are signed in the schema while Right and Left are unsigned, hence the
 			// different casts; negative left or right margins would wrap.
 			PageMargin pMargin = new PageMargin()
 			{
-				Top = (int)(reportPageConfig.Margins.Top * Constants.DocxFactorFromDIPToTwip),
-				Right = (uint)(reportPageConfig.Margins.Right * Constants.DocxFactorFromDIPToTwip),
-				Bottom = (int)(reportPageConfig.Margins.Bottom * Constants.DocxFactorFromDIPToTwip),
-				Left = (uint)(reportPageConfig.Margins.Left * Constants.DocxFactorFromDIPToTwip),
-				Header = (uint)(reportPageConfig.Margins.Top * Constants.DocxFactorFromDIPToTwip),
-				Footer = (uint)(reportPageConfig.Margins.Bottom * Constants.DocxFactorFromDIPToTwip)
+				Top = (int)(reportPageConfig.Margins.Top * Constants.UNIT_DXA_PER_WPFUNIT),
+				Right = (uint)(reportPageConfig.Margins.Right * Constants.UNIT_DXA_PER_WPFUNIT),
+				Bottom = (int)(reportPageConfig.Margins.Bottom * Constants.UNIT_DXA_PER_WPFUNIT),
+				Left = (uint)(reportPageConfig.Margins.Left * Constants.UNIT_DXA_PER_WPFUNIT),
+				Header = (uint)(reportPageConfig.Margins.Top * Constants.UNIT_DXA_PER_WPFUNIT),
+				Footer = (uint)(reportPageConfig.Margins.Bottom * Constants.UNIT_DXA_PER_WPFUNIT)
 			};
 
 			spHeaderFooter.Append(ps);
@@ -449,7 +450,7 @@ namespace SolreVex.Report.Docx
 		{
 			// Each layout container appends its elements to the body in configured order, sharing
 			// one root data iterator.
-			var rootIterator = Facility.CreateRootDataIterator(App.DataModel.Configuration.DataFileRootIterator);
+			var rootIterator = Utils.Facility.CreateRootDataIterator(App.DataModel.Configuration.DataFileRootIterator);
 			foreach (var container in App.DataModel.Configuration.LayoutContainers)
 				container.GenerateDocxElement(wBody, rootIterator);
 		}

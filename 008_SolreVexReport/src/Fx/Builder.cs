@@ -432,7 +432,7 @@ namespace SolreVex.Report.Fx
                                             };
             // Only ReplacingPage removes header, footer and border. The watermark is removed in
             // every mode.
-            if(insertMode == RefAddingMode.ReplacingPage)
+            if(insertMode == RefAddingMode.Replace)
             {
               page.Header = null;
               page.Footer = null;

@@ -1,5 +1,4 @@
 using System.Windows;
-using SolreVex.Report.Vector;
 using System.Windows.Controls;
 using SolreVex.Report.LayoutElements;
 using System.Windows.Interop;

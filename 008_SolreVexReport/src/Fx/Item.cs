@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Documents;
 using System.Windows;
 using System.Windows.Media;
-using SolreVex.Report.Entities;
 using System.Windows.Controls;
 
 namespace SolreVex.Report.Fx

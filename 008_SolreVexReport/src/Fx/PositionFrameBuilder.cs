@@ -1,7 +1,6 @@
 using System.Windows;
 
 using SolreVex.Report.Fx;
-using SolreVex.Report.Report;
 
 namespace SolreVex.Report.Fx
 {

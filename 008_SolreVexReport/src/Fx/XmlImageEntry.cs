@@ -118,7 +118,7 @@ namespace SolreVex.Report.Fx
             try
             {
                 double height;
-                Tools.DrawPicture(grafixPic, canvas, out height);
+                SolreVex.Grafix.Tools.DrawPicture(grafixPic, canvas, out height);
             }
             catch (Exception exc)
             {
@@ -131,12 +131,12 @@ namespace SolreVex.Report.Fx
                 //
                 canvas = new Canvas();
                 Size errorImageSize = this.GetDefaultErrorImageSizeInCm();
-                grafixPic = Tools.MakeErrorFigure(appException.DecodedMessage, PictureName, errorImageSize);
+                grafixPic = SolreVex.Grafix.Tools.MakeErrorFigure(appException.DecodedMessage, PictureName, errorImageSize);
                 // If no error figure can be made, the fresh canvas stays empty.
                 if (grafixPic != null)
                 {
                     double help;
-                    Tools.DrawPicture(grafixPic, canvas, out help);
+                    SolreVex.Grafix.Tools.DrawPicture(grafixPic, canvas, out help);
                 }
             }
             // Scales uniformly so the drawn canvas fits ImageSize; as a LayoutTransform, the scale
@@ -224,7 +224,7 @@ namespace SolreVex.Report.Fx
             Size size = ImageSize;
             var drawingVisual = new DrawingVisual();
             var dc = drawingVisual.RenderOpen();
-            DrawTo(dc, Tools.GetPixelsPerDip(drawingVisual));
+            DrawTo(dc, SolreVex.Grafix.Tools.GetPixelsPerDip(drawingVisual));
             dc.Close();
             cv.Children.Add(drawingVisual);
         }
@@ -281,7 +281,7 @@ namespace SolreVex.Report.Fx
             {
                 return null;
             }
-            double ppdip = Tools.GetPixelsPerDip(Canvas);
+            double ppdip = SolreVex.Grafix.Tools.GetPixelsPerDip(Canvas);
             var drawing = this.DrawPicture(grafixPic, ppdip);
             if (drawing.CanFreeze)
             {
@@ -339,7 +339,7 @@ namespace SolreVex.Report.Fx
                 try
                 {
                     Size errorImageSize = this.GetDefaultErrorImageSizeInCm();
-                    Picture grafixErrPic = Tools.MakeErrorFigure(appException.DecodedMessage, PictureName, errorImageSize);
+                    Picture grafixErrPic = SolreVex.Grafix.Tools.MakeErrorFigure(appException.DecodedMessage, PictureName, errorImageSize);
                     if (grafixErrPic != null)
                     {
                         grafixPic = grafixErrPic;
@@ -376,7 +376,7 @@ namespace SolreVex.Report.Fx
             try
             {
                 double h;
-                result = Tools.DrawPic(grafixPic, pixelsPerDip, out h);
+                result = SolreVex.Grafix.Tools.DrawPic(grafixPic, pixelsPerDip, out h);
             }
             catch (Exception exc)
             {
@@ -389,11 +389,11 @@ namespace SolreVex.Report.Fx
                 // 2) drawing.
                 //
                 Size errorImageSize = this.GetDefaultErrorImageSizeInCm();
-                grafixPic = Tools.MakeErrorFigure(appException.DecodedMessage, PictureName, errorImageSize);
+                grafixPic = SolreVex.Grafix.Tools.MakeErrorFigure(appException.DecodedMessage, PictureName, errorImageSize);
                 if (grafixPic != null)
                 {
                     double h;
-                    result = Tools.DrawPic(grafixPic, pixelsPerDip, out h);
+                    result = SolreVex.Grafix.Tools.DrawPic(grafixPic, pixelsPerDip, out h);
                 }
             }
             return result;

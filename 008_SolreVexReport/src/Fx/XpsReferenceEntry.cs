@@ -10,6 +10,7 @@ using System.Windows.Xps.Packaging;
 using SolreVex.Report.Output;
 using SolreVex.Report.Utils;
 using SolreVex.Report.LayoutElements;
+using Color = System.Windows.Media.Color;
 
 namespace SolreVex.Report.Fx
 {

@@ -22,6 +22,8 @@ using SolreVex.Report.Xlsx;
 using SolreVex.Utensils;
 using Style = DocumentFormat.OpenXml.Wordprocessing.Style;
 using WordFx = DocumentFormat.OpenXml.Wordprocessing;
+using Facility = SolreVex.Report.Utils.Facility;
+using File = System.IO.File;
 
 namespace SolreVex.Report.LayoutElements
 {

@@ -112,7 +112,7 @@ namespace SolreVex.Report.LayoutElements
         public void GenerateXlsxCell(DocumentFormat.OpenXml.Packaging.WorksheetPart worksheetPart, DocumentFormat.OpenXml.Spreadsheet.Cell cell, DataIterator iter)
         {
             // Append a new line
-            Text.AddContentToCell(worksheetPart, cell, "\r\n");
+            Xlsx.Text.AddContentToCell(worksheetPart, cell, "\r\n");
         }
 
         /// <summary>

@@ -23,6 +23,8 @@ using SolreVex.Report.Xlsx;
 
 using SolreVex.Utensils;
 using SolreVex.Report.Docx;
+using Facility = SolreVex.Report.Utils.Facility;
+using Color = System.Windows.Media.Color;
 
 namespace SolreVex.Report.LayoutElements
 {
@@ -642,7 +644,7 @@ namespace SolreVex.Report.LayoutElements
         /// content getters is used per call, and keepSpecials takes precedence over keepFields. A
         /// BindingContent paragraph whose XPath finds nothing yields an empty string.
         /// </summary>
-        public string GetTextString(XPathNodeIterator iter, bool keepSpecials = false, bool keepFields = false)
+        public string GetTextString(XPathNodeIterator iter = null, bool keepSpecials = false, bool keepFields = false)
         {
             string RawText = String.Empty;
 

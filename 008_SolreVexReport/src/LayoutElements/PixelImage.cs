@@ -284,7 +284,7 @@ namespace SolreVex.Report.LayoutElements
             InlineUIContainer uiContainer = new InlineUIContainer();
             uiContainer.Child = image;
 
-            Paragraph para = new Paragraph();
+            System.Windows.Documents.Paragraph para = new System.Windows.Documents.Paragraph();
             para.Background = new SolidColorBrush(Colors.White);
             para.Inlines.Add(uiContainer);
             if (string.IsNullOrEmpty(base.Style) == false)
@@ -295,7 +295,7 @@ namespace SolreVex.Report.LayoutElements
                 // lookup resolves the style once, when the block is built.
                 if (Flags.UseDynamicStyleResource)
                 {
-                    para.SetResourceReference(Paragraph.StyleProperty, styleKey);
+                    para.SetResourceReference(System.Windows.Documents.Paragraph.StyleProperty, styleKey);
                 }
                 else
                 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Xml;
 
-using SolreVex.Dev.Debug;
 using SolreVex.Utensils;
 using SolreVex.Report.Utils;
 using SolreVex.Report.UserModifications;

@@ -17,6 +17,7 @@ using Paragraph = DocumentFormat.OpenXml.Wordprocessing.Paragraph;
 using Table = DocumentFormat.OpenXml.Wordprocessing.Table;
 using TableProperties = DocumentFormat.OpenXml.Wordprocessing.TableProperties;
 using TableStyle = DocumentFormat.OpenXml.Wordprocessing.TableStyle;
+using Facility = SolreVex.Report.Utils.Facility;
 
 namespace SolreVex.Report.LayoutElements
 {
@@ -362,7 +363,7 @@ namespace SolreVex.Report.LayoutElements
             var tableStyle = App.OutputModule.DocxWriting.Writer.TableStyles.TableStyle;
             if (tableStyle.Padding.Top > 0)
             {
-                Paragraph paragraph_tmp = new Paragraph()
+                DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph_tmp = new DocumentFormat.OpenXml.Wordprocessing.Paragraph()
                 {
                     ParagraphProperties = new ParagraphProperties()
                     {
@@ -377,7 +378,7 @@ namespace SolreVex.Report.LayoutElements
             }
 
             // add normal table
-            Table table = new Table();
+            DocumentFormat.OpenXml.Wordprocessing.Table table = new DocumentFormat.OpenXml.Wordprocessing.Table();
 
             this.TableColumns.GenerateDocxColumns(table);
 
@@ -421,7 +422,7 @@ namespace SolreVex.Report.LayoutElements
 
             if (tableStyle.Padding.Bottom > 0)
             {
-                Paragraph paragraph_tmp = new Paragraph()
+                DocumentFormat.OpenXml.Wordprocessing.Paragraph paragraph_tmp = new DocumentFormat.OpenXml.Wordprocessing.Paragraph()
                 {
                     ParagraphProperties = new ParagraphProperties()
                     {

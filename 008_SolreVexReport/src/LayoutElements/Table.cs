@@ -15,6 +15,8 @@ using SolreVex.Report.Tools;
 using SolreVex.Report.UserModifications;
 using SolreVex.Report.Utils;
 using SolreVex.Report.TableFormat;
+using Color = System.Windows.Media.Color;
+using TableColumn = System.Windows.Documents.TableColumn;
 
 namespace SolreVex.Report.LayoutElements
 {
@@ -182,7 +184,7 @@ namespace SolreVex.Report.LayoutElements
     /// only when addEmptyStringForEmptyNames is true. Example: cells [Paragraph(Text a), Image,
     /// Paragraph(Text b)] give ["a", "", "b"] with true and ["a", "b"] with false.
     /// </summary>
-    public List<string> CollectColumnNames(bool addEmptyStringForEmptyNames)
+    public List<string> CollectColumnNames(bool addEmptyStringForEmptyNames = false)
     {
       List<string> columnNames = new List<string>();
       foreach (var cell in TableRows[0].RowCells)

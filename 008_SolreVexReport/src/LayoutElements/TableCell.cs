@@ -12,6 +12,7 @@ using SolreVex.Report.Tools;
 using SolreVex.Report.TableFormat;
 using SolreVex.Report.Utils;
 using SolreVex.Report.Xlsx;
+using Facility = SolreVex.Report.Utils.Facility;
 
 namespace SolreVex.Report.LayoutElements
 {
@@ -452,7 +453,7 @@ namespace SolreVex.Report.LayoutElements
     /// columnIndex and startRowIndex form the A1-style reference; the cell is appended at once, so
     /// callers must call this in ascending column order within the row.
     /// </summary>
-    public virtual DocumentFormat.OpenXml.Spreadsheet.Cell GenerateXlsxTableCell2(WorksheetPart worksheetPart, DocumentFormat.OpenXml.Spreadsheet.Row xlsxRow, DataIterator iterTable, int startRowIndex, int columnIndex, DocumentFormat.OpenXml.Spreadsheet.CellValues enumCellValues, int? contentIndex)
+    public virtual DocumentFormat.OpenXml.Spreadsheet.Cell GenerateXlsxTableCell2(WorksheetPart worksheetPart, DocumentFormat.OpenXml.Spreadsheet.Row xlsxRow, DataIterator iterTable, int startRowIndex, int columnIndex, DocumentFormat.OpenXml.Spreadsheet.CellValues enumCellValues, int? contentIndex = null)
     {
       // Create a new Cell, and insert the content into it.
       DocumentFormat.OpenXml.Spreadsheet.Cell xlsxTableCell = new DocumentFormat.OpenXml.Spreadsheet.Cell()

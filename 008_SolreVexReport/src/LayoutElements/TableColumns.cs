@@ -12,6 +12,7 @@ using SolreVex.Report.Fx;
 using SolreVex.Report.TableFormat;
 using SolreVex.Report.Tools;
 using SolreVex.Report.Utils;
+using Facility = SolreVex.Report.Utils.Facility;
 
 namespace SolreVex.Report.LayoutElements
 {

@@ -8,6 +8,8 @@ using System.Xml.Linq;
 using SolreVex.Report.Fx;
 using SolreVex.Report.Tools;
 using SolreVex.Report.Utils;
+using Facility = SolreVex.Report.Utils.Facility;
+using Color = System.Windows.Media.Color;
 
 namespace SolreVex.Report.LayoutElements
 {

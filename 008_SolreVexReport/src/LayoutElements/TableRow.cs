@@ -13,6 +13,7 @@ using Helper = SolreVex.Report.Xlsx.Helper;
 using SolreVex.Report.Tools;
 using SolreVex.Utensils;
 using Style = DocumentFormat.OpenXml.Wordprocessing.Style;
+using Facility = SolreVex.Report.Utils.Facility;
 
 namespace SolreVex.Report.LayoutElements
 {

@@ -21,6 +21,8 @@ using X = DocumentFormat.OpenXml.Spreadsheet;
 using A = DocumentFormat.OpenXml.Drawing;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using P = DocumentFormat.OpenXml.Presentation;
+using Facility = SolreVex.Report.Utils.Facility;
+using Color = System.Windows.Media.Color;
 
 namespace SolreVex.Report.LayoutElements
 {

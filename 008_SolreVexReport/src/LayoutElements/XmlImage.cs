@@ -20,6 +20,8 @@ namespace SolreVex.Report.LayoutElements
     using System.Xml;
     using System.Xml.Linq;
     using System.Xml.XPath;
+    using Facility = SolreVex.Report.Utils.Facility;
+    using File = System.IO.File;
 
     /// <summary>XML image</summary>
     internal sealed class XmlImage : Image
@@ -173,7 +175,7 @@ namespace SolreVex.Report.LayoutElements
         {
             XElement xeleXaml = null;
 
-            Paragraph p = new Paragraph(new InlineUIContainer(uieImage));
+            System.Windows.Documents.Paragraph p = new System.Windows.Documents.Paragraph(new InlineUIContainer(uieImage));
 
             {
                 string s = XamlWriter.Save(p); ;
@@ -309,7 +311,7 @@ namespace SolreVex.Report.LayoutElements
         /// <param name="uieImage">XML image object</param>
         private void AppendToBlock(BlockCollection parentBlocks, UIElement uieImage)
         {
-            Paragraph p = new Paragraph(new InlineUIContainer(uieImage));
+            System.Windows.Documents.Paragraph p = new System.Windows.Documents.Paragraph(new InlineUIContainer(uieImage));
 
             if (p != null)
             {

@@ -15,6 +15,7 @@ using SolreVex.Report.Language;
 using SolreVex.Report.PageMaster;
 using SolreVex.Report.Ui;
 using SolreVex.Report.Utils;
+using System.Windows.Documents;
 
 namespace SolreVex.Report.Output
 {

@@ -1,5 +1,4 @@
 using SolreVex.Report.Fx;
-using SolreVex.Report.Start;
 using SolreVex.Report.Ui;
 using SolreVex.Report.Utils;
 using System.Collections.Generic;

@@ -14,7 +14,7 @@ using System.Security;
 using Utils = SolreVex.Report.Utils;
 using System.Windows.Threading;
 using System.IO;
-using SolreVex.Report.Shared;
+using MessageBox = SolreVex.Report.Ui.MessageBox;
 
 namespace SolreVex.Report.Output {
 	partial class Printing {

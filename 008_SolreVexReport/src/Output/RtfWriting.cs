@@ -1,5 +1,4 @@
 using SolreVex.Report.Docx;
-using SolreVex.Report.Start;
 using SolreVex.Report.Tools;
 using SolreVex.Report.Ui;
 using SolreVex.Report.Utils;

@@ -3,7 +3,6 @@ using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
 using SolreVex.Report.Fx;
-using SolreVex.Report.Start;
 using SolreVex.Report.Utils;
 
 namespace SolreVex.Report.Output

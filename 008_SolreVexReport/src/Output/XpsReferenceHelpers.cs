@@ -154,7 +154,7 @@ namespace SolreVex.Report.Output
         {
             double xpsScale = GetMinimalXpsScale(outFixedPage, pageConfig.ContentSize);            
 
-            if (insertMode == LayoutElements.RefAddingMode.Fit) // insertMode == Fit-To-Page
+            if (insertMode == LayoutElements.RefAddingMode.Shrunk) // insertMode == Fit-To-Page
             {
                 // Scale XPS page 1:1 (WxH in mm) to Fit the page,
                 // where not the whole XPS fits to. In other words:

@@ -2,6 +2,7 @@ using SolreVex.Report.LayoutElements;
 
 using System.Collections.Generic;
 using System.Windows.Documents;
+using Section = System.Windows.Documents.Section;
 
 namespace SolreVex.Report.Output {
 	/// <summary>

@@ -17,7 +17,7 @@ using System.IO.Packaging;
 using System.Windows.Threading;
 using SolreVex.Report.LayoutElements;
 using System.Collections.Generic;
-using SolreVex.Report.Shared;
+using MessageBox = SolreVex.Report.Ui.MessageBox;
 
 namespace SolreVex.Report.Output {
 

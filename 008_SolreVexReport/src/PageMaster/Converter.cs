@@ -6,7 +6,6 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Threading;
 using System.Globalization;
-using SolreVex.Report.Resource;
 using SolreVex.Report.Utils;
 
 #endregion Using directives

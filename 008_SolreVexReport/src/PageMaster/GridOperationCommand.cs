@@ -1,4 +1,3 @@
-using SolreVex.Report.Resource;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -19,6 +19,7 @@ namespace SolreVex.Report.PageMaster
   using System.Windows.Shapes;
   using System.Windows.Threading;
   using System.Xml.Linq;
+  using Color = System.Windows.Media.Color;
 
 
 

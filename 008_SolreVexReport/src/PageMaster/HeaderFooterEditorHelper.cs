@@ -16,6 +16,7 @@ using System.Xml.Linq;
 using System.Text;
 using Path = System.IO.Path;
 using Xml = SolreVex.Utensils.Xml;
+using Color = System.Windows.Media.Color;
 
 namespace SolreVex.Report.PageMaster
 {

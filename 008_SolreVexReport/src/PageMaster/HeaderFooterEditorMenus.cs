@@ -15,8 +15,6 @@ using System.Xml.Serialization;
 using System.Drawing;
 using System.Windows.Threading;
 
-using SolreVex.Report.PageMaster.Graphics;
-using SolreVex.Report.Editors;
 
 using SolreVex.Report.WeakEvents;
 

@@ -23,7 +23,6 @@ using System.Xml.Linq;
 using System.Windows.Xps.Packaging;
 using System.Linq;
 
-using SolreVex.Report.GUI;
 using SolreVex.Report.Output;
 using SolreVex.Report.PageMaster.ViewModel;
 using SolreVex.Report.Ui;

@@ -7,11 +7,11 @@ using System.Windows.Media;
 using System.Xml;
 using SolreVex.Report.Output;
 using SolreVex.Report.Utils;
-using SolreVex.Report.XpsSource;
 using SolreVex.Utensils;
 using ImageSource = System.Windows.Media.ImageSource;
 using System.Xml.Linq;
 using System.IO;
+using File = System.IO.File;
 
 namespace SolreVex.Report.PageMaster
 {

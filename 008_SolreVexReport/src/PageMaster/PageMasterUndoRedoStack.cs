@@ -7,7 +7,6 @@ namespace SolreVex.Report.PageMaster
     using System.Windows;
     using System.Windows.Controls;
 
-    using SolreVex.Report.Resource;
 
     /// <summary>
     /// Manages the Undo Redo stacks.

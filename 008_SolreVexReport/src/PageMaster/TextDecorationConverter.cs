@@ -6,6 +6,7 @@ namespace SolreVex.Report.PageMaster
 	using System.Windows;
 	using System.Windows.Data;
 	using SolreVex.Report.Utils;
+	using TextDecoration = SolreVex.Report.Utils.TextDecoration;
 
 	/// <summary>
 	/// Maps a TextDecoration value to its localized display name for one-way binding. Any value

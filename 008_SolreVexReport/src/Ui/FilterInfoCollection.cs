@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using SolreVex.Report.LayoutElements;
-using SolreVex.Report.Ui.AddFilterWindow;
 using SolreVex.Report.UserModifications;
 
 namespace SolreVex.Report.Ui

@@ -429,7 +429,7 @@ namespace SolreVex.Report.Ui
                 Application.Current.TryFindResource("FTBHInfoFailedSearchDownMessage") as string;
 
             if (pormptTitle != null && promptText != null)
-                MessageBox.Show(
+                System.Windows.MessageBox.Show(
                     String.Format(promptText, searchedText),
                     pormptTitle,
                     MessageBoxButton.OK, MessageBoxImage.Information);

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using SolreVex.Report.Utils;
+using Path = System.IO.Path;
 
 namespace SolreVex.Report.Ui
 {

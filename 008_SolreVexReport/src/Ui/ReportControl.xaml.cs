@@ -17,6 +17,9 @@ using SolreVex.Report.UserModifications;
 using SolreVex.Report.Utils;
 using SolreVex.Report.ViewModel;
 using SolreVex.Report.Xlsx;
+using Facility = SolreVex.Report.Utils.Facility;
+using Section = System.Windows.Documents.Section;
+using Table = System.Windows.Documents.Table;
 
 namespace SolreVex.Report.Ui
 {
@@ -554,7 +557,7 @@ namespace SolreVex.Report.Ui
 		/// </summary>
 		void LinkInsertedInfoToBeforeAndAfter(InsertInfoBase insertInfo, InsertInfoNode referenceInfoNode)
 		{
-			if (insertInfo.InsertDirection == InsertDirection.Before)
+			if (insertInfo.InsertDirection == EInsertDirection.Before)
 			{
 				insertInfo.Next = referenceInfoNode;
 				insertInfo.Previous = referenceInfoNode.Previous;

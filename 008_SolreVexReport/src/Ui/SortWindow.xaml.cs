@@ -1,9 +1,6 @@
 using SolreVex.Report.LayoutElements;
 using SolreVex.Report.UndoRedo;
 using SolreVex.Report.UserModifications;
-using SolreVex.Report.Utils.Configs;
-using SolreVex.Report.Utils.Helpers;
-using SolreVex.Report.WinCalbetoFormat;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

@@ -28,7 +28,7 @@ namespace SolreVex.Report.Ui
       {
         System.Windows.Controls.TextBlock hContainer = new System.Windows.Controls.TextBlock();
 
-        System.Windows.Documents.Run[] runs = Utils.Facility.ParseSpecialCharacterAndGenerateRuns(Header);
+        System.Windows.Documents.Run[] runs = Utils.Facility.ParseSpecialCharacterAndGenerateRuns(Header).ToArray();
         foreach (System.Windows.Documents.Run run in runs)
           hContainer.Inlines.Add(run);
         return hContainer;

@@ -1,4 +1,3 @@
-using SolreVex.Report.Resources;
 
 namespace SolreVex.Report.UserModifications
 {

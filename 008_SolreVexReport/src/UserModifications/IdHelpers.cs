@@ -5,7 +5,7 @@ namespace SolreVex.Report.UserModifications
 {
     internal static class IdHelpers
     {
-        public static string NewUserModificationId(InsertInfoBase userInsertInfo)
+        public static string NewUserModificationId(this InsertInfoBase userInsertInfo)
         {
             // The order is zero-padded to a fixed width, so ids with the same random prefix sort
             // by their insert order.

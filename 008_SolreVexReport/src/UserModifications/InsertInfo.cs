@@ -5,6 +5,7 @@ using SolreVex.Report.Ui;
 using SolreVex.Report.Utils;
 using SolreVex.Report.ViewModel;
 using Image = SolreVex.Report.LayoutElements.Image;
+using Text = SolreVex.Report.LayoutElements.Text;
 
 namespace SolreVex.Report.UserModifications
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using SolreVex.Report.Resources;
 
 namespace SolreVex.Report.UserModifications
 {

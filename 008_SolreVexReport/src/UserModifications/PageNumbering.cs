@@ -1,5 +1,4 @@
 using System.Xml;
-using SolreVex.Report.Resources;
 
 namespace SolreVex.Report.UserModifications
 {

@@ -6,7 +6,7 @@ namespace SolreVex.Report.Utils
 {
 	static class Color
 	{
-		static public string ColorToString(RichEditColor color)
+		static public string ColorToString(this RichEditColor color)
 		{
 			return(color.ToString());
 		}

@@ -1054,8 +1054,8 @@ namespace SolreVex.Report.Utils
                     delegate
                     {
                         fxBuilder.HighlightSelectedContainer( App.ReloadState.SelectedXamlIdName
-                                                            , forceChangedToIncludeSelectedContainer: true
-                                                            , scrollToSelectedContainerOutsideView: false );
+                                                            , isReload: true
+                                                            , doPreserveOffset: false );
                     }
                 )        
             );

@@ -480,7 +480,7 @@ namespace SolreVex.Report.Utils
 						};
 						App.LayoutsModule.SetToolTipsEvents( atp );
 
-						if ( tableLayout.TableType == EnumTableType.LongTable )
+						if ( tableLayout.TableType == LayoutElements.TableType.Long )
 						{
 							// A long table is rebuilt from the layout and data iterator and
 							// swapped in at the same position. The tooltip is then reattached to
@@ -627,7 +627,7 @@ namespace SolreVex.Report.Utils
 			return resultText;
 		}
 
-		public static XPathNodeIterator EasyParseXPath(string xPathExpression, XPathNodeIterator iterRtml, bool doTry)
+		public static XPathNodeIterator EasyParseXPath(string xPathExpression, XPathNodeIterator iterRtml, bool doTry = false)
 		{
 			if ( string.IsNullOrEmpty( xPathExpression ) ) return iterRtml;
 
@@ -929,7 +929,7 @@ namespace SolreVex.Report.Utils
 			// I - no special character
 			if ( strOriginText.IndexOf( '#' ) == -1 )
 			{
-				string strParsedText = ParseStringWithUnicode( strOriginText );
+				string strParsedText = SolreVex.Grafix.Tools.ParseStringWithUnicode( strOriginText );
 				listParsedText.Add( new StyledString( strParsedText, StyledString.StyleType.Normal ) );
 			}
 			else
@@ -956,7 +956,7 @@ namespace SolreVex.Report.Utils
 							textAfterSplitHash.Substring( 1, significantCharIndex - 1 ), listParsedText );
 
 						// IV.1.2 - 分离右大括号后的处理
-						string strNormalText = ParseStringWithUnicode(
+						string strNormalText = SolreVex.Grafix.Tools.ParseStringWithUnicode(
 							textAfterSplitHash.Substring( significantCharIndex + 1, textAfterSplitHash.Length - significantCharIndex - 1 ) );
 						listParsedText.Add( new StyledString( strNormalText, StyledString.StyleType.Normal ) );
 
@@ -964,7 +964,7 @@ namespace SolreVex.Report.Utils
 					// IV.2 - 普通字符串仍然按照normal类型存储
 					else
 					{
-						string strParsedText = ParseStringWithUnicode( textAfterSplitHash );
+						string strParsedText = SolreVex.Grafix.Tools.ParseStringWithUnicode( textAfterSplitHash );
 						listParsedText.Add( new StyledString( strParsedText, StyledString.StyleType.Normal ) );
 					}
 				}
@@ -980,20 +980,20 @@ namespace SolreVex.Report.Utils
 			string[] subsets = strOrigin.Split( new char[] { '_', '^' } );
 
 			// 普通文本
-			string strParsedText = ParseStringWithUnicode( subsets[ 0 ] );
+			string strParsedText = SolreVex.Grafix.Tools.ParseStringWithUnicode( subsets[ 0 ] );
 			listParsedText.Add( new StyledString( strParsedText, StyledString.StyleType.Normal ) );
 
 			// 下标
 			if ( subsets.Length > 1 && !string.IsNullOrEmpty( subsets[ 1 ] ) )
 			{
-				string strSubScriptText = ParseStringWithUnicode( subsets[ 1 ] );
+				string strSubScriptText = SolreVex.Grafix.Tools.ParseStringWithUnicode( subsets[ 1 ] );
 				listParsedText.Add( new StyledString( strSubScriptText, StyledString.StyleType.Subscript ) );
 			}
 
 			// 上标
 			if ( subsets.Length > 2 && !string.IsNullOrEmpty( subsets[ 2 ] ) )
 			{
-				string strSuperScriptText = ParseStringWithUnicode( subsets[ 2 ] );
+				string strSuperScriptText = SolreVex.Grafix.Tools.ParseStringWithUnicode( subsets[ 2 ] );
 				listParsedText.Add( new StyledString( strSuperScriptText, StyledString.StyleType.Superscript ) );
 			}
 

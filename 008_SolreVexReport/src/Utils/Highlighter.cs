@@ -77,7 +77,7 @@ namespace SolreVex.Report.Utils
 					float red = background.Color.ScR * highlightBrush.Color.ScR;
 					float green = background.Color.ScG * highlightBrush.Color.ScG;
 					float blue = background.Color.ScB * highlightBrush.Color.ScB;
-					textElement.Background = new SolidColorBrush(Color.FromScRgb(alpha, red, green, blue));
+					textElement.Background = new SolidColorBrush(System.Windows.Media.Color.FromScRgb(alpha, red, green, blue));
 				}
 			}
 		}
@@ -108,7 +108,7 @@ namespace SolreVex.Report.Utils
 						float red = background.Color.ScR / highlightBrush.Color.ScR;
 						float green = background.Color.ScG / highlightBrush.Color.ScG;
 						float blue = background.Color.ScB / highlightBrush.Color.ScB;
-						textElement.Background = new SolidColorBrush(Color.FromScRgb(alpha, red, green, blue));
+						textElement.Background = new SolidColorBrush(System.Windows.Media.Color.FromScRgb(alpha, red, green, blue));
 					}
 				}
 			}

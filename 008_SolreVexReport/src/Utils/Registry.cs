@@ -9,8 +9,9 @@ using Microsoft.Win32;
 using SolreVex.Grafix;
 using SolreVex.Report.Utils;
 using SolreVex.Report.PageMaster;
-using SolreVex.Report.Resources;
 using SolreVex.Utensils;
+using Directory = System.IO.Directory;
+using File = System.IO.File;
 
 namespace SolreVex.Report.Utils
 {
@@ -415,7 +416,7 @@ namespace SolreVex.Report.Utils
         /// </summary>
         public static string GetDefaultRtGrafixConfigurationFile()
         {
-            string grafixConfigFile = Tools.GetDefaultGrafixConfigurationFile();
+            string grafixConfigFile = SolreVex.Grafix.Tools.GetDefaultGrafixConfigurationFile();
             if (!File.Exists(grafixConfigFile))
             {
                 App.DebugInfo(String.Format("Error: Cannot find RtGrafix configuration file \"{0}\"", grafixConfigFile));
@@ -425,7 +426,7 @@ namespace SolreVex.Report.Utils
         }
         public static string GetDefaultRtGrafixConfigurationFileName()
         {
-            var file = Path.GetFileName(Tools.GetDefaultGrafixConfigurationFile());
+            var file = Path.GetFileName(SolreVex.Grafix.Tools.GetDefaultGrafixConfigurationFile());
             return file;
         }
         public static string GetProjectRtGrafixConfigurationFile()

@@ -4,7 +4,6 @@ using SolreVex.Report;
 using SolreVex.Report.Output;
 using System.Xml.XPath;
 using SolreVex.InterProcess;
-using SolreVex.DebugReceiver;
 using System.Windows.Xps.Packaging;
 using System.Windows.Controls;
 

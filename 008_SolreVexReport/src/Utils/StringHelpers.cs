@@ -25,7 +25,7 @@ namespace SolreVex.Report.Utils
         /// <summary>
         /// Reverses only these four references; other entities stay as they are.
         /// </summary>
-        public static string DecodeWhiteEntities(string textWithEntities)
+        public static string DecodeWhiteEntities(this string textWithEntities)
         {
             StringBuilder builder = new StringBuilder(textWithEntities);
 

@@ -9,7 +9,6 @@ using System.Xml.Linq;
 using SolreVex.Report.UserModifications;
 using System.Xml;
 using System.Windows;
-using SolreVex.Report.SerialVisitor;
 using SolreVex.Report.TableFormat;
 
 namespace SolreVex.Report.Utils
@@ -93,13 +92,13 @@ namespace SolreVex.Report.Utils
         /// </summary>
         public static TableFormat.FormatType GetLongTableFormatType(LayoutElements.Table table, bool isZebraPreview)
         {
-            // A null table or any non-Normal table type yields LongTable, even in zebra preview.
+            // A null table or any non-Long table type yields LongTable, even in zebra preview.
             TableFormat.FormatType filteredSortedTableFormatType = TableFormat.FormatType.LongTable;
 
             if (table == null)
                 return filteredSortedTableFormatType;
 
-            if (isZebraPreview && table.TableType == LayoutElements.TableStyles.Normal)
+            if (isZebraPreview && table.TableType == LayoutElements.TableType.Long)
                 filteredSortedTableFormatType = TableFormat.FormatType.ZebraLongTable;
 
             return filteredSortedTableFormatType;
@@ -163,7 +162,7 @@ namespace SolreVex.Report.Utils
 
                     // we only reset the column width in case of normal table. 
                     // In other case, like the RoutineTable, we should keep the original column width.  
-                    if (tableFormatController.Table.TableType == LayoutElements.TableStyles.Normal)
+                    if (tableFormatController.Table.TableType == LayoutElements.TableType.Long)
                     {
                         List<double> columnswidth = new List<double>();
                         columnswidth = tableFormatController.GetColumnsWidth();

@@ -1,6 +1,5 @@
 using System.Xml;
 using System.Xml.Schema;
-using Resources = SolreVex.Report.Resources;
 
 namespace SolreVex.Report.Utils
 {

@@ -6,7 +6,6 @@ using SolreVex.Report.PageMaster;
 using SolreVex.Report.Output;
 using SolreVex.Report.UserModifications;
 using System.Windows;
-using SolreVex.Report.ViewModel.UserModifications.ContainerMergeManager;
 
 namespace SolreVex.Report.ViewModel
 {

@@ -10,6 +10,7 @@ using SolreVex.Report.Output;
 using SolreVex.Report.UserModifications;
 using SolreVex.Report.Utils;
 using SolreVex.Utensils;
+using Section = SolreVex.Report.LayoutElements.Section;
 
 namespace SolreVex.Report.ViewModel
 {

@@ -1,7 +1,6 @@
 using SolreVex.Report.Fx;
 using SolreVex.Report.Ui;
 using SolreVex.Report.Utils;
-using SolreVex.Report.XmlFormat;
 using System;
 using System.Windows;
 

@@ -12,12 +12,11 @@ using System.Xml.XPath;
 using System.Windows.Controls;
 using System.Windows.Controls.Ribbon;
 using System.Windows;
-using SolreVex.Report.Common;
 using System.Windows.Documents;
 using System.Windows.Threading;
 using SolreVex.Report.LayoutElements;
-using SolreVex.Report.Print;
 using SolreVex.Utensils;
+using Section = System.Windows.Documents.Section;
 
 namespace SolreVex.Report.ViewModel
 {

@@ -8,9 +8,9 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 
 using SolreVex.Report.LayoutElements;
-using SolreVex.Report.Explorer.UI;
 using SolreVex.Report.Ui;
 using SolreVex.Report.Utils;
+using Color = DocumentFormat.OpenXml.Spreadsheet.Color;
 
 namespace SolreVex.Report.Xlsx
 {

@@ -135,13 +135,13 @@ namespace SolreVex.Report.Xlsx
 			// each odd index and its text at the next one.
 			List<string> tmp = inputText.SplitAndKeep(new char[] { '_', '^' });
 
-			PlainStringToExcelRun(Facility.ParseStringWithUnicode(tmp[0]), runs);
+			PlainStringToExcelRun(SolreVex.Grafix.Tools.ParseStringWithUnicode(tmp[0]), runs);
 			for (int i = 1; i < tmp.Count; i += 2)
 			{
 				// An empty text after a marker produces no run.
 				if (!string.IsNullOrEmpty(tmp[i + 1]))
 				{
-					string subsetString = Facility.ParseStringWithUnicode(tmp[i + 1]);
+					string subsetString = SolreVex.Grafix.Tools.ParseStringWithUnicode(tmp[i + 1]);
 
 					A.VerticalTextAlignment alignment = 
 						(tmp[i][0] == '_') ? new A.VerticalTextAlignment() { Val = A.VerticalAlignmentRunValues.Subscript } :
@@ -169,7 +169,7 @@ namespace SolreVex.Report.Xlsx
 			// With no '#' there is no markup, so the whole text becomes one plain run.
 			if (specialText.IndexOf('#') == -1)
 			{
-				PlainStringToExcelRun(Facility.ParseStringWithUnicode(specialText), runs);
+				PlainStringToExcelRun(SolreVex.Grafix.Tools.ParseStringWithUnicode(specialText), runs);
 				return;
 			}
 
@@ -186,12 +186,12 @@ namespace SolreVex.Report.Xlsx
 					int tag2 = s.Length - tag1Index - 1;
 					if (tag2 > 0)
 					{
-						PlainStringToExcelRun(Facility.ParseStringWithUnicode(s.Substring(tag1Index + 1, tag2)), runs);
+						PlainStringToExcelRun(SolreVex.Grafix.Tools.ParseStringWithUnicode(s.Substring(tag1Index + 1, tag2)), runs);
 					}
 				}
 				else
 				{
-					PlainStringToExcelRun(Facility.ParseStringWithUnicode(s), runs);
+					PlainStringToExcelRun(SolreVex.Grafix.Tools.ParseStringWithUnicode(s), runs);
 				}
 			}
 		}

@@ -182,14 +182,14 @@ namespace SolreVex.Report.UndoRedo.Methods
         }
 
         /// <summary>
-        /// Next inserts relative to the Next neighbour and the other direction relative to the
+        /// After inserts relative to the Next neighbour and the other direction relative to the
         /// Previous one; returns null when that neighbour is missing, and the caller then adds no
         /// outline node.
         /// </summary>
         protected static OutlineItem GetInsertReferenceNode( InsertInfoBase infoInsertedBase )
         {
             OutlineItem outNodeReference = null;
-            if ( infoInsertedBase.InsertDirection == EInsertDirection.Next )
+            if ( infoInsertedBase.InsertDirection == EInsertDirection.After )
             {
                 if ( infoInsertedBase.Next != null ) // ...InsertedBefore( TargetItem, pageInfoInserting ) -> Enter into the Previous
                 {
@@ -212,7 +212,7 @@ namespace SolreVex.Report.UndoRedo.Methods
             String strReference = "";
             // Unlike the outline lookup, a missing neighbour on the chosen side throws here
             // instead of being skipped.
-            if( infoAddingBase.InsertDirection == EInsertDirection.Next )
+            if( infoAddingBase.InsertDirection == EInsertDirection.After )
             {
                 strReference = infoAddingBase.Next.InsertedId;
             }
@@ -257,7 +257,7 @@ namespace SolreVex.Report.UndoRedo.Methods
 
             // Next places the new block before the reference block, the other direction places it
             // after it.
-            if (eDirection == EInsertDirection.Next)
+            if (eDirection == EInsertDirection.After)
             {
                 sectParent.Blocks.InsertBefore(blockReference, blockInsertedContent);
             }

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using SolreVex.Report.Log;
 using SolreVex.Report.UserModifications;
 using SolreVex.Report.ViewModel;
 using Section = System.Windows.Documents.Section;
