@@ -22,6 +22,7 @@ namespace SolreVex.Report.LayoutElements
     using System.Xml.XPath;
     using Facility = SolreVex.Report.Utils.Facility;
     using File = System.IO.File;
+    using Style = System.Windows.Style;
 
     /// <summary>XML image</summary>
     internal sealed class XmlImage : Image

@@ -292,9 +292,9 @@ namespace SolreVex.Report.PageMaster
         {
             get
             {
-                double marginLeft = this.PageSettingsDatum.MarginLeft;
-                double marginTop = this.PageSettingsDatum.MarginTop;
-                double marginRight = this.PageSettingsDatum.MarginRight;
+                double marginLeft = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.MarginLeft);
+                double marginTop = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.MarginTop);
+                double marginRight = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.MarginRight);
                 
                 return new Thickness(marginLeft, marginTop, marginRight, 2);
             }
@@ -304,9 +304,9 @@ namespace SolreVex.Report.PageMaster
         {
             get
             {
-                double marginLeft = this.PageSettingsDatum.MarginLeft;
-                double marginBottom = this.PageSettingsDatum.MarginBottom;
-                double marginRight = this.PageSettingsDatum.MarginRight;
+                double marginLeft = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.MarginLeft);
+                double marginBottom = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.MarginBottom);
+                double marginRight = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.MarginRight);
 
                 return new Thickness(marginLeft, 2, marginRight, marginBottom);
             }
@@ -319,7 +319,7 @@ namespace SolreVex.Report.PageMaster
             if (type == HeaderFooterType.Header)
             {
                 PageConfig pageConfig = App.DataModel.Configuration.PageConfig;
-                double tempHeaderHeight = this.PageSettingsDatum.HeaderHeight;
+                double tempHeaderHeight = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.HeaderHeight);
                 Thickness tempHeaderPageMargins = this.HeaderTruncatedPageMargins;
                 double tempHeaderWidth = 0;
 
@@ -363,7 +363,7 @@ namespace SolreVex.Report.PageMaster
             else if (type == HeaderFooterType.Footer)
             {
                 PageConfig pageConfig = App.DataModel.Configuration.PageConfig;
-                double tempFooterHeight = this.PageSettingsDatum.FooterHeight;
+                double tempFooterHeight = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.FooterHeight);
                 Thickness tempFooterPageMargins = this.FooterTruncatedPageMargins;
                 double tempFooterWidth = 0;
 
@@ -714,7 +714,7 @@ namespace SolreVex.Report.PageMaster
                     for (int i = 0; i < PageSettingsData.Count; i++)
                     {
                         PageSettings pageSetting = PageSettingsData[i];
-                        resultXml += pageSetting.WritePageSettingData(TableSettingDatas[i]);
+                        resultXml += pageSetting.WritePageSettingData(TableSettingDatas[0]);
                     }
                     xmlChild.InnerXml = resultXml;
 
@@ -727,12 +727,12 @@ namespace SolreVex.Report.PageMaster
 
                 if (xmlChild.Name == "Header")
                 {
-                    xmlChild.InnerXml = HeaderFooterEditorHelper.SaveHeaderFooterWidthHeight(HeadSettingString, PageSettingsDatum.HeaderHeight, PageSettingsDatum.MarginLeft, PageSettingsDatum.MarginRight, portraitRadio.IsChecked.Value, sizeInPx, true, ImagePath, pageMasterFilePath);
+                    xmlChild.InnerXml = HeaderFooterEditorHelper.SaveHeaderFooterWidthHeight(HeadSettingString, ResolutionHelper.RoundMmToPx(PageSettingsDatum.HeaderHeight), HeaderTruncatedPageMargins.Left, HeaderTruncatedPageMargins.Right, portraitRadio.IsChecked.Value, sizeInPx, true, ImagePath, pageMasterFilePath);
                 }
 
                 if (xmlChild.Name == "Footer")
                 {
-                    xmlChild.InnerXml = HeaderFooterEditorHelper.SaveHeaderFooterWidthHeight(FootSettingString, PageSettingsDatum.FooterHeight, PageSettingsDatum.MarginLeft, PageSettingsDatum.MarginRight, portraitRadio.IsChecked.Value, sizeInPx, true, ImagePath, pageMasterFilePath);
+                    xmlChild.InnerXml = HeaderFooterEditorHelper.SaveHeaderFooterWidthHeight(FootSettingString, ResolutionHelper.RoundMmToPx(PageSettingsDatum.FooterHeight), FooterTruncatedPageMargins.Left, FooterTruncatedPageMargins.Right, portraitRadio.IsChecked.Value, sizeInPx, true, ImagePath, pageMasterFilePath);
                 }
             }
 
@@ -1365,7 +1365,7 @@ namespace SolreVex.Report.PageMaster
 
         public void OpenFooterDialog()
         {
-            double footerHeight = this.PageSettingsDatum.FooterHeight;
+            double footerHeight = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.FooterHeight);
             Thickness footerPageMargins = FooterTruncatedPageMargins;
 
             OpenHeaderFooterDialog(footerHeight, footerPageMargins, ref this.footSettingString, HeaderFooterType.Footer);
@@ -1400,7 +1400,7 @@ namespace SolreVex.Report.PageMaster
 
         public void OpenHeaderDialog()
         {
-            double headerHeight = this.PageSettingsDatum.HeaderHeight;
+            double headerHeight = ResolutionHelper.RoundMmToPx(this.PageSettingsDatum.HeaderHeight);
             Thickness headerPageMargins = HeaderTruncatedPageMargins;
 
             OpenHeaderFooterDialog(headerHeight, headerPageMargins, ref this.headSettingString, HeaderFooterType.Header);

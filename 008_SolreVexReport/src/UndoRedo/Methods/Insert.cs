@@ -182,14 +182,14 @@ namespace SolreVex.Report.UndoRedo.Methods
         }
 
         /// <summary>
-        /// After inserts relative to the Next neighbour and the other direction relative to the
+        /// Before inserts relative to the Next neighbour and the other direction relative to the
         /// Previous one; returns null when that neighbour is missing, and the caller then adds no
         /// outline node.
         /// </summary>
         protected static OutlineItem GetInsertReferenceNode( InsertInfoBase infoInsertedBase )
         {
             OutlineItem outNodeReference = null;
-            if ( infoInsertedBase.InsertDirection == EInsertDirection.After )
+            if ( infoInsertedBase.InsertDirection == EInsertDirection.Before )
             {
                 if ( infoInsertedBase.Next != null ) // ...InsertedBefore( TargetItem, pageInfoInserting ) -> Enter into the Previous
                 {
@@ -212,7 +212,7 @@ namespace SolreVex.Report.UndoRedo.Methods
             String strReference = "";
             // Unlike the outline lookup, a missing neighbour on the chosen side throws here
             // instead of being skipped.
-            if( infoAddingBase.InsertDirection == EInsertDirection.After )
+            if( infoAddingBase.InsertDirection == EInsertDirection.Before )
             {
                 strReference = infoAddingBase.Next.InsertedId;
             }
@@ -255,13 +255,13 @@ namespace SolreVex.Report.UndoRedo.Methods
             Block blockReference = LogicalTreeHelper.FindLogicalNode(App.ReportControl.flowDocReader.Document, strReferenceId) as Block;
             Section sectParent = blockReference.Parent as Section;
 
-            // Next places the new block before the reference block, the other direction places it
+            // Before places the new block before the reference block, the other direction places it
             // after it.
-            if (eDirection == EInsertDirection.After)
+            if (eDirection == EInsertDirection.Before)
             {
                 sectParent.Blocks.InsertBefore(blockReference, blockInsertedContent);
             }
-            else // case: eDirection == EInsertDirection.Prior
+            else // case: eDirection == EInsertDirection.After
             {
                 sectParent.Blocks.InsertAfter(blockReference, blockInsertedContent);
             }

@@ -15,6 +15,7 @@ namespace Microsoft.Office.Interop.Word
     [Guid("0002096C-0000-0000-C000-000000000046"), DefaultMember("Item")]
     [TypeIdentifier]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Documents : IEnumerable
     {
         /// <summary>

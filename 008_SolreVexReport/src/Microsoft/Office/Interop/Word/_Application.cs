@@ -12,6 +12,7 @@ namespace Microsoft.Office.Interop.Word
     [ComImport]
     [TypeIdentifier]
     [Guid("00020970-0000-0000-C000-000000000046")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMemberAttribute("Name")]
     public interface _Application
     {

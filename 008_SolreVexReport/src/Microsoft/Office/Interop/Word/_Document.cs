@@ -11,6 +11,7 @@ namespace Microsoft.Office.Interop.Word
     /// Word's type library, because calls are dispatched by these IDs rather than by member name.
     /// </summary>
     [ComImport, Guid("0002096B-0000-0000-C000-000000000046"), TypeIdentifier, DefaultMember("Name")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _Document
     {
         /// <summary>

@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using SolreVex.Report.Utils;
+using Xunit;
+
+namespace Report.Tests
+{
+    /// <summary>
+    /// The text library of the insert-text dialog: TextInsertWindow writes the blocks of its list
+    /// with TextBlocksVault.WriteIntoFile when it closes and reads them back with ReadFile when it
+    /// opens. TextBlocksVault is internal, so it is reached by reflection.
+    /// </summary>
+    public class TextLibraryTests
+    {
+        private static readonly Type Vault = typeof(UserInsertedTextBlock).Assembly.GetType("SolreVex.Report.Utils.TextBlocksVault", true);
+
+        private static object Call(string method, params object[] args)
+        {
+            return Vault.GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+        }
+
+        [Fact]
+        public void BlocksSavedIntoTheLibraryComeBackAsWritten()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                // The empty library as Registry.CreateEmptyTextsVault makes it.
+                File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<UserInsertedTexts />");
+                var blocks = new List<UserInsertedTextBlock>
+                {
+                    new UserInsertedTextBlock { Title = "Note", Content = "Line one\nLine \"two\" & <three>" },
+                    new UserInsertedTextBlock { Title = "Empty", Content = "" },
+                };
+
+                Call("WriteIntoFile", path, blocks);
+                var read = ((IEnumerable)Call("ReadFile", path)).Cast<UserInsertedTextBlock>().ToList();
+
+                Assert.Equal(new[] { "Note", "Empty" }, read.Select(b => b.Title));
+                Assert.Equal(blocks.Select(b => b.Content), read.Select(b => b.Content));
+
+                // Writing again replaces the blocks instead of adding to them.
+                Call("WriteIntoFile", path, blocks.Take(1).ToList());
+                Assert.Single((IEnumerable<UserInsertedTextBlock>)Call("ReadFile", path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
