@@ -209,7 +209,7 @@ namespace SolreVex.Report.LayoutElements
             {
                 // This fallback loads the placeholder directly and without the cache, so a failure
                 // here is not caught and propagates to the caller.
-                imageSource = new BitmapImage(new Uri("/RTreport;component/Images/NoPic_100x100.PNG"));
+                imageSource = new BitmapImage(new Uri("/RTreport;component/Images/NoPic_100x100.PNG", UriKind.Relative));
                 imageSource.CacheOption = BitmapCacheOption.OnLoad;
                 
                 CreateImageBlock(parentBlocks, imageSource, targetWidth, imageWidth, imageHeight);
