@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Xml;
 using System.Xml.Linq;
 using SolreVex.DebugReceiver;
 using SolreVex.Grafix.XamlToEmf;
@@ -83,9 +82,7 @@ namespace SolreVex.Grafix
         /// </summary>
         public static string GetDefaultGrafixConfigurationFile()
         {
-            string location = typeof(Tools).Assembly.Location;
-            string directory = string.IsNullOrEmpty(location) ? AppContext.BaseDirectory : Path.GetDirectoryName(location);
-            return Path.Combine(directory, DefaultConfigurationFileName);
+            return Path.Combine(Path.GetDirectoryName(typeof(Tools).Assembly.Location), DefaultConfigurationFileName);
         }
 
         public static double GetPixelsPerDip(Visual visual)
@@ -247,9 +244,7 @@ namespace SolreVex.Grafix
             // The message is wrapped by hand, about 0.55 em per character, to the lines that fit.
             int charsPerLine = Math.Max(1, (int)((frameWidth - 2 * padding) / (0.55 * textSize)));
             int maxLines = Math.Max(1, (int)((frameHeight - 2 * padding) / lineHeight));
-            // Characters XML cannot hold are left out of the message.
-            string message = new string((msg ?? string.Empty).Where(c => XmlConvert.IsXmlChar(c) || char.IsSurrogate(c)).ToArray());
-            List<string> lines = WrapLines("Error in picture \"" + pictureName + "\":\n" + message, charsPerLine);
+            List<string> lines = WrapLines("Error in picture \"" + pictureName + "\":\n" + msg, charsPerLine);
             if (lines.Count > maxLines)
             {
                 lines = lines.Take(maxLines).ToList();
@@ -269,7 +264,7 @@ namespace SolreVex.Grafix
                 new XElement("rtgrafixdata",
                     new XElement("pictures",
                         new XElement("picture",
-                            new XAttribute("name", pictureName ?? string.Empty),
+                            new XAttribute("name", pictureName),
                             new XAttribute("width", Number(sizeInCm.Width) + "cm"),
                             new XAttribute("height", Number(sizeInCm.Height) + "cm"),
                             elements))));
@@ -278,7 +273,7 @@ namespace SolreVex.Grafix
             {
                 document.Save(stream);
                 stream.Position = 0;
-                return Parse.ParseDataStream(stream, pictureName ?? string.Empty);
+                return Parse.ParseDataStream(stream, pictureName);
             }
         }
 

@@ -29,10 +29,6 @@ namespace SolreVex.Utensils
 
         private static int IndexOf(string[] args, string flag)
         {
-            if (args == null)
-            {
-                return -1;
-            }
             string sw = "/" + flag;
             return Array.FindIndex(args, a => string.Equals(a, sw, StringComparison.OrdinalIgnoreCase));
         }

@@ -35,8 +35,7 @@ namespace SolreVex.Utensils
         }
 
         /// <summary>
-        /// As SplitAndKeep(text, separators); RemoveEmptyEntries drops the empty text items and
-        /// TrimEntries trims the text items.
+        /// As SplitAndKeep(text, separators); RemoveEmptyEntries drops the empty text items.
         /// </summary>
         public static List<string> SplitAndKeep(string text, char[] separators, StringSplitOptions options)
         {
@@ -55,10 +54,6 @@ namespace SolreVex.Utensils
 
         private static void AddItem(List<string> items, string item, StringSplitOptions options)
         {
-            if ((options & StringSplitOptions.TrimEntries) != 0)
-            {
-                item = item.Trim();
-            }
             if ((options & StringSplitOptions.RemoveEmptyEntries) != 0 && item.Length == 0)
             {
                 return;

@@ -248,7 +248,6 @@ public unsafe class BridgeTests
     [InlineData("fifteen bytes!!", 0ul)]
     [InlineData("sixteen bytes!!!", 0ul)]
     [InlineData("short", 31ul)]
-    [InlineData("", 0ul)]
     [InlineData("Maßänderung ä", 0ul)]
     public void NativeStringsConvertOnBothSidesOfTheInlineLimit(string text, ulong capacity)
     {

@@ -142,12 +142,9 @@ namespace SolreVex.Grafix.XamlToEmf
                 Pen pen = drawing.Pen;
                 if (pen != null && pen.Brush != null && pen.Thickness > 0 && strokePath.PointCount > 0)
                 {
-                    using (D.Pen gdiPen = pen.ToGdiPlus(bounds, opacity, pixelsPerUnit))
+                    using (D.Pen gdiPen = pen.ToGdiPlus(opacity))
                     {
-                        if (gdiPen != null)
-                        {
-                            graphics.DrawPath(gdiPen, strokePath);
-                        }
+                        graphics.DrawPath(gdiPen, strokePath);
                     }
                 }
             }

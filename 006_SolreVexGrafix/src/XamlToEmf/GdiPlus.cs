@@ -31,9 +31,9 @@ namespace SolreVex.Grafix.XamlToEmf
         }
 
         /// <summary>
-        /// Solid brushes become solid brushes; image and drawing brushes become texture brushes
-        /// whose tile is rendered at pixelsPerUnit bitmap pixels per unit of the brush (at least 1).
-        /// Relative viewports refer to bounds. Other brushes give null.
+        /// Solid brushes become solid brushes; image brushes become texture brushes whose tile is
+        /// rendered at pixelsPerUnit bitmap pixels per unit of the brush (at least 1). Relative
+        /// viewports refer to bounds. Other brushes give null.
         /// </summary>
         public static D.Brush ToGdiPlus(this Brush brush, Rect bounds, double opacity = 1.0, double pixelsPerUnit = 1.0)
         {
@@ -42,29 +42,17 @@ namespace SolreVex.Grafix.XamlToEmf
             {
                 return new D.SolidBrush(solid.Color.ToGdiPlus(opacity));
             }
-            if (brush is TileBrush tile)
+            if (brush is ImageBrush image)
             {
-                return ToTextureBrush(tile, bounds, opacity, pixelsPerUnit);
+                return ToTextureBrush(image, bounds, opacity, pixelsPerUnit);
             }
             return null;
         }
 
-        public static D.Pen ToGdiPlus(this Pen pen, Rect bounds, double opacity, double pixelsPerUnit)
+        public static D.Pen ToGdiPlus(this Pen pen, double opacity)
         {
-            D.Pen result;
-            if (pen.Brush is SolidColorBrush solid)
-            {
-                result = new D.Pen(solid.Color.ToGdiPlus(opacity * solid.Opacity), (float)pen.Thickness);
-            }
-            else
-            {
-                D.Brush brush = pen.Brush.ToGdiPlus(bounds, opacity, pixelsPerUnit);
-                if (brush == null)
-                {
-                    return null;
-                }
-                result = new D.Pen(brush, (float)pen.Thickness);
-            }
+            var solid = (SolidColorBrush)pen.Brush;
+            var result = new D.Pen(solid.Color.ToGdiPlus(opacity * solid.Opacity), (float)pen.Thickness);
 
             result.StartCap = ToLineCap(pen.StartLineCap);
             result.EndCap = ToLineCap(pen.EndLineCap);
@@ -78,11 +66,10 @@ namespace SolreVex.Grafix.XamlToEmf
                 // Both measure dashes in pen widths. A square WPF cap adds half a width at each end
                 // of every dash, which GDI+ dash caps cannot do, so it is added to the dashes.
                 bool square = pen.DashCap == PenLineCap.Square;
-                int count = dashStyle.Dashes.Count % 2 == 0 ? dashStyle.Dashes.Count : 2 * dashStyle.Dashes.Count;
-                var pattern = new float[count];
-                for (int i = 0; i < count; i++)
+                var pattern = new float[dashStyle.Dashes.Count];
+                for (int i = 0; i < pattern.Length; i++)
                 {
-                    double dash = dashStyle.Dashes[i % dashStyle.Dashes.Count] + (square ? (i % 2 == 0 ? 1.0 : -1.0) : 0.0);
+                    double dash = dashStyle.Dashes[i] + (square ? (i % 2 == 0 ? 1.0 : -1.0) : 0.0);
                     pattern[i] = (float)Math.Max(0.01, dash);
                 }
                 result.DashPattern = pattern;
@@ -164,29 +151,13 @@ namespace SolreVex.Grafix.XamlToEmf
         }
 
         /// <summary>
-        /// Renders the tile brush's content once into a bitmap and tiles it like WPF: the viewbox
+        /// Renders the image brush's picture once into a bitmap and tiles it like WPF: the viewbox
         /// is stretched onto the viewport.
         /// </summary>
-        private static D.Brush ToTextureBrush(TileBrush brush, Rect bounds, double opacity, double pixelsPerUnit)
+        private static D.Brush ToTextureBrush(ImageBrush brush, Rect bounds, double opacity, double pixelsPerUnit)
         {
-            Rect contentBounds;
-            Action<DrawingContext> drawContent;
-            if (brush is ImageBrush imageBrush && imageBrush.ImageSource != null)
-            {
-                ImageSource source = imageBrush.ImageSource;
-                contentBounds = new Rect(0, 0, source.Width, source.Height);
-                drawContent = dc => dc.DrawImage(source, contentBounds);
-            }
-            else if (brush is DrawingBrush drawingBrush && drawingBrush.Drawing != null)
-            {
-                Drawing drawing = drawingBrush.Drawing;
-                contentBounds = drawing.Bounds;
-                drawContent = dc => dc.DrawDrawing(drawing);
-            }
-            else
-            {
-                return null;
-            }
+            ImageSource source = brush.ImageSource;
+            var contentBounds = new Rect(0, 0, source.Width, source.Height);
             if (contentBounds.IsEmpty)
             {
                 return null;
@@ -211,7 +182,7 @@ namespace SolreVex.Grafix.XamlToEmf
                 map.Scale(pixelWidth / viewbox.Width, pixelHeight / viewbox.Height);
                 dc.PushOpacity(Math.Max(0.0, Math.Min(1.0, opacity)));
                 dc.PushTransform(new MatrixTransform(map));
-                drawContent(dc);
+                dc.DrawImage(source, contentBounds);
                 dc.Pop();
                 dc.Pop();
             }
@@ -219,13 +190,8 @@ namespace SolreVex.Grafix.XamlToEmf
             target.Render(visual);
 
             var textureBrush = new D.TextureBrush(ToBitmap(target), ToWrapMode(brush.TileMode));
-            var transform = new D2.Matrix((float)(viewport.Width / pixelWidth), 0f, 0f, (float)(viewport.Height / pixelHeight),
+            textureBrush.Transform = new D2.Matrix((float)(viewport.Width / pixelWidth), 0f, 0f, (float)(viewport.Height / pixelHeight),
                 (float)viewport.X, (float)viewport.Y);
-            if (brush.Transform != null && !brush.Transform.Value.IsIdentity)
-            {
-                transform.Multiply(brush.Transform.Value.ToGdiPlus(), D2.MatrixOrder.Append);
-            }
-            textureBrush.Transform = transform;
             return textureBrush;
         }
 
