@@ -31,17 +31,11 @@ namespace SolreVex.Report.Docx
         }
 
         /// <summary>
-        /// Encodes the bitmap in the given format (PNG for formats WPF cannot encode) into a new
-        /// image part of the parent.
+        /// Encodes the bitmap in the given format into a new image part of the parent.
         /// </summary>
         public static void InsertPixelImagePart(OpenXmlPart parent, string relationshipId, BitmapSource image, ImagePartType imageType)
         {
             BitmapEncoder encoder = Images.CreateImageEncoder(ExtensionOf(imageType));
-            if (encoder == null)
-            {
-                imageType = ImagePartType.Png;
-                encoder = new PngBitmapEncoder();
-            }
             encoder.Frames.Add(BitmapFrame.Create(image));
             using (var stream = new MemoryStream())
             {
@@ -52,30 +46,15 @@ namespace SolreVex.Report.Docx
         }
 
         /// <summary>
-        /// Stores the metafile as EMF; for any other part type it is drawn into a bitmap of the
-        /// given size (pixels) and stored in that format. The metafile cannot be used afterwards.
+        /// Stores the metafile's EMF records in a new image part of the parent. The metafile
+        /// cannot be used afterwards.
         /// </summary>
         public static void InsertVectorImagePart(OpenXmlPart parent, string relationshipId, System.Drawing.Imaging.Metafile metafile, ImagePartType imageType, int imageWidth, int imageHeight)
         {
             using (var stream = new MemoryStream())
             {
-                if (imageType == ImagePartType.Emf)
-                {
-                    byte[] bits = GetEnhancedMetafileBits(metafile);
-                    stream.Write(bits, 0, bits.Length);
-                }
-                else
-                {
-                    using (var bitmap = new System.Drawing.Bitmap(Math.Max(1, imageWidth), Math.Max(1, imageHeight)))
-                    {
-                        using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
-                        {
-                            graphics.Clear(System.Drawing.Color.White);
-                            graphics.DrawImage(metafile, 0, 0, bitmap.Width, bitmap.Height);
-                        }
-                        bitmap.Save(stream, ImageFormatOf(imageType));
-                    }
-                }
+                byte[] bits = GetEnhancedMetafileBits(metafile);
+                stream.Write(bits, 0, bits.Length);
                 stream.Position = 0;
                 AddImagePart(parent, imageType, relationshipId).FeedData(stream);
             }
@@ -144,18 +123,6 @@ namespace SolreVex.Report.Docx
                 case ImagePartType.Tiff: return ".tif";
                 case ImagePartType.Png: return ".png";
                 default: return null;
-            }
-        }
-
-        private static System.Drawing.Imaging.ImageFormat ImageFormatOf(ImagePartType imageType)
-        {
-            switch (imageType)
-            {
-                case ImagePartType.Bmp: return System.Drawing.Imaging.ImageFormat.Bmp;
-                case ImagePartType.Gif: return System.Drawing.Imaging.ImageFormat.Gif;
-                case ImagePartType.Jpeg: return System.Drawing.Imaging.ImageFormat.Jpeg;
-                case ImagePartType.Tiff: return System.Drawing.Imaging.ImageFormat.Tiff;
-                default: return System.Drawing.Imaging.ImageFormat.Png;
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using A = DocumentFormat.OpenXml.Drawing;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -32,7 +31,7 @@ namespace SolreVex.Report.Docx
             get
             {
                 var pageConfig = App.DataModel.Configuration.PageConfig;
-                string rgb = pageConfig.UseHighlightBackground ? ToRgbHex(pageConfig.HighlightBackground, DefaultDark2) : DefaultDark2;
+                string rgb = pageConfig.UseHighlightBackground ? Utils.Color.ExtractRgb(pageConfig.HighlightBackground) : DefaultDark2;
                 return new A.Dark2Color(new A.RgbColorModelHex { Val = rgb });
             }
         }
@@ -42,29 +41,8 @@ namespace SolreVex.Report.Docx
             get
             {
                 var pageConfig = App.DataModel.Configuration.PageConfig;
-                string rgb = pageConfig.UseHighlightForeground ? ToRgbHex(pageConfig.HighlightForeground, DefaultLight2) : DefaultLight2;
+                string rgb = pageConfig.UseHighlightForeground ? Utils.Color.ExtractRgb(pageConfig.HighlightForeground) : DefaultLight2;
                 return new A.Light2Color(new A.RgbColorModelHex { Val = rgb });
-            }
-        }
-
-        /// <summary>
-        /// "RRGGBB" of a WPF colour string ("#AARRGGBB", "#RRGGBB" or a colour name); the alpha is
-        /// dropped. An empty or unreadable string gives the fallback.
-        /// </summary>
-        private static string ToRgbHex(string colorString, string fallback)
-        {
-            if (string.IsNullOrEmpty(colorString))
-            {
-                return fallback;
-            }
-            try
-            {
-                var color = (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(colorString);
-                return string.Format("{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
-            }
-            catch (FormatException)
-            {
-                return fallback;
             }
         }
 

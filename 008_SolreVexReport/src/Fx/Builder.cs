@@ -430,7 +430,7 @@ namespace SolreVex.Report.Fx
                                               InsertMode = insertMode,
                                               LeftTop = page.ContentOrigin
                                             };
-            // Only ReplacingPage removes header, footer and border. The watermark is removed in
+            // Only Replace removes header, footer and border. The watermark is removed in
             // every mode.
             if(insertMode == RefAddingMode.Replace)
             {

@@ -77,24 +77,11 @@ namespace SolreVex.Report.Output
 		}
 
 		/// <summary>
-		/// Opens the file with the program the shell associates with it; a missing file or a
-		/// missing association is only logged.
+		/// Opens the file with the program the shell associates with it.
 		/// </summary>
 		private static void OpenFile(string filePath)
 		{
-			if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath))
-			{
-				App.DebugInfo(string.Format("Error: Cannot open file \"{0}\", it does not exist.", filePath));
-				return;
-			}
-			try
-			{
-				Process.Start(new ProcessStartInfo(filePath) { UseShellExecute = true });
-			}
-			catch (System.ComponentModel.Win32Exception exc)
-			{
-				App.DebugInfo(string.Format("Error: Cannot open file \"{0}\": {1}", filePath, exc.Message));
-			}
+			Process.Start(new ProcessStartInfo(filePath) { UseShellExecute = true });
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace SolreVex.Report.Utils
 
         public DelegateCommand(Action execute, Func<bool> canExecute)
         {
-            this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            this.execute = execute;
             this.canExecute = canExecute;
         }
 
