@@ -13,6 +13,7 @@ namespace Grafix.Tests
         [InlineData(@"a^{b_{c}}{d}\quad", @"Normal(a) Superscript[Normal(b) Subscript(c)] [Normal(d)] Space(\quad)")]
         [InlineData(@"x_\beta\{\foo", @"Normal(x) Subscript[Symbol(\beta)] Symbol(\{) Normal(\foo)")]
         [InlineData(@"a}{b", @"Normal(a) [Normal(b)]")]
+        [InlineData(@"a\not=b \not\subset\notin", @"Normal(a) Symbol(\not=) Normal(b ) Symbol(\not\subset) Symbol(\notin)")]
         public void ReadsMathIntoElements(string math, string expected)
         {
             Assert.Equal(expected, Describe(new Formula(math)));

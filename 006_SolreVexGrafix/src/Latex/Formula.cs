@@ -102,9 +102,24 @@ namespace SolreVex.Grafix.Latex
         /// <summary>
         /// A command is a backslash followed by letters ("\alpha"); a backslash followed by any
         /// other character is a one-character command ("\,", "\{", "\ "). A lone backslash at the
-        /// end stands for itself.
+        /// end stands for itself. A command that, taken with the next character or the next
+        /// command, is a symbol of the table ("\not=", "\not\subset") runs on over it.
         /// </summary>
         private static int FindCommandEnd(string text, int index)
+        {
+            var end = FindSingleCommandEnd(text, index);
+            if (end < text.Length)
+            {
+                var next = text[end] == Constants.Command ? FindSingleCommandEnd(text, end) : end + 1;
+                if (Symbol.IsSymbolCommand(text.Substring(index, next - index)))
+                {
+                    return next;
+                }
+            }
+            return end;
+        }
+
+        private static int FindSingleCommandEnd(string text, int index)
         {
             if (index + 1 >= text.Length)
             {
