@@ -158,6 +158,12 @@ namespace SolreVex.Report
             StatusBarHelpers.SetStatus(AppStatus.Ready);
             CollectGarbage();
             ShowError(e);
+            // A start-up output run (/p) whose report could not be opened ends after the message
+            // with exit code 1, as the StartUp* methods do on their own errors.
+            if (StartupArguments.PrintMode != StartupPrintModes.Normal && !App.LayoutsModule.IsDocumentAssembled)
+            {
+                Environment.Exit(1);
+            }
             // Marking the exception handled keeps the application running after the message.
             e.Handled = true;
         }

@@ -50,8 +50,11 @@ namespace Report.Tests
                     new Borders(new Border()) { Count = 1U },
                     new CellFormats(new CellFormat(), new CellFormat(new Alignment { WrapText = true })) { Count = 2U });
 
-                // A paragraph gets a new cell in a new row; its text goes into the shared strings.
+                // A paragraph gets a new cell in a new row; its text goes into the shared strings
+                // as Xlsx.Text.AddContentToCell (which needs WPF) writes it, after it has asked the
+                // new cell whether it already holds a shared string.
                 Cell paragraphCell = XlsxHelper.CreateCell(worksheetPart);
+                Assert.True(paragraphCell.DataType != CellValues.SharedString);
                 SharedStringTable sharedStrings = XlsxHelper.FindOrCreateSharedStringTable(worksheetPart);
                 sharedStrings.Append(new SharedStringItem(new DocumentFormat.OpenXml.Spreadsheet.Text("Results")));
                 paragraphCell.DataType = CellValues.SharedString;

@@ -947,8 +947,8 @@ namespace SolreVex.Report.Ui
 
 		private void OpenRef(string strID)
 		{
-			// Only reference items whose file exists are opened. With the .NET Framework default
-			// of shell execution, the file opens in its associated application.
+			// Only reference items whose file exists are opened. With shell execution, the file
+			// opens in its associated application.
 			if (!App.DataModel.Document.UserInsertedInfos.ContainsKey(strID))
 				return;
 
@@ -958,6 +958,7 @@ namespace SolreVex.Report.Ui
 
 			Process myProcess = new Process();
 			myProcess.StartInfo.FileName = info.Url;
+			myProcess.StartInfo.UseShellExecute = true;
 			myProcess.StartInfo.CreateNoWindow = true;
 			myProcess.Start();
 		}

@@ -469,6 +469,11 @@ namespace SolreVex.Report.ViewModel
                 {
                     return false;
                 }
+                else if (dialog.Result == Ui.ConfirmSavingDialog.ResultOption.DoNotSave)
+                {
+                    // Answered once: Exit and the close button do not ask again.
+                    this.IsDocumentModified = false;
+                }
             }
 
             return true;

@@ -432,7 +432,7 @@ namespace SolreVex.Report.ViewModel
         {
             if (!File.Exists(dataFilePath) && rootIter == null)
             {
-                throw new EncodedException(3000, EncodedException.DecodeMessage(3000, dataFilePath));
+                throw new EncodedException(3000, EncodedException.DecodeMessage(3000) + "\n\n" + dataFilePath);
             }
 
             string pageMasterPath = isFirstOpen ? string.Empty : App.DataModel.Configuration.PageMasterPath;
@@ -476,6 +476,16 @@ namespace SolreVex.Report.ViewModel
                     IsDocumentAssembled = wasDocumentAssembled;
                     StatusBarHelpers.SetStatus(AppStatus.Ready);
                     throw;
+                }
+                finally
+                {
+                    // The generator sets the boxes only from a mask; a report without one, or the
+                    // restored report, shows its own numbering and mask origin, not the last ones.
+                    var configuration = App.DataModel.Configuration;
+                    App.OriginModule.SetMaskOrigin(configuration.MaskOrigin);
+                    App.PageNumberingModule.SetPageNumberGlobal(configuration.PageNumbering.PageNumberGlobal);
+                    App.PageNumberingModule.SetPageNumberPrefix(configuration.PageNumbering.PageNumberPrefix);
+                    App.PageNumberingModule.SetPageNumberSuffix(configuration.PageNumbering.PageNumberSuffix);
                 }
 
                 // The old report's highlight and undo history do not belong to the new one.
@@ -715,7 +725,7 @@ namespace SolreVex.Report.ViewModel
             App.DataModel.SaveStatus();
             if (!Masks.ValidateMask(maskFilePath))
             {
-                throw new EncodedException(2000, maskFilePath);
+                throw new EncodedException(2000, EncodedException.DecodeMessage(2000) + "\n\n" + maskFilePath);
             }
             ReopenReport(maskFilePath);
         }

@@ -218,11 +218,14 @@ namespace SolreVex.Report.ViewModel
 
         /// <summary>
         /// The Click handler reads the table id from the button's Tag, which
-        /// ReportControl.SetupRibbonButton sets when a table is selected in the outline.
+        /// ReportControl.SetupRibbonButton sets when a table is selected in the outline. The Tag
+        /// keeps the last table, so the button acts only while that table is the selected item.
         /// </summary>
         private static bool TableCanExecute(object buttonTag)
         {
-            return App.ViewModel.DocumentIsReady() && !string.IsNullOrEmpty(buttonTag as string);
+            OutlineItem selectedItem = App.ReportControl.outlineTreeView.SelectedItem as OutlineItem;
+            return App.ViewModel.DocumentIsReady() && !string.IsNullOrEmpty(buttonTag as string)
+                && selectedItem != null && selectedItem.ID == (string)buttonTag;
         }
     }
 }

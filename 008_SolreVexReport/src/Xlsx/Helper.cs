@@ -90,7 +90,7 @@ namespace SolreVex.Report.Xlsx
 			uint rowIndex = (uint)sheetData.Elements<Row>().Count() + 1;
 			var row = new Row { RowIndex = rowIndex };
 			sheetData.Append(row);
-			var cell = new Cell { CellReference = CalculateColumnIndex(0) + rowIndex.ToString(), StyleIndex = 1U };
+			var cell = new Cell { CellReference = CalculateColumnIndex(0) + rowIndex.ToString(), StyleIndex = 1U, DataType = CellValues.String };
 			row.Append(cell);
 			return cell;
 		}
