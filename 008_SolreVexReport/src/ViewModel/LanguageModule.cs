@@ -18,36 +18,28 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                lock (App.ViewModel.LockObject)
+                return App.ViewModel.GetControlData("Select Language", () => new SplitButtonData
                 {
-                    const string key = "Select Language";
-                    if (!App.ViewModel.DataCollection.ContainsKey(key))
+                    LabelIsKey = true,
+                    Label = Register.UsedCulture,
+                    LargeImage = AssemblyUri.CreateRelativeUri("Images/language_globe.png"),
+                    ToolTipTitleIsKey = true,
+                    ToolTipTitle = "MFSelectLanguageToolTip",
+                    ToolTipDescriptionIsKey = true,
+                    ToolTipDescription = "MFSelectLanguageDescription",
+                    KeyTipIsKey = true,
+                    KeyTip = "MFSelectLanguageKeyTip",
+                    // The language is chosen in the drop-down gallery.
+                    Command = new DelegateCommand(App.ViewModel.NoActionExecuted,
+                                                  App.ViewModel.CommandAlwaysCanExecute),
+                    DropDownButtonData =
                     {
-                        App.ViewModel.DataCollection[key] = new SplitButtonData
-                        {
-                            LabelIsKey = true,
-                            Label = Register.UsedCulture,
-                            LargeImage = AssemblyUri.CreateRelativeUri("Images/language_globe.png"),
-                            ToolTipTitleIsKey = true,
-                            ToolTipTitle = "MFSelectLanguageToolTip",
-                            ToolTipDescriptionIsKey = true,
-                            ToolTipDescription = "MFSelectLanguageDescription",
-                            KeyTipIsKey = true,
-                            KeyTip = "MFSelectLanguageKeyTip",
-                            // The language is chosen in the drop-down gallery.
-                            Command = new DelegateCommand(App.ViewModel.NoActionExecuted,
-                                                          App.ViewModel.CommandAlwaysCanExecute),
-                            DropDownButtonData =
-                            {
-                                ToolTipTitleIsKey = true,
-                                ToolTipTitle = "MFSelectLanguageToolTip",
-                                ToolTipDescriptionIsKey = true,
-                                ToolTipDescription = "MFSelectLanguageDescription"
-                            }
-                        };
+                        ToolTipTitleIsKey = true,
+                        ToolTipTitle = "MFSelectLanguageToolTip",
+                        ToolTipDescriptionIsKey = true,
+                        ToolTipDescription = "MFSelectLanguageDescription"
                     }
-                    return App.ViewModel.DataCollection[key];
-                }
+                });
             }
         }
 
@@ -55,36 +47,31 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                lock (App.ViewModel.LockObject)
+                return App.ViewModel.GetControlData("Select Language Gallery", () =>
                 {
-                    const string key = "Select Language Gallery";
-                    if (!App.ViewModel.DataCollection.ContainsKey(key))
+                    string usedCulture = Register.UsedCulture;
+                    GalleryData<StringResource> galleryData = new GalleryData<StringResource>
                     {
-                        string usedCulture = Register.UsedCulture;
-                        GalleryData<StringResource> galleryData = new GalleryData<StringResource>
-                        {
-                            LabelIsKey = true,
-                            Label = usedCulture,
-                            LargeImage = AssemblyUri.CreateRelativeUri("Images/language_globe.png"),
-                            Command = new DelegateCommand(
-                                () =>
+                        LabelIsKey = true,
+                        Label = usedCulture,
+                        LargeImage = AssemblyUri.CreateRelativeUri("Images/language_globe.png"),
+                        Command = new DelegateCommand(
+                            () =>
+                            {
+                                // The gallery has already written the chosen item into
+                                // SelectedItem when it runs the command.
+                                StringResource culture = ((GalleryData<StringResource>)SelectCultureGallery).SelectedItem;
+                                if (culture != null)
                                 {
-                                    // The gallery has already written the chosen item into
-                                    // SelectedItem when it runs the command.
-                                    StringResource culture = ((GalleryData<StringResource>)SelectCultureGallery).SelectedItem;
-                                    if (culture != null)
-                                    {
-                                        SelectCultureExecuted(culture.Key);
-                                    }
-                                },
-                                App.ViewModel.CommandAlwaysCanExecute),
-                        };
-                        galleryData.CategoryDataCollection.Add(PopulatedCultureGallery());
-                        galleryData.SelectedItem = new StringResource(usedCulture);
-                        App.ViewModel.DataCollection[key] = galleryData;
-                    }
-                    return App.ViewModel.DataCollection[key];
-                }
+                                    SelectCultureExecuted(culture.Key);
+                                }
+                            },
+                            App.ViewModel.CommandAlwaysCanExecute),
+                    };
+                    galleryData.CategoryDataCollection.Add(PopulatedCultureGallery());
+                    galleryData.SelectedItem = new StringResource(usedCulture);
+                    return galleryData;
+                });
             }
         }
 

@@ -50,7 +50,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Open Document", () => new ButtonData
+                return App.ViewModel.GetControlData("Open Document", () => new ButtonData
                 {
                     LabelIsKey = true,
                     Label = "MFAMOpen",
@@ -68,7 +68,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("_Open", () => new MenuItemData
+                return App.ViewModel.GetControlData("_Open", () => new MenuItemData
                 {
                     LabelIsKey = true,
                     Label = "MFAMOpen",
@@ -93,7 +93,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("_Save", () => new MenuItemData
+                return App.ViewModel.GetControlData("_Save", () => new MenuItemData
                 {
                     LabelIsKey = true,
                     Label = "MFAMSave",
@@ -118,7 +118,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Reload", () => new ButtonData
+                return App.ViewModel.GetControlData("Reload", () => new ButtonData
                 {
                     LabelIsKey = true,
                     Label = "MFAMReload",
@@ -143,7 +143,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Save Mask To Project Directory", () => MaskItem(
+                return App.ViewModel.GetControlData("Save Mask To Project Directory", () => MaskItem(
                     "MFMaskSaveToProjectDir", "Images/mask_save.png",
                     () => App.DataModel.Document.SaveMaskFile(Masks.MaskInProjectDir),
                     App.ViewModel.DocumentIsReady));
@@ -154,7 +154,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Save Mask To Layouts User Directory", () => MaskItem(
+                return App.ViewModel.GetControlData("Save Mask To Layouts User Directory", () => MaskItem(
                     "MFMaskSaveToLayoutsUserDir", "Images/mask_save.png",
                     () =>
                     {
@@ -169,7 +169,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Save Mask To Layouts Company Directory", () => MaskItem(
+                return App.ViewModel.GetControlData("Save Mask To Layouts Company Directory", () => MaskItem(
                     "MFMaskSaveToLayoutsCompanyDir", "Images/mask_save.png",
                     () =>
                     {
@@ -184,7 +184,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Save Mask To Disk", () => MaskItem(
+                return App.ViewModel.GetControlData("Save Mask To Disk", () => MaskItem(
                     "MFMaskSaveToDisk", "Images/mask_save.png",
                     () =>
                     {
@@ -207,7 +207,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Load Mask From Disk", () => MaskItem(
+                return App.ViewModel.GetControlData("Load Mask From Disk", () => MaskItem(
                     "MFMaskLoadFromDisk", "Images/mask_load.png",
                     () =>
                     {
@@ -229,7 +229,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Load Mask From Layouts User Directory", () => MaskItem(
+                return App.ViewModel.GetControlData("Load Mask From Layouts User Directory", () => MaskItem(
                     "MFMaskLoadFromLayoutsUserDir", "Images/mask_load.png",
                     () => LoadMask(Masks.MaskInLayoutsUserDir),
                     () => App.ViewModel.DocumentIsReady() && File.Exists(Masks.MaskInLayoutsUserDir)));
@@ -240,7 +240,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Load Mask From Layouts Company Directory", () => MaskItem(
+                return App.ViewModel.GetControlData("Load Mask From Layouts Company Directory", () => MaskItem(
                     "MFMaskLoadFromLayoutsCompanyDir", "Images/mask_load.png",
                     () => LoadMask(Masks.MaskInLayoutsCompanyDir),
                     () => App.ViewModel.DocumentIsReady() && File.Exists(Masks.MaskInLayoutsCompanyDir)));
@@ -255,7 +255,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Reset Mask", () => MaskItem(
+                return App.ViewModel.GetControlData("Reset Mask", () => MaskItem(
                     "MFMaskReset", "Images/mask_reset.png",
                     () =>
                     {
@@ -274,7 +274,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Clear Mask And Editing", () => MaskItem(
+                return App.ViewModel.GetControlData("Clear Mask And Editing", () => MaskItem(
                     "MFMaskClear", "Images/mask_reset.png",
                     () =>
                     {
@@ -289,7 +289,7 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                return GetControlData("Clear Recent Documents", () => new ButtonData
+                return App.ViewModel.GetControlData("Clear Recent Documents", () => new ButtonData
                 {
                     LabelIsKey = true,
                     Label = "MFAMClearRecentDocuments",
@@ -304,22 +304,6 @@ namespace SolreVex.Report.ViewModel
                         },
                         () => recentFiles.Count > 0)
                 });
-            }
-        }
-
-        /// <summary>
-        /// Same get-or-create rule as in the other modules: the first call stores the item under
-        /// its key, every later call returns that instance.
-        /// </summary>
-        private static ControlData GetControlData(string key, Func<ControlData> create)
-        {
-            lock (App.ViewModel.LockObject)
-            {
-                if (!App.ViewModel.DataCollection.ContainsKey(key))
-                {
-                    App.ViewModel.DataCollection[key] = create();
-                }
-                return App.ViewModel.DataCollection[key];
             }
         }
 

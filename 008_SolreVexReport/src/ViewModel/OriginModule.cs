@@ -42,29 +42,17 @@ namespace SolreVex.Report.ViewModel
 
         public ControlData PageMasterPath
         {
-            get { return AddToDataCollection("Origin Current Page Master", pageMasterPath); }
+            get { return App.ViewModel.GetControlData("Origin Current Page Master", () => pageMasterPath); }
         }
 
         public ControlData PageMasterOrigin
         {
-            get { return AddToDataCollection("Origin Page Master", pageMasterOrigin); }
+            get { return App.ViewModel.GetControlData("Origin Page Master", () => pageMasterOrigin); }
         }
 
         public ControlData MaskOrigin
         {
-            get { return AddToDataCollection("Origin Mask", maskOrigin); }
-        }
-
-        private static ControlData AddToDataCollection(string key, TextBoxData textBox)
-        {
-            lock (App.ViewModel.LockObject)
-            {
-                if (!App.ViewModel.DataCollection.ContainsKey(key))
-                {
-                    App.ViewModel.DataCollection[key] = textBox;
-                }
-                return App.ViewModel.DataCollection[key];
-            }
+            get { return App.ViewModel.GetControlData("Origin Mask", () => maskOrigin); }
         }
 
         public void SetPageMasterPath(string path)

@@ -57,29 +57,17 @@ namespace SolreVex.Report.ViewModel
 
         public ControlData PageNumberGlobal
         {
-            get { return AddToDataCollection("Page Number Global", pageNumberGlobal); }
+            get { return App.ViewModel.GetControlData("Page Number Global", () => pageNumberGlobal); }
         }
 
         public ControlData PageNumberPrefix
         {
-            get { return AddToDataCollection("Page Number Prefix", pageNumberPrefix); }
+            get { return App.ViewModel.GetControlData("Page Number Prefix", () => pageNumberPrefix); }
         }
 
         public ControlData PageNumberSuffix
         {
-            get { return AddToDataCollection("Page Number Suffix", pageNumberSuffix); }
-        }
-
-        private static ControlData AddToDataCollection(string key, TextBoxData textBox)
-        {
-            lock (App.ViewModel.LockObject)
-            {
-                if (!App.ViewModel.DataCollection.ContainsKey(key))
-                {
-                    App.ViewModel.DataCollection[key] = textBox;
-                }
-                return App.ViewModel.DataCollection[key];
-            }
+            get { return App.ViewModel.GetControlData("Page Number Suffix", () => pageNumberSuffix); }
         }
 
         /// <summary>

@@ -12,28 +12,20 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                lock (App.ViewModel.LockObject)
+                return App.ViewModel.GetControlData("Configure Paths", () => new ButtonData
                 {
-                    const string key = "Configure Paths";
-                    if (!App.ViewModel.DataCollection.ContainsKey(key))
-                    {
-                        App.ViewModel.DataCollection[key] = new ButtonData
-                        {
-                            LabelIsKey = true,
-                            Label = "MFPathConfiguration",
-                            LargeImage = AssemblyUri.CreateRelativeUri("Images/gear.png"),
-                            SmallImage = AssemblyUri.CreateRelativeUri("Images/gear.png"),
-                            ToolTipTitleIsKey = true,
-                            ToolTipTitle = "MFPathConfigurationToolTip",
-                            ToolTipDescriptionIsKey = true,
-                            ToolTipDescription = "MFPathConfigurationDescription",
-                            KeyTipIsKey = true,
-                            KeyTip = "MFPathConfigurationKeyTip",
-                            Command = new DelegateCommand(ConfigurePathsExecuted, App.ViewModel.CommandAlwaysCanExecute),
-                        };
-                    }
-                    return App.ViewModel.DataCollection[key];
-                }
+                    LabelIsKey = true,
+                    Label = "MFPathConfiguration",
+                    LargeImage = AssemblyUri.CreateRelativeUri("Images/gear.png"),
+                    SmallImage = AssemblyUri.CreateRelativeUri("Images/gear.png"),
+                    ToolTipTitleIsKey = true,
+                    ToolTipTitle = "MFPathConfigurationToolTip",
+                    ToolTipDescriptionIsKey = true,
+                    ToolTipDescription = "MFPathConfigurationDescription",
+                    KeyTipIsKey = true,
+                    KeyTip = "MFPathConfigurationKeyTip",
+                    Command = new DelegateCommand(ConfigurePathsExecuted, App.ViewModel.CommandAlwaysCanExecute),
+                });
             }
         }
 

@@ -107,6 +107,22 @@ namespace SolreVex.Report.ViewModel
             get { return _dataCollection; }
         }
 
+        /// <summary>
+        /// The item stored under key; the first call stores what create makes, every later call
+        /// returns that instance.
+        /// </summary>
+        public ControlData GetControlData(string key, Func<ControlData> create)
+        {
+            lock (LockObject)
+            {
+                if (!DataCollection.ContainsKey(key))
+                {
+                    DataCollection[key] = create();
+                }
+                return DataCollection[key];
+            }
+        }
+
         public bool CommandAlwaysCanExecute()
         {
             return true;

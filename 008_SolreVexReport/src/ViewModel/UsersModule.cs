@@ -19,25 +19,17 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                lock (App.ViewModel.LockObject)
+                return App.ViewModel.GetControlData("User Insert Page Break", () => new ButtonData
                 {
-                    const string key = "User Insert Page Break";
-                    if (!App.ViewModel.DataCollection.ContainsKey(key))
-                    {
-                        App.ViewModel.DataCollection[key] = new ButtonData
-                        {
-                            LabelIsKey = true,
-                            Label = "MFUMPageBreak",
-                            LargeImage = AssemblyUri.CreateRelativeUri("Images/user_pagebreak_insert.png"),
-                            ToolTipTitleIsKey = true,
-                            ToolTipTitle = "MFUMPageBreakToolTip",
-                            ToolTipDescriptionIsKey = true,
-                            ToolTipDescription = "MFUMPageBreakDescription",
-                            Command = new DelegateCommand(App.ViewModel.NoActionExecuted, InsertCanExecute),
-                        };
-                    }
-                    return App.ViewModel.DataCollection[key];
-                }
+                    LabelIsKey = true,
+                    Label = "MFUMPageBreak",
+                    LargeImage = AssemblyUri.CreateRelativeUri("Images/user_pagebreak_insert.png"),
+                    ToolTipTitleIsKey = true,
+                    ToolTipTitle = "MFUMPageBreakToolTip",
+                    ToolTipDescriptionIsKey = true,
+                    ToolTipDescription = "MFUMPageBreakDescription",
+                    Command = new DelegateCommand(App.ViewModel.NoActionExecuted, InsertCanExecute),
+                });
             }
         }
 
@@ -99,26 +91,18 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                lock (App.ViewModel.LockObject)
+                return App.ViewModel.GetControlData("User Sort Table", () => new ButtonData
                 {
-                    const string key = "User Sort Table";
-                    if (!App.ViewModel.DataCollection.ContainsKey(key))
-                    {
-                        App.ViewModel.DataCollection[key] = new ButtonData
-                        {
-                            LabelIsKey = true,
-                            Label = "MFUMSortTable",
-                            LargeImage = AssemblyUri.CreateRelativeUri("Images/table_sort.png"),
-                            ToolTipTitleIsKey = true,
-                            ToolTipTitle = "MFUMSortTableToolTip",
-                            ToolTipDescriptionIsKey = true,
-                            ToolTipDescription = "MFUMSortTableDescription",
-                            Command = new DelegateCommand(App.ViewModel.NoActionExecuted,
-                                                          () => TableCanExecute(App.ReportControl.ribbonBtnSortTable.Tag)),
-                        };
-                    }
-                    return App.ViewModel.DataCollection[key];
-                }
+                    LabelIsKey = true,
+                    Label = "MFUMSortTable",
+                    LargeImage = AssemblyUri.CreateRelativeUri("Images/table_sort.png"),
+                    ToolTipTitleIsKey = true,
+                    ToolTipTitle = "MFUMSortTableToolTip",
+                    ToolTipDescriptionIsKey = true,
+                    ToolTipDescription = "MFUMSortTableDescription",
+                    Command = new DelegateCommand(App.ViewModel.NoActionExecuted,
+                                                  () => TableCanExecute(App.ReportControl.ribbonBtnSortTable.Tag)),
+                });
             }
         }
 
@@ -126,26 +110,18 @@ namespace SolreVex.Report.ViewModel
         {
             get
             {
-                lock (App.ViewModel.LockObject)
+                return App.ViewModel.GetControlData("User Filter Table", () => new ButtonData
                 {
-                    const string key = "User Filter Table";
-                    if (!App.ViewModel.DataCollection.ContainsKey(key))
-                    {
-                        App.ViewModel.DataCollection[key] = new ButtonData
-                        {
-                            LabelIsKey = true,
-                            Label = "MFUMFilterTable",
-                            LargeImage = AssemblyUri.CreateRelativeUri("Images/table_filter.png"),
-                            ToolTipTitleIsKey = true,
-                            ToolTipTitle = "MFUMFilterTableToolTip",
-                            ToolTipDescriptionIsKey = true,
-                            ToolTipDescription = "MFUMFilterTableDescription",
-                            Command = new DelegateCommand(App.ViewModel.NoActionExecuted,
-                                                          () => TableCanExecute(App.ReportControl.ribbonBtnFilterTable.Tag)),
-                        };
-                    }
-                    return App.ViewModel.DataCollection[key];
-                }
+                    LabelIsKey = true,
+                    Label = "MFUMFilterTable",
+                    LargeImage = AssemblyUri.CreateRelativeUri("Images/table_filter.png"),
+                    ToolTipTitleIsKey = true,
+                    ToolTipTitle = "MFUMFilterTableToolTip",
+                    ToolTipDescriptionIsKey = true,
+                    ToolTipDescription = "MFUMFilterTableDescription",
+                    Command = new DelegateCommand(App.ViewModel.NoActionExecuted,
+                                                  () => TableCanExecute(App.ReportControl.ribbonBtnFilterTable.Tag)),
+                });
             }
         }
 
@@ -154,50 +130,36 @@ namespace SolreVex.Report.ViewModel
         /// </summary>
         private ControlData InsertSplitButton(string key, string labelKey, string image)
         {
-            lock (App.ViewModel.LockObject)
+            return App.ViewModel.GetControlData(key, () => new SplitButtonData
             {
-                if (!App.ViewModel.DataCollection.ContainsKey(key))
+                LabelIsKey = true,
+                Label = labelKey,
+                LargeImage = AssemblyUri.CreateRelativeUri(image),
+                ToolTipTitleIsKey = true,
+                ToolTipTitle = labelKey + "ToolTip",
+                ToolTipDescriptionIsKey = true,
+                ToolTipDescription = labelKey + "Description",
+                Command = new DelegateCommand(App.ViewModel.NoActionExecuted, InsertCanExecute),
+                DropDownButtonData =
                 {
-                    App.ViewModel.DataCollection[key] = new SplitButtonData
-                    {
-                        LabelIsKey = true,
-                        Label = labelKey,
-                        LargeImage = AssemblyUri.CreateRelativeUri(image),
-                        ToolTipTitleIsKey = true,
-                        ToolTipTitle = labelKey + "ToolTip",
-                        ToolTipDescriptionIsKey = true,
-                        ToolTipDescription = labelKey + "Description",
-                        Command = new DelegateCommand(App.ViewModel.NoActionExecuted, InsertCanExecute),
-                        DropDownButtonData =
-                        {
-                            ToolTipTitleIsKey = true,
-                            ToolTipTitle = labelKey + "ToolTip",
-                            ToolTipDescriptionIsKey = true,
-                            ToolTipDescription = labelKey + "Description",
-                        }
-                    };
+                    ToolTipTitleIsKey = true,
+                    ToolTipTitle = labelKey + "ToolTip",
+                    ToolTipDescriptionIsKey = true,
+                    ToolTipDescription = labelKey + "Description",
                 }
-                return App.ViewModel.DataCollection[key];
-            }
+            });
         }
 
         private ControlData InsertMenuItem(string key, string labelKey, string toolTipKey)
         {
-            lock (App.ViewModel.LockObject)
+            return App.ViewModel.GetControlData(key, () => new MenuItemData
             {
-                if (!App.ViewModel.DataCollection.ContainsKey(key))
-                {
-                    App.ViewModel.DataCollection[key] = new MenuItemData
-                    {
-                        LabelIsKey = true,
-                        Label = labelKey,
-                        ToolTipTitleIsKey = true,
-                        ToolTipTitle = toolTipKey,
-                        Command = new DelegateCommand(App.ViewModel.NoActionExecuted, InsertCanExecute),
-                    };
-                }
-                return App.ViewModel.DataCollection[key];
-            }
+                LabelIsKey = true,
+                Label = labelKey,
+                ToolTipTitleIsKey = true,
+                ToolTipTitle = toolTipKey,
+                Command = new DelegateCommand(App.ViewModel.NoActionExecuted, InsertCanExecute),
+            });
         }
 
         /// <summary>
