@@ -68,17 +68,17 @@ namespace SolreVex.Report.Output
 
         public void ExecutePrinting()
         {
-            if (Printing.CanPrintFx())
-            {
-                ExecutePrintingFx();
-                return;
-            }
-
             var printQueue = DefaultPrintQueue();
             if (printQueue == null)
             {
                 App.DebugInfo("Error: Cannot find the default printer.");
                 throw new EncodedException(6010);
+            }
+
+            if (Printing.CanPrintFx())
+            {
+                ExecutePrintingFx(printQueue);
+                return;
             }
 
             PrePostPrinting.Prepare();
@@ -96,15 +96,8 @@ namespace SolreVex.Report.Output
             this.printing.PrintFile(printDialog, silent);
         }
 
-        private void ExecutePrintingFx()
+        private void ExecutePrintingFx(PrintQueue printQueue)
         {
-            var printQueue = DefaultPrintQueue();
-            if (printQueue == null)
-            {
-                App.DebugInfo("Error: Cannot find the default printer.");
-                throw new EncodedException(6010);
-            }
-
             App.DebugInfo(string.Format("Info: Going to print to default queue \"{0}\"", printQueue.FullName));
 
             Printing.SetPrintTicketPage(printQueue.DefaultPrintTicket);

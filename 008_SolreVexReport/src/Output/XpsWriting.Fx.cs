@@ -37,17 +37,7 @@ namespace SolreVex.Report.Output {
 						CancelMessageBox.Finish();
 						CancelMessageBox = null;
 					}
-					string appDebugInfo;
-					if (e.Cancelled) {
-						appDebugInfo = "Warning: " + (string)Application.Current.TryFindResource("MFPBCanceled");
-					}
-					else if (e.Error != null) {
-						appDebugInfo = "Error: " + (string)Application.Current.TryFindResource("MFPBError");
-					}
-					else {
-						appDebugInfo = "Info: " + (string)Application.Current.TryFindResource("MFPBCompleted");
-					}
-					App.DebugInfo(appDebugInfo);
+					DebugInfoWritingCompleted(e);
 					StatusBarHelpers.SetStatus(AppStatus.Ready);
 					StatusBarHelpers.IncreaseProgressValue(100);
 					if (!e.Cancelled && e.Error == null) {

@@ -107,6 +107,23 @@ namespace SolreVex.Report.Output {
 			}
 		}
 
+		/// <summary>
+		/// Logs how an XPS write ended: cancelled, failed or completed.
+		/// </summary>
+		private static void DebugInfoWritingCompleted(System.Windows.Documents.Serialization.WritingCompletedEventArgs e) {
+			string appDebugInfo = null;
+			if (e.Cancelled) {
+				appDebugInfo = "Warning: " + (string)Application.Current.TryFindResource("MFPBCanceled");
+			}
+			else if (e.Error != null) {
+				appDebugInfo = "Error: " + (string)Application.Current.TryFindResource("MFPBError");
+			}
+			else {
+				appDebugInfo = "Info: " + (string)Application.Current.TryFindResource("MFPBCompleted");
+			}
+			App.DebugInfo(appDebugInfo);
+		}
+
 		private string ChooseXpsPath() {
 			FileInfo proposedFi = Utils.Files.ProposeFileInInputDirectory(".xps");
 			string allFilter = (string)Application.Current.TryFindResource("MFAllFilter");
@@ -144,17 +161,7 @@ namespace SolreVex.Report.Output {
 				// status happens on every path; only success opens the file or the preview.
 				Action<object, System.Windows.Documents.Serialization.WritingCompletedEventArgs> writingCompleted = (sender, e) => {
 
-					string appDebugInfo = null;
-					if (e.Cancelled) {
-						appDebugInfo = "Warning: " + (string)Application.Current.TryFindResource("MFPBCanceled");
-					}
-					else if (e.Error != null) {
-						appDebugInfo = "Error: " + (string)Application.Current.TryFindResource("MFPBError");
-					}
-					else {
-						appDebugInfo = "Info: " + (string)Application.Current.TryFindResource("MFPBCompleted");
-					}
-					App.DebugInfo(appDebugInfo);
+					DebugInfoWritingCompleted(e);
 					paginator.RestoreData();
 					printMergedParam.xpsReferenceMerger.Restore(currentDocument, printMergedParam.xpsReferencesList);
 					App.LayoutsModule.AssignDocumentToReader(currentDocument);
