@@ -31,17 +31,7 @@ namespace SolreVex.Report.Fx
         /// </summary>
         public Rect GetPosition(Page page)
         {
-            Rect position = Rect.Empty;
-            foreach (var entry in Entries)
-            {
-                if (page.Entries.Contains(entry))
-                {
-                    Rect entryPosition = entry.Position;
-                    // Zero-size rects are skipped because they would still stretch the union out
-                    // to their location.
-                    if (!entryPosition.IsEmpty && entryPosition.Width > 0 && entryPosition.Height > 0) position.Union(entryPosition);
-                }
-            }
+            Rect position = Section.GetPosition(Entries, page);
             foreach (var child in Children)
             {
                 Rect levelPosition = child.GetPosition(page);

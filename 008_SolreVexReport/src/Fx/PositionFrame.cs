@@ -27,15 +27,7 @@ namespace SolreVex.Report.Fx
         /// </summary>
         public Rect GetPosition(Page page)
         {
-            Rect position = Rect.Empty;
-            foreach (var entry in Entries)
-            {
-                if (page.Entries.Contains(entry))
-                {
-                    Rect entryPosition = entry.Position;
-                    if (!entryPosition.IsEmpty && entryPosition.Width > 0 && entryPosition.Height > 0) position.Union(entryPosition);
-                }
-            }
+            Rect position = Section.GetPosition(Entries, page);
             foreach (var section in Sections)
             {
                 Rect sectionPosition = section.GetPosition(page);

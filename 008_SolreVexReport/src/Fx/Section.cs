@@ -26,8 +26,17 @@ namespace SolreVex.Report.Fx
         /// </summary>
         public Rect GetPosition(Page page)
         {
+            return GetPosition(Entries, page);
+        }
+
+        /// <summary>
+        /// The union of the given entries that lie on the page, or Rect.Empty; levels and position
+        /// frames start their own union with it.
+        /// </summary>
+        internal static Rect GetPosition(IEnumerable<Entry> entries, Page page)
+        {
             Rect position = Rect.Empty;
-            foreach (var entry in Entries)
+            foreach (var entry in entries)
             {
                 if (page.Entries.Contains(entry))
                 {
