@@ -509,14 +509,11 @@ namespace SolreVex.Report.Utils
                 // A missing part gives null here; reading that null is left to MaskOrigin.Read and
                 // PageNumbering.Read.
                 XmlElement eleOrigin = GetPartInLayoutXmlFile(maskFilePath, "Origin") as XmlElement;
+                // LayoutsModule.OpenReport shows both in the ribbon once the open has ended.
                 App.DataModel.Configuration.MaskOrigin.Read(eleOrigin);
-                App.OriginModule.SetMaskOrigin(App.DataModel.Configuration.MaskOrigin);
 
                 XmlElement elePageNumbering = GetPartInLayoutXmlFile(maskFilePath, "PageNumbering") as XmlElement;
                 App.DataModel.Configuration.PageNumbering.Read(elePageNumbering);
-                App.PageNumberingModule.SetPageNumberGlobal(App.DataModel.Configuration.PageNumbering.PageNumberGlobal);
-                App.PageNumberingModule.SetPageNumberPrefix(App.DataModel.Configuration.PageNumbering.PageNumberPrefix);
-                App.PageNumberingModule.SetPageNumberSuffix(App.DataModel.Configuration.PageNumbering.PageNumberSuffix);
             }
             XmlNode nodeUserModifications = null;
             if (maskFilePath != null)

@@ -463,8 +463,8 @@ namespace SolreVex.Report.ViewModel
                 }
                 finally
                 {
-                    // The generator sets the boxes only from a mask; a report without one, or the
-                    // restored report, shows its own numbering and mask origin, not the last ones.
+                    // Every open, with or without a mask, and a failed one that restores the previous
+                    // report, shows the numbering and mask origin of the report now open.
                     var configuration = App.DataModel.Configuration;
                     App.OriginModule.SetMaskOrigin(configuration.MaskOrigin);
                     App.PageNumberingModule.SetPageNumberGlobal(configuration.PageNumbering.PageNumberGlobal);

@@ -6,8 +6,8 @@ namespace SolreVex.Report.ViewModel
     /// <summary>
     /// Shows, in three read-only ribbon text boxes, the page master file in use, the file the page
     /// master was copied from and the file the mask was copied from. ConfiguresModule passes the
-    /// page master path and origin whenever they change; DocumentGenerator passes the mask origin
-    /// after reading the mask.
+    /// page master path and origin whenever they change; LayoutsModule.OpenReport passes the mask
+    /// origin on each open.
     /// </summary>
     internal class OriginModule
     {

@@ -5,8 +5,8 @@ namespace SolreVex.Report.ViewModel
     /// <summary>
     /// The user's page numbering: global start number, prefix and suffix, edited in three ribbon
     /// text boxes. They fill the "U" placeholders of header and footer (Docx.HeaderFooterParagraph
-    /// and the print paginator). Opening a report with a mask sets them from the mask's
-    /// PageNumbering (DocumentGenerator); saving the mask writes them back
+    /// and the print paginator). Each open sets them from the report's PageNumbering, read from
+    /// its mask if it has one (LayoutsModule.OpenReport); saving the mask writes them back
     /// (DocumentModule.PrepareUserModification). A value the user types marks the document as
     /// modified, so closing offers to save it in the mask.
     /// </summary>
