@@ -248,11 +248,18 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Frees nothing. The block and GCHandle created by the copy constructor are not released here.
+  /// Releases the block and GCHandle created by the copy constructor. An empty or moved-from result
+  /// holds zero and frees nothing.
   /// </summary>
   internal static unsafe void DestroyCurvePartResult(
     FoundationDesignCombinationCurvePartResult* r)
   {
+    FoundationDesignCombinationCurvePartResultWrapper* wrapper = (FoundationDesignCombinationCurvePartResultWrapper*) *(long*) r;
+    if (wrapper != null)
+    {
+      Module1.DestroyCurvePartResultWrapper(wrapper);
+      Module1.delete((void*) wrapper, 8UL);
+    }
   }
 
   internal static unsafe FoundationDesignCombinationCurvePartResult* AssignCurvePartResultTarget(
