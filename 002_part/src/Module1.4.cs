@@ -256,10 +256,18 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The body is empty, so destroying a result neither frees the wrapper nor frees its handle.
+    /// Destroying a result frees the wrapper's handle and then the wrapper itself. A result in the
+    /// default zero state holds nothing and is left as it is.
     /// </summary>
     internal unsafe static void DestroyCurvePartResult(FoundationDesignSuperpositionCurvePartResult* r)
     {
+        long num = *(long*)r;
+        if (num != 0)
+        {
+            Module1.FreeCurvePart((CurvePartHandle2*)num);
+            Module1.delete((void*)num, (ulong)8);
+            *(long*)r = (long)0;
+        }
     }
 
     /// <summary>
