@@ -136,6 +136,8 @@ namespace SolreVex.InterProcess
                     // maxNumberOfIds.
                     int numIds = viewAccessor.ReadInt32(positionNumIds);
                     position = GetPositionOfIndex(numIds);
+                    // Writing the id first means a full memory throws before the count is changed.
+                    viewAccessor.Write(position, id);
                     numIds++;
                     viewAccessor.Write(positionNumIds, numIds);
                 }
