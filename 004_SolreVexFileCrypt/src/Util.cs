@@ -214,7 +214,14 @@ namespace SolreVex.FileCrypt {
 			CryptoStream decryptStream = new CryptoStream(inStream, aes.CreateDecryptor(), CryptoStreamMode.Read);
 
 			//read the header
-			if(decryptStream.Read(headerBytes, 0, headerBytes.Length) < headerBytes.Length || !AreEqual(headerBytes, System.Text.Encoding.UTF8.GetBytes(header))) {
+			bool headerBad;
+			try {
+				headerBad = decryptStream.Read(headerBytes, 0, headerBytes.Length) < headerBytes.Length || !AreEqual(headerBytes, System.Text.Encoding.UTF8.GetBytes(header));
+			} catch {
+				inStream.Close();
+				throw;
+			}
+			if(headerBad) {
 				try {
 					decryptStream.Close(); //the file is corrupted, or the password is wrong
 					return false;
