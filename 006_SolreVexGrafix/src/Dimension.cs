@@ -187,8 +187,10 @@ namespace SolreVex.Grafix {
             };
             if (this.DimType == DimensionType.Elevation) {
                 GeoGroups group = GetElevationPath(sizeFactor, onlyBoundingBox, pixelsPerDip);
-                geoGroup.Lines.Children.Add(group.Lines);
-                geoGroup.Texts.Children.Add(group.Texts);
+                if (group != null) {
+                    geoGroup.Lines.Children.Add(group.Lines);
+                    geoGroup.Texts.Children.Add(group.Texts);
+                }
             } else {
                 geoGroup.Slashes = new GeometryGroup();
                 // A copy, because TransfromDimension may mirror the values and this.Tags must keep
@@ -205,10 +207,12 @@ namespace SolreVex.Grafix {
                 Point end = new Point(Maths.CalculateLength(this.PointStart, this.PointEnd), 0);
 
                 GeoParts geoParts = GetDimensionPath(sizeFactor, onlyBoundingBox, pixelsPerDip, start, end, tags);
-                if (IsShifted) {
-                    ShiftTexts(geoParts, tags, sizeFactor);
+                if (geoParts != null) {
+                    if (IsShifted) {
+                        ShiftTexts(geoParts, tags, sizeFactor);
+                    }
+                    CopyGeoPartsToGroups(geoParts, geoGroup);
                 }
-                CopyGeoPartsToGroups(geoParts, geoGroup);
             }
 
             return geoGroup;
@@ -259,8 +263,8 @@ namespace SolreVex.Grafix {
         }
 
         private GeoGroups GetElevationPath(Double sizeFactor, bool onlyBoundingBox, Double pixelsPerDip) {
-            // Returns null when there are no tags, but GetDimensionGeoGroup then reads group.Lines
-            // right away, so elevation dimensions need at least one tag.
+            // Returns null when there are no tags; GetDimensionGeoGroup then adds nothing for the
+            // elevation.
             if (this.Tags.Count == 0) {
                 return null;
             }
@@ -358,7 +362,7 @@ namespace SolreVex.Grafix {
 
         private Transform TransfromDimension(List<Double> tags) {
             // Null means no transform; with no tags GetDimensionPath returns null as well, and
-            // CopyGeoPartsToGroups would then fail reading from it.
+            // nothing is then copied to the groups.
             if (tags.Count == 0) {
                 return null;
             }
@@ -682,6 +686,9 @@ namespace SolreVex.Grafix {
         }
 
         private void TransformTextAndBand(GeoParts geoParts, int index, Transform trafo) {
+            if (geoParts.Texts[index] == null) {
+                return;
+            }
             geoParts.Texts[index].Text.Transform = trafo;
             if (geoParts.Texts[index].Band != null) {
                 geoParts.Texts[index].Band.Transform = trafo;
@@ -765,7 +772,7 @@ namespace SolreVex.Grafix {
                         }
                     } else { // inner text, determine whether left or right direction has free place (with help of textOffset)
                         int neighborIndex = normalUpDownSign ? i - 1 : i + 1;
-                        int neighborTagCounter = geoParts.Texts[neighborIndex].Span; // 1, if no combined text
+                        int neighborTagCounter = geoParts.Texts[neighborIndex]?.Span ?? 1; // 1, if no combined text
                         int neighborIndexLeft = normalUpDownSign ? spanIndex - neighborTagCounter : spanIndex + tagCounter + neighborTagCounter; // cannot be '-1' here because of the first text case, see above
                         LineGeometry neighborProjectionLineLeft = geoParts.ProjectionLines[neighborIndexLeft];
                         Rect neighborMaxTextOrBandBounds = MaxTextOrBandBounds(geoParts, neighborIndex);
@@ -787,7 +794,7 @@ namespace SolreVex.Grafix {
                         }
 
                         int reverseNeighborIndex = normalUpDownSign ? i + 1 : i - 1;
-                        int reverseNeighborTagCounter = geoParts.Texts[reverseNeighborIndex].Span; // 1, if no combined text
+                        int reverseNeighborTagCounter = geoParts.Texts[reverseNeighborIndex]?.Span ?? 1; // 1, if no combined text
                         int reverseNeighborIndexLeft = normalUpDownSign ? spanIndex + tagCounter + reverseNeighborTagCounter : spanIndex - reverseNeighborTagCounter; // cannot be '-1' here because of the first text case, see above
                         Double rightSpace = geoParts.ProjectionLines[reverseNeighborIndexLeft].Bounds.Left - projectionLineRight.Bounds.Right;
                         Rect reverseNeighborMaxBounds = MaxTextOrBandBounds(geoParts, reverseNeighborIndex);
@@ -867,11 +874,12 @@ namespace SolreVex.Grafix {
                                 lastLeader.Index = null;
                                 lastLeader.Height = leaderHeigth;
                             }
-                            // Right-half slashes are read here, so this path needs DimType Italics
-                            // and the slashes still in place; the hidden ones are removed only
+                            // Right-half slashes are read here when present (Italics), otherwise
+                            // the flat dimension line, which puts the leader foot on it; the
+                            // slashes must still be in place, so the hidden ones are removed only
                             // after the loop.
-                            LineGeometry sl = geoParts.RightSlashes[indexRight];
-                            LineGeometry sr = geoParts.RightSlashes[indexLeft];
+                            LineGeometry sl = geoParts.RightSlashes?[indexRight] ?? geoParts.DimensionLine;
+                            LineGeometry sr = geoParts.RightSlashes?[indexLeft] ?? geoParts.DimensionLine;
                             Double leaderFootHeight = (0.5 * (sl.Bounds.Top + sr.Bounds.Top)) - (0.5 * (sl.Bounds.Bottom + sr.Bounds.Bottom)); // depends on slashes!
 
                             Point leaderBottom = new Point((0.5 * (projectionLineLeft.Bounds.Right + projectionLineRight.Bounds.Left)), 
