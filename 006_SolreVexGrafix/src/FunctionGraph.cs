@@ -270,6 +270,7 @@ namespace SolreVex.Grafix
 
                 var outstack = new Stack<Term>();
                 var opstack = new Stack<string>();
+                bool expectOperand = true;
 
                 foreach (var byToken in tokens)
                 {
@@ -281,23 +282,36 @@ namespace SolreVex.Grafix
                     if (double.TryParse(token, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedNumberValue))
                     {
                         outstack.Push(new Number(parsedNumberValue));
+                        expectOperand = false;
                     }
                     #endregion 数値なら、それを出力スタックに追加
                     #region piなら、数値3.14を出力スタックに追加
                     else if (token == "pi")
                     {
                         outstack.Push(new Number(Math.PI));
+                        expectOperand = false;
                     }
                     #endregion piなら、数値3.14を出力スタックに追加
                     #region xなら、パラメータ表記を出力スタックに追加
                     else if (token == "x")
                     {
                         outstack.Push(new Parameter(token));
+                        expectOperand = false;
                     }
                     #endregion xなら、パラメータ表記を出力スタックに追加
                     #region 括弧以外の関数なら、演算スタックに追加
                     else if (token != "(" && token != ")")
                     {
+                        // A sign where an operand is expected is a prefix operator: "-" becomes
+                        // "neg" and "+" is skipped.
+                        if (expectOperand && (token == "-" || token == "+"))
+                        {
+                            if (token == "-")
+                            {
+                                opstack.Push("neg");
+                            }
+                            continue;
+                        }
                         // This is the shunting-yard step. Operators already stacked are emitted
                         // while they bind tighter than the new token, or bind equally and are
                         // left-associative. "^" is not left-associative, so 2^3^2 groups as
@@ -307,6 +321,7 @@ namespace SolreVex.Grafix
                             Shift(outstack, opstack);
                         }
                         opstack.Push(token);
+                        expectOperand = true;
                     }
                     #endregion 括弧以外の関数なら、演算スタックに追加
                     #region 括弧開始なら、演算スタックに追加
@@ -316,6 +331,7 @@ namespace SolreVex.Grafix
                         // we don't compress (()()) nor ((())) into () and ()
                         // we can just do it, but.. be nice and respect user's definitions
                         opstack.Push(token);
+                        expectOperand = true;
                     }
                     #endregion 括弧開始なら、演算スタックに追加
                     #region 括弧終了なら、先に積んだ演算スタックに追加
@@ -328,6 +344,7 @@ namespace SolreVex.Grafix
                             Shift(outstack, opstack);
                         }
                         opstack.Pop();
+                        expectOperand = false;
                     }
                     #endregion 括弧終了なら、先に積んだ演算スタックに追加
                 }
@@ -348,7 +365,7 @@ namespace SolreVex.Grafix
             {
                 if (op == "+" || op == "-") { return 0; ;}
                 if (op == "*" || op == "/") { return 1; }
-                if (op == "^") { return 2; }
+                if (op == "^" || op == "neg") { return 2; }
                 // Any other token, meaning a function name such as sin, sqrt or an unknown word,
                 // ranks above "^", so it binds tighter than every operator.
                 return 3;
@@ -397,9 +414,9 @@ namespace SolreVex.Grafix
                             binop = (a, b) => b == 0 ? (double?)null : a / b;
                             break;
                         case "^":
-                            // A negative base with an exponent of magnitude below 1 gives null
-                            // instead of NaN.
-                            binop = (a, b) => a < 0 && Math.Abs(b) < 1 ? (double?)null : Math.Pow(a, b);
+                            // A negative base with an exponent of magnitude below 1 or a
+                            // non-integer exponent gives null instead of NaN.
+                            binop = (a, b) => a < 0 && (Math.Abs(b) < 1 || b != Math.Floor(b)) ? (double?)null : Math.Pow(a, b);
                             break;
                     }
                     if (binop != null)
@@ -425,6 +442,7 @@ namespace SolreVex.Grafix
                             unaryop = a => a;
                             break;
                         case "-":
+                        case "neg":
                             unaryop = a => -a;
                             break;
                         case "sin":
