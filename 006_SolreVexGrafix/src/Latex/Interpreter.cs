@@ -44,6 +44,8 @@ namespace SolreVex.Grafix.Latex
                 // The closing dollar is searched from just past the opening one, so "$x$" gives
                 // start 0 and end 2.
                 var dollarInlineMathEnd = dollarInlineMathStart != -1 ? Utility.FindInlineMath(text, dollarInlineMathStart + 1) : -1;
+                if (braceInlineMathEnd <= braceInlineMathStart) braceInlineMathStart = -1;
+                if (dollarInlineMathEnd <= dollarInlineMathStart) dollarInlineMathStart = -1;
 
                 // An opening with no closing after it counts as no math, and the rest of the
                 // string is read as plain text.
