@@ -22,10 +22,13 @@ namespace SolreVex.Grafix.Latex
 
         public static int FindInlineMath(string text, int startIndex)
         {
-            // Only the first "$" is checked; if that one is escaped, -1 is returned even if an
-            // unescaped "$" follows later.
+            // Escaped "$" characters are skipped; -1 is returned when no unescaped "$" follows.
             var index = text.IndexOf("$", startIndex);
-            if (index >= startIndex && CountBackslashesInFrontOfIndex(text, index) % 2 == 0)
+            while (index >= startIndex && CountBackslashesInFrontOfIndex(text, index) % 2 != 0)
+            {
+                index = text.IndexOf("$", index + 1);
+            }
+            if (index >= startIndex)
             {
                 return index;
             }
