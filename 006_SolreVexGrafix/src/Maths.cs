@@ -187,7 +187,7 @@ namespace SolreVex.Grafix
         }
 
         /// <summary>
-        /// Unit normal with its components swapped; for left, (1, 0) gives (0, 1), otherwise (-0,
+        /// Unit normal perpendicular to v; for left, (1, 0) gives (0, -1), otherwise (-0,
         /// 1). A zero vector normalizes to NaN components.
         /// </summary>
         internal static Vector UnitNormal(Vector v, bool left = true)
@@ -197,7 +197,7 @@ namespace SolreVex.Grafix
 
             var temp = result.X;
             result.X = left ? result.Y : -result.Y;
-            result.Y = temp;
+            result.Y = left ? -temp : temp;
             return result;
         }
         #endregion
