@@ -86,7 +86,7 @@ namespace SolreVex.Grafix
 
                 // Scaling by a negative factor reverses order. The raw lower bound then becomes
                 // the scaled upper bound, and the raw upper becomes the scaled lower.
-                if (DirectionY == Direction.Negative)
+                if (DirectionY == Direction.Positive)
                 {
                     if (RangeY.Lower != Double.MinValue) { upper = negSign * RangeY.Lower; }
                     if (RangeY.Upper != Double.MaxValue) { lower = negSign * RangeY.Upper; }
