@@ -83,7 +83,7 @@ namespace SolreVex.Grafix
             Vector direction = endPoint - startPoint;
             double arrowLength = direction.Length;
             // AngleBetween gives degrees, which are converted to radians for the matrix below.
-            double angle = Vector.AngleBetween(direction, new Vector(1, 0)) * Math.PI / 180;
+            double angle = Vector.AngleBetween(new Vector(1, 0), direction) * Math.PI / 180;
             // make a compensation, because the line thickness.
             double arrowAngle = Math.Atan2(lennomial, widthnomial);
             // The stroke of the head outline spreads half the pen width outside the triangle. At
