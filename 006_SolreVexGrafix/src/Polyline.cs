@@ -72,11 +72,15 @@ namespace SolreVex.Grafix
 				var vecLine2 = points[2] - points[1];
 
 				var angle = Math.Abs(Vector.AngleBetween(vecLine1, vecLine2));
-				// Returns with start and end as the caller passed them when an adjacent edge has
+				// Returns with start and end at the vertex itself when an adjacent edge has
 				// zero length.
 				if (Maths.FuzzyCompare(vecLine1.Length, 0) == 0
 				    || Maths.FuzzyCompare(vecLine2.Length, 0) == 0)
+				{
+					start = points[1];
+					end = points[1];
 					return;
+				}
 				if (Maths.FuzzyCompare(angle, 180.0) == 0 ||
 				    Maths.FuzzyCompare(angle, 0.0) == 0)
 				{
