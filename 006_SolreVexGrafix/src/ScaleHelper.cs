@@ -75,14 +75,14 @@ namespace SolreVex.Grafix {
 				if ((contentAlignment & Alignment.Left) != 0) {
 					tX -= contentBounds.Value.Left;
 				} else if ((contentAlignment & Alignment.CentreX) != 0) {
-					tX -= 0.5 * contentBounds.Value.Width;
+					tX -= 0.5 * (contentBounds.Value.Left + contentBounds.Value.Right);
 				} else if ((contentAlignment & Alignment.Right) != 0) {
 					tX -= contentBounds.Value.Right;
 				}
 				if ((contentAlignment & Alignment.Top) != 0) {
 					tY -= contentBounds.Value.Top;
 				} else if ((contentAlignment & Alignment.CentreY) != 0) {
-					tY -= 0.5 * contentBounds.Value.Height;
+					tY -= 0.5 * (contentBounds.Value.Top + contentBounds.Value.Bottom);
 				} else if ((contentAlignment & Alignment.Bottom) != 0) {
 					tY -= contentBounds.Value.Bottom;
 				}
