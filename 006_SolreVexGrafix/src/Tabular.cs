@@ -65,7 +65,7 @@ namespace SolreVex.Grafix
 
         /// <summary>
         /// The last entry of columnPaddings is the default for columns beyond the list. Left comes
-        /// from the first spanned column and Right from the column at columnIndex + columnSpan. A
+        /// from the first spanned column and Right from the last, at columnIndex + columnSpan - 1. A
         /// null list gives zero paddings. An empty list would throw on Last().
         /// </summary>
         public static LeftRight<double> GetColumnPadding(DrawingArgument argument, List<LeftRight<double>> columnPaddings, int columnIndex, int columnSpan)
@@ -80,9 +80,9 @@ namespace SolreVex.Grafix
                     result.Left = argument.SizeFactor.ConvertLength(columnPaddings[columnIndex].Left, LengthUnit.Millimeter);
                 }
                 result.Right = argument.SizeFactor.ConvertLength(defPadding.Right, LengthUnit.Millimeter);
-                if (columnIndex + columnSpan < columnPaddings.Count)
+                if (columnIndex + columnSpan - 1 < columnPaddings.Count)
                 {
-                    result.Right = argument.SizeFactor.ConvertLength(columnPaddings[columnIndex + columnSpan].Right, LengthUnit.Millimeter);
+                    result.Right = argument.SizeFactor.ConvertLength(columnPaddings[columnIndex + columnSpan - 1].Right, LengthUnit.Millimeter);
                 }
             }
             return result;
