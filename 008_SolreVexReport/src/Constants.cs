@@ -519,9 +519,9 @@ namespace SolreVex.Report {
 		public const string RTXA_XPATHEXPRESSION_BINDING_END = "}";
 		public const string RTXA_XPATHEXPRESSION_CONDITIONS_BEGIN = "[";
 		/// <summary>
-		/// This constant is "[", the same as CONDITIONS_BEGIN.
+		/// This constant is "]", which closes the block that CONDITIONS_BEGIN opens.
 		/// </summary>
-		public const string RTXA_XPATHEXPRESSION_CONDITIONS_END = "[";
+		public const string RTXA_XPATHEXPRESSION_CONDITIONS_END = "]";
 		public const string RTXA_XPATHEXPRESSION_SOURCE = "Source=";
 		public const string RTXA_XPATHEXPRESSION_STATICRESOURCE_BEGIN = "{StaticResource ";
 		/// <summary>
