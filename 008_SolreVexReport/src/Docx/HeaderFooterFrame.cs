@@ -150,7 +150,7 @@ namespace SolreVex.Report.Docx
             // borders.
             if (borders.ChildElements.Count > 0)
             {
-                wTable.Append(borders);
+                frameProperties.PrependChild(borders);
             }
             wTable.Append(frameProperties);
         }
