@@ -71,7 +71,7 @@ namespace SolreVex.Report.Docx
             DWw.TableCellProperties wTableCellProps = new DWw.TableCellProperties();
             DWw.VerticalMerge wVertMerge = new DWw.VerticalMerge()
             {
-                Val = DWw.MergedCellValues.Restart
+                Val = DWw.MergedCellValues.Continue
             };
             wTableCellProps.Append(wVertMerge);
 
@@ -87,8 +87,8 @@ namespace SolreVex.Report.Docx
 
             // Generate and append the paragraph
             DWw.Paragraph wParagraph = new DWw.Paragraph();
-            wTableCell.Append(wParagraph);
             wTableCell.Append(wTableCellProps);
+            wTableCell.Append(wParagraph);
             // Decrease RowSpanCount by 1
             listCellInfo[columnIndex].RowSpanCount--;
             return wTableCell;
@@ -270,7 +270,7 @@ namespace SolreVex.Report.Docx
             }
             else
             {
-                wJustification.Val = DWw.JustificationValues.Center;
+                wJustification.Val = DWw.JustificationValues.Both;
             }
             return wJustification;
         }
