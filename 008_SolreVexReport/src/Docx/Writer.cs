@@ -437,11 +437,11 @@ namespace SolreVex.Report.Docx
 
 			DocumentFormat.OpenXml.Wordprocessing.Body body = new DocumentFormat.OpenXml.Wordprocessing.Body();
 
-			// Section properties are appended before the body content, so they come first in the
-			// body, not last.
-			body.Append(GenerateSectionPropertiesForHeaderFooter(headerId, footerId));
-
 			GenerateBodyContent(body);
+
+			// Section properties are appended after the body content, so they come last in the
+			// body.
+			body.Append(GenerateSectionPropertiesForHeaderFooter(headerId, footerId));
 
 			mainDocumentPart.Document.Body = body;
 		}
