@@ -23,7 +23,7 @@ namespace SolreVex.Report.Fx
         {
             // PageRange is one-based and is clamped to existing pages. Example: 10 pages and range
             // 3..20 give indices 2..9, that is 8 pages.
-            _startIndex = System.Math.Min(System.Math.Max(0, pageRange.PageFrom - 1), paginator.PageCount - 1);
+            _startIndex = System.Math.Max(0, System.Math.Min(pageRange.PageFrom - 1, paginator.PageCount - 1));
             _endIndex = System.Math.Max(0, System.Math.Min(pageRange.PageTo - 1, paginator.PageCount - 1));
             _paginator = paginator;
         }
