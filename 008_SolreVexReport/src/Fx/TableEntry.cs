@@ -94,8 +94,8 @@ namespace SolreVex.Report.Fx
 
                         Point cellLT = leftTop;
 
-                        // Starts at int.MaxValue so the first cell met sets the step. If a row has
-                        // no cells, i advances by int.MaxValue and the loop ends for that group.
+                        // Starts at int.MaxValue so the first cell met sets the step. A row that
+                        // places no cell advances by one row.
                         int rowSpan = Int32.MaxValue;
                         double maxCellHeight = 0;
 
@@ -139,7 +139,9 @@ namespace SolreVex.Report.Fx
                             iCell++;
                         }
 
+                        if (rowSpan == Int32.MaxValue) rowSpan = 1;
                         i += rowSpan;
+                        for (int j = 0; j < colCount; j++) colSpanRows[j] = Math.Max(0, colSpanRows[j] - (rowSpan - 1));
                         leftTop.Y += maxCellHeight;
                     }
                 }
@@ -214,14 +216,14 @@ namespace SolreVex.Report.Fx
             List<List<double>> groupRowHeights = DetermineAutoRowHeights();
             UpdateCellHeights(groupRowHeights);
 
-            // A default Rect is an empty rect, so the first Union takes that cell's bounds. The
-            // measured size is the extent of the cells only, with the group origin offset folded
-            // in by the union.
+            // The bounds start as a zero-size rect at the content origin, so the unions grow it
+            // from there. The measured size is the extent of the cells only.
             Rect entryBounds = new Rect();
 
             Point groupLeftTop = new Point();
             groupLeftTop.X += Margin.Left + Padding.Left;
             groupLeftTop.Y += Margin.Top + Padding.Top;
+            entryBounds.Location = groupLeftTop;
 
             for (int iGroup = 0; iGroup < RowGroups.Count; ++iGroup)
             {
@@ -689,7 +691,7 @@ namespace SolreVex.Report.Fx
         /// <summary>
         /// For each group, lists the blocks of rows that must stay together. A block's length is
         /// the largest RowSpan of the block's first row only, so a longer span starting lower down
-        /// is not joined into it. A row with no cells gives 0 and would never advance the loop.
+        /// is not joined into it. A row with no cells forms a block of one row.
         /// </summary>
         private List<List<int>> DetermineRowSpans()
         {
@@ -702,7 +704,7 @@ namespace SolreVex.Report.Fx
                 int i = 0;
                 while (i < groupData.Rows.Count)
                 {
-                    int rowSpan = 0;
+                    int rowSpan = 1;
                     foreach (TableCell tc in groupData.Rows[i].Cells)
                     {
                         rowSpan = Math.Max(rowSpan, tc.RowSpan);
