@@ -69,8 +69,9 @@ namespace SolreVex.Report.Fx
         /// </summary>
         public override Size Measure()
         {
-            return new Size(ImageSize.Width + Margin.Left + Margin.Right,
-                            ImageSize.Height + Margin.Top + Margin.Bottom);
+            var imageSize = ImageSize.IsEmpty ? new Size(0, 0) : ImageSize;
+            return new Size(imageSize.Width + Margin.Left + Margin.Right,
+                            imageSize.Height + Margin.Top + Margin.Bottom);
         }
 
         public override void ResetMeasure()
