@@ -237,6 +237,10 @@ namespace SolreVex.Report.Fx
                 return;
             }
             DrawingGroup drawing = this.DrawPicture(grafixPic, pixelsPerDip);
+            if (drawing == null)
+            {
+                return;
+            }
             // A frozen drawing is read-only; drawings that cannot be frozen are drawn as they are.
             if (drawing.CanFreeze)
             {
@@ -283,6 +287,10 @@ namespace SolreVex.Report.Fx
             }
             double ppdip = SolreVex.Grafix.Tools.GetPixelsPerDip(Canvas);
             var drawing = this.DrawPicture(grafixPic, ppdip);
+            if (drawing == null)
+            {
+                return null;
+            }
             if (drawing.CanFreeze)
             {
                 drawing.Freeze();
