@@ -211,7 +211,7 @@ namespace SolreVex.Report.InterProcess
             {
                 if (proc.Id != System.Diagnostics.Process.GetCurrentProcess().Id)
                 {
-                    AppProcessInfo pi = new AppProcessInfo(proc.Id, false);
+                    using (AppProcessInfo pi = new AppProcessInfo(proc.Id, false))
                     if (pi.ReadPath() == inputFilePath)
                     {
                         procId = proc.Id;
