@@ -386,7 +386,7 @@ namespace SolreVex.Report.LayoutElements
         protected void AddStyle(XElement nodeImage)
         {
             // The Style attribute is added only to elements whose name contains "Paragraph".
-            if (nodeImage.Name.ToString().Contains("Paragraph"))
+            if (nodeImage.Name.ToString().Contains("Paragraph") && Style != null)
                 nodeImage.Add(new XAttribute("Style", Style));
         }
 
@@ -550,7 +550,10 @@ namespace SolreVex.Report.LayoutElements
         {
             XElement xnodeImage = SerializeImageToXElement();
 
-            xnodeImage.Add(new XAttribute("Style", Style));
+            if (Style != null)
+            {
+                xnodeImage.Add(new XAttribute("Style", Style));
+            }
             xnodeImage.Add(new XAttribute("FileName", FileNameXPathExpression));
             xnodeImage.Add(new XAttribute("PageWidthPercent", PageWidthPercent));
 
