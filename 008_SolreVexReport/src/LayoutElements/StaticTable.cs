@@ -177,7 +177,10 @@ namespace SolreVex.Report.LayoutElements
             //Add row container
             XElement nodeRowGroup = new XElement(xamlNs + "TableRowGroup");
             //Style of Row container
-            nodeRowGroup.Add(new XAttribute("Style", RowsStyle));
+            if (RowsStyle != null)
+            {
+                nodeRowGroup.Add(new XAttribute("Style", RowsStyle));
+            }
             foreach (StaticTableRow tableRow in this.TableRows)
             {
                 tableRow.GenerateRow(nodeRowGroup, iterTable);
