@@ -686,35 +686,44 @@ namespace SolreVex.Report.LayoutElements
         if (modification.GroupBys != null)
         {
           UserGroupBys = modification.GroupBys;
-          List<string> columnsNames = this.CollectColumnNames(false);
+          List<string> columnsNames = this.CollectColumnNames(true);
           foreach (TableGroupBy userGroupBy in UserGroupBys)
           {
-            // The position comes from the name list without empty placeholders, and it is used
+            // The position comes from the name list with empty placeholders, and it is used
             // directly as an index into DataInfos.DataInfos.
             int index = columnsNames.IndexOf(userGroupBy.ColumnName);
-            userGroupBy.ColumnKind = DataInfos.DataInfos[index].DataType;
+            if (index >= 0)
+            {
+              userGroupBy.ColumnKind = DataInfos.DataInfos[index].DataType;
+            }
           }
         }
 
         if (modification.Filters != null)
         {
           this.UserFilters = modification.Filters;
-          List<string> columnsNames = this.CollectColumnNames(false);
+          List<string> columnsNames = this.CollectColumnNames(true);
           foreach (TableFilter userFilter in UserFilters)
           {
             int index = columnsNames.IndexOf(userFilter.ColumnName);
-            userFilter.ColumnKind = DataInfos.DataInfos[index].DataType;
+            if (index >= 0)
+            {
+              userFilter.ColumnKind = DataInfos.DataInfos[index].DataType;
+            }
           }
         }
 
         if (modification.Sorts != null)
         {
           UserSorts = modification.Sorts;
-          List<string> columnsNames = this.CollectColumnNames(false);
+          List<string> columnsNames = this.CollectColumnNames(true);
           foreach (TableSort userSort in UserSorts)
           {
             int index = columnsNames.IndexOf(userSort.ColumnName);
-            userSort.ColumnKind = DataInfos.DataInfos[index].DataType;
+            if (index >= 0)
+            {
+              userSort.ColumnKind = DataInfos.DataInfos[index].DataType;
+            }
           }
         }
       }
