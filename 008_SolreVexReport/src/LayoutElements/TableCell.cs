@@ -497,8 +497,8 @@ namespace SolreVex.Report.LayoutElements
       // RowSpan
       if (tableCell.RowSpan > 0)
       {
-        // Any positive row span is written as a "continue" vertical merge.
-        DocumentFormat.OpenXml.Wordprocessing.VerticalMerge verticalMerge = new DocumentFormat.OpenXml.Wordprocessing.VerticalMerge { Val = DocumentFormat.OpenXml.Wordprocessing.MergedCellValues.Continue, };
+        // Any positive row span is written as a "restart" vertical merge.
+        DocumentFormat.OpenXml.Wordprocessing.VerticalMerge verticalMerge = new DocumentFormat.OpenXml.Wordprocessing.VerticalMerge { Val = DocumentFormat.OpenXml.Wordprocessing.MergedCellValues.Restart, };
         wTableCellProperties.Append(verticalMerge);
       }
 
@@ -548,15 +548,15 @@ namespace SolreVex.Report.LayoutElements
       // ThemeFill
       if (iterTable.Heritage.IsHighlighted && App.DataModel.Configuration.PageConfig.UseHighlightBackground)
       {
-        // When both a style background and highlighting apply, a second Shading element is
-        // appended after the first.
+        // When both a style background and highlighting apply, the highlight shading replaces
+        // the style shading.
         DocumentFormat.OpenXml.Wordprocessing.Shading shading = new DocumentFormat.OpenXml.Wordprocessing.Shading()
         {
           Val = DocumentFormat.OpenXml.Wordprocessing.ShadingPatternValues.Clear,
           Color = "auto",
           ThemeFill = Docx.Theme.HighlightBackground,
         };
-        wTableCellProperties.Append(shading);
+        wTableCellProperties.Shading = shading;
       }
 
       wTableCell.Append(wTableCellProperties);
