@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Windows.Documents;
 using SolreVex.Report.TableFormat;
 using SolreVex.Report.Utils;
@@ -108,8 +109,8 @@ namespace SolreVex.Report.LayoutElements
           if (paragraph != null)
           {
             // Only the first element of the paragraph is checked; a paragraph with no contents
-            // throws here, and a first element that is not a binding gives an empty name.
-            Text t = paragraph.Contents[0] as Text;
+            // or a first element that is not a binding gives an empty name.
+            Text t = paragraph.Contents.FirstOrDefault() as Text;
             if (t != null && (t.Kind == TextKind.Binding))
             {
               dataName = t.AttributeName;
@@ -197,16 +198,19 @@ namespace SolreVex.Report.LayoutElements
         }
       }
 
-      // The column span is filled along the last row the row-span loop reached, not along the
-      // starting row.
+      // The column span is filled along every row from the starting row to the last row the
+      // row-span loop reached.
       if (headerCell.ColumnSpan > 1)
       {
         for (int i = headerCell.ColumnSpan - 1; i > 0; i--)
         {
           columnIndex++;
-          headerCellLocations[rowIndex, columnIndex].Row = cell.Row;
-          headerCellLocations[rowIndex, columnIndex].Column = cell.Column;
-          headerCellLocations[rowIndex, columnIndex].IsInitialized = true;
+          for (int r = cell.Row; r <= rowIndex; r++)
+          {
+            headerCellLocations[r, columnIndex].Row = cell.Row;
+            headerCellLocations[r, columnIndex].Column = cell.Column;
+            headerCellLocations[r, columnIndex].IsInitialized = true;
+          }
         }
       }
     }
