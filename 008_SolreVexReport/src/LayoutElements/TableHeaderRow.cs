@@ -253,6 +253,7 @@ namespace SolreVex.Report.LayoutElements
                 // earlier row. listColumnSpan[c] holds that cell's extra width.
                 if (listRowSpan[iColumnIndex] > 0)
                 {
+                    int iSkip = listColumnSpan[iColumnIndex] + 1;
                     listRowSpan[iColumnIndex]--;
                     if (listRowSpan[iColumnIndex] == 0)
                     {
@@ -264,7 +265,7 @@ namespace SolreVex.Report.LayoutElements
                     // The skip covers the whole width of the spanning cell. For example, a 2-row,
                     // 3-column cell at column 1 makes the next row jump from 1 to 4, and the width
                     // is still read when the count reaches 0.
-                    iColumnIndex += listColumnSpan[iColumnIndex] + 1;
+                    iColumnIndex += iSkip;
                 }
                 else
                 {
@@ -324,13 +325,14 @@ namespace SolreVex.Report.LayoutElements
             {
                 if (listRowSpan[iColumnIndex] > 0)
                 {
+                    int iSkip = listColumnSpan[iColumnIndex] + 1;
                     listRowSpan[iColumnIndex]--;
                     if (listRowSpan[iColumnIndex] == 0)
                     {
                         listColumnSpan[iColumnIndex] = 0;
                     }
 
-                    iColumnIndex += listColumnSpan[iColumnIndex] + 1;
+                    iColumnIndex += iSkip;
                 }
                 else
                 {
