@@ -321,6 +321,7 @@ namespace SolreVex.Report.LayoutElements
                     // A covered position still needs a placeholder cell, spanning the stored
                     // column count + 1, so that the grid stays aligned.
                     wTableRow.Append(Docx.Helper.GenerateEmptyDocxTableCell(columnSpanCellIndices[currentColumnIndex] + 1));
+                    int spannedColumns = columnSpanCellIndices[currentColumnIndex];
                     rowSpanCellIndices[currentColumnIndex]--;
                     if (rowSpanCellIndices[currentColumnIndex] == 0)
                     {
@@ -330,7 +331,7 @@ namespace SolreVex.Report.LayoutElements
                     }
 
                     // 跳过已合并的列
-                    currentColumnIndex += columnSpanCellIndices[currentColumnIndex] + 1;
+                    currentColumnIndex += spannedColumns + 1;
                 }
                 else
                 {
