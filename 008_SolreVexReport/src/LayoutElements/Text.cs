@@ -1028,7 +1028,7 @@ namespace SolreVex.Report.LayoutElements
 		public XElement SerializeToXElement()
 		{
 			XElement element = new XElement("Text");
-			element.Add(new XAttribute("Content", this.Content));
+			element.Add(new XAttribute("Content", Kind == TextKind.Normal ? this.Content : this.ContentXPathExpression));
 			return element;
 		}
 
