@@ -96,12 +96,17 @@ namespace SolreVex.Report.LayoutElements
                 if (isPureWpfXaml)
                 {
                     // xaml or xaml co-mingled with xml
-                    FileStream fsStr = new FileStream(imagePath, FileMode.Open, FileAccess.Read);
-                    XmlReaderSettings setts = new XmlReaderSettings();
-                    setts.IgnoreWhitespace = true;
-                    setts.CloseInput = true;
-                    XmlReader reader = XmlReader.Create(fsStr, setts);
-                    XElement eleParsed = XElement.Load(reader);
+                    XElement eleParsed;
+                    using (FileStream fsStr = new FileStream(imagePath, FileMode.Open, FileAccess.Read))
+                    {
+                        XmlReaderSettings setts = new XmlReaderSettings();
+                        setts.IgnoreWhitespace = true;
+                        setts.CloseInput = true;
+                        using (XmlReader reader = XmlReader.Create(fsStr, setts))
+                        {
+                            eleParsed = XElement.Load(reader);
+                        }
+                    }
                     uieImage = (Viewbox)XamlReader.Parse(eleParsed.ToString());
                     this.ScaleImageWidth((Viewbox)uieImage);
                 }
@@ -234,12 +239,17 @@ namespace SolreVex.Report.LayoutElements
                 if (isPureWpfXaml)
                 {
                     // xaml or xaml co-mingled with xml
-                    FileStream fsStr = new FileStream(imagePath, FileMode.Open, FileAccess.Read);
-                    XmlReaderSettings setts = new XmlReaderSettings();
-                    setts.IgnoreWhitespace = true;
-                    setts.CloseInput = true;
-                    XmlReader reader = XmlReader.Create(fsStr, setts);
-                    XElement eleParsed = XElement.Load(reader);
+                    XElement eleParsed;
+                    using (FileStream fsStr = new FileStream(imagePath, FileMode.Open, FileAccess.Read))
+                    {
+                        XmlReaderSettings setts = new XmlReaderSettings();
+                        setts.IgnoreWhitespace = true;
+                        setts.CloseInput = true;
+                        using (XmlReader reader = XmlReader.Create(fsStr, setts))
+                        {
+                            eleParsed = XElement.Load(reader);
+                        }
+                    }
                     uieImage = (Viewbox)XamlReader.Parse(eleParsed.ToString());
                     this.ScaleImageWidth((Viewbox)uieImage);
                 }
@@ -564,6 +574,10 @@ namespace SolreVex.Report.LayoutElements
 
                 newG.Dispose();
                 img.Dispose();
+                g.ReleaseHdc();
+                g.Dispose();
+                bmpDest.Dispose();
+                emfPic.Dispose();
             }
         }
 
