@@ -140,11 +140,12 @@ namespace SolreVex.Report.Output {
 			// destinationFilePath here receives the application name, which the print job uses
 			// rather than a real file.
 			printParam.destinationFilePath = App.DataModel.Configuration.ApplicationName;
-			SetPrintTicketPage(printParam.printQueue.DefaultPrintTicket);
-			return new PrintDialog {
+			var printDialog = new PrintDialog {
 				PrintQueue = printParam.printQueue,
 				PrintTicket = printParam.printQueue.UserPrintTicket
 			};
+			SetPrintTicketPage(printDialog.PrintTicket);
+			return printDialog;
 		}
 
 		// Entfernt Vendor-spezifische Elemente (S-Klammern) aus dem PrintTicket, 
@@ -205,14 +206,15 @@ namespace SolreVex.Report.Output {
 				mergedPrintBackgroundWorker.ProgressChanged += (sender, e) => {
 					StatusBarHelpers.SetProgressValue(e.ProgressPercentage);
 				};
-				// Rethrowing here raises the worker's error on the UI thread, so
-				// FinishPrintMergedFile is skipped and the window stays disabled.
+				// Rethrowing here raises the worker's error on the UI thread after
+				// FinishPrintMergedFile has restored the document and the window.
 				mergedPrintBackgroundWorker.RunWorkerCompleted += (sender, e) => {
-					var printMergedParam = e.Result as PrintMergedParam;
 					if (e.Error != null) {
 						App.DebugInfo("Error: Printing raised an error.");
+						FinishPrintMergedFile(p);
 						throw e.Error;
 					}
+					var printMergedParam = e.Result as PrintMergedParam;
 					FinishPrintMergedFile(printMergedParam);
 				};
 				mergedPrintBackgroundWorker.RunWorkerAsync(p);
@@ -313,7 +315,7 @@ namespace SolreVex.Report.Output {
 			// Restore order: merged references are undone in the document before the paginator
 			// data is restored and the document goes back into the reader.
 			printMergedParam.xpsReferenceMerger.Restore(CurrentDocument, printMergedParam.xpsReferencesList);
-			currentPaginator.RestoreData();
+			currentPaginator?.RestoreData();
 			App.LayoutsModule.AssignDocumentToReader(CurrentDocument);
 			Application.Current.MainWindow.IsEnabled = true;
 			PrePostPrinting.Restore();
