@@ -105,6 +105,9 @@ namespace SolreVex.Report.Output {
 			else if (App.StartupArguments.PrintMode.Equals(StartupPrintModes.Xps)) {
 				Environment.Exit(0);
 			}
+			else {
+				PrePostPrinting.Restore();
+			}
 		}
 
 		/// <summary>
