@@ -2408,16 +2408,15 @@ namespace SolreVex.Report.PageMaster
                   (iRowSpanTarget > 1) &&
                   (iRow >= iRowTarget))
               {
-                iColumnSpan = Grid.GetColumnSpan(element);
-                iRowOrigin = Grid.GetRow(element);
-                iColumnOrigin = Grid.GetColumn(element);
-                iRowSpan = Grid.GetRowSpan(element);
-
                 Grid.SetRowSpan(element, iRowSpanTarget - 1);
 
                 if((((iRowTarget + iRowSpanTarget - 1) < (this.grdMain.RowDefinitions.Count - 1)) &&
                   ((iRowTarget + iRowSpanTarget - 1) == iRow)))
                 {
+                  iColumnSpan = Grid.GetColumnSpan(element);
+                  iRowOrigin = iRowTarget;
+                  iColumnOrigin = Grid.GetColumn(element);
+                  iRowSpan = iRowSpanTarget;
                   bContinueRow = true;
                 }
               }
@@ -2560,16 +2559,15 @@ namespace SolreVex.Report.PageMaster
                         (iColumnSpanTarget > 1) &&
                             (iColumn >= iColumnTarget))
               {
-                iRowSpan = Grid.GetRowSpan(element);
-                iRowOrigin = Grid.GetRow(element);
-                iColumnOrigin = Grid.GetColumn(element);
-                iColumnSpan = Grid.GetColumnSpan(element);
-
                 Grid.SetColumnSpan(element, iColumnSpanTarget - 1);
 
                 if(((iColumnTarget + iColumnSpanTarget - 1) < (this.grdMain.ColumnDefinitions.Count - 1)) &&
                     ((iColumnTarget + iColumnSpanTarget - 1) == iColumn))
                 {
+                  iRowSpan = Grid.GetRowSpan(element);
+                  iRowOrigin = Grid.GetRow(element);
+                  iColumnOrigin = iColumnTarget;
+                  iColumnSpan = iColumnSpanTarget;
                   bContinueColumn = true;
                 }
               }
@@ -2843,6 +2841,12 @@ namespace SolreVex.Report.PageMaster
 
         sw.Close();
         sw.Dispose();
+
+        this.SetGridString(
+          strXaml,
+          this.grdMain.Width,
+          this.grdMain.Height,
+          this.margins);
       }
     }
 
@@ -3240,6 +3244,11 @@ namespace SolreVex.Report.PageMaster
       Panel.SetZIndex(
         gsBottomBorder,
         LevelSplitter);
+
+      this.gsLeftBorder = gsLeftBorder;
+      this.gsTopBorder = gsTopBorder;
+      this.gsRightBorder = gsRightBorder;
+      this.gsBottomBorder = gsBottomBorder;
 
       App.CollectGarbage();
     }
