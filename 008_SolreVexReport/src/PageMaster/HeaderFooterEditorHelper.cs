@@ -48,7 +48,7 @@ namespace SolreVex.Report.PageMaster
         {
             Tuple<Size, Size> s = new Tuple<Size, Size>(defaultPageSizeInPx, defaultPageSizeInMm);
             bool success = paperTypeSizes.TryGetValue(paperType, out s);
-            pageSize = s.Item1;
+            pageSize = success ? s.Item1 : defaultPageSizeInPx;
             return success;
         }
 
@@ -57,7 +57,7 @@ namespace SolreVex.Report.PageMaster
         {
             Tuple<Size, Size> s = new Tuple<Size, Size>(defaultPageSizeInPx, defaultPageSizeInMm);
             bool success = paperTypeSizes.TryGetValue(paperType, out s);
-            pageSize = s.Item2;
+            pageSize = success ? s.Item2 : defaultPageSizeInMm;
             return success;
         }
 
@@ -621,7 +621,7 @@ namespace SolreVex.Report.PageMaster
                     }
                 }
 
-                if (doCopyImages)
+                if (doCopyImages && images != null)
                 {
                     foreach (XElement imageinfo in images.Elements("Image"))
                     {
