@@ -211,6 +211,10 @@ namespace SolreVex.Report.PageMaster
                     // A new change invalidates everything redoable, so the redo stack is emptied
                     // after the push.
                     this.redoStack.Clear();
+                    if (this.iCurrentIndex < this.levelList.Count)
+                    {
+                        this.levelList.RemoveRange(this.iCurrentIndex, this.levelList.Count - this.iCurrentIndex);
+                    }
                     // Counted inside the GridOperation case only, so other types add nothing to
                     // the group.
                     ++this.iIndexCount;
