@@ -318,16 +318,16 @@ namespace SolreVex.Report.TableFormat
             return ciContentStyle;
         }
         /// <summary>
-        /// Each line's cells take the highlight flags from the start of highlightsOfLine. This
-        /// assumes the flag list lines up with the cells of each line.
+        /// Cells take the highlight flags in order across all lines. This assumes the flag list
+        /// holds one flag per cell of every line.
         /// </summary>
         void AddCellsOfLines(System.Windows.Documents.Paragraph rowsDataParagraph, 
             List<List<string>> cellsOfLines, System.Windows.Style runStyle, List<bool> highlightsOfLine, 
             System.Windows.Style runStyleHighlighted)
         {
+            var enHighlight = highlightsOfLine.GetEnumerator();
             foreach (var line in cellsOfLines)
             {
-                var enHighlight = highlightsOfLine.GetEnumerator();
                 foreach (var cell in line)
                 {
                     enHighlight.MoveNext();
@@ -699,9 +699,9 @@ namespace SolreVex.Report.TableFormat
                         selectedCell = CellDataInRow[selecteCellIndex];
                     }
                     columnWidth = widthList[j];
-                    // Columns with zero or negative width get 2 added, so a zero-width column
+                    // Columns with a width of one or less get 2 added, so a zero-width column
                     // renders 2 spaces wide.
-                    if (columnWidth <= 0)
+                    if (columnWidth <= 1)
                     {
                         // make table output handle empty columns more gracefully:
                         // here it resizes empty columns by force to have at least width of 2 chars, using format "| |"
@@ -711,8 +711,8 @@ namespace SolreVex.Report.TableFormat
 
                     if (selectedCell != null)
                     {
-                        // One flag is added per real cell on the first line only, so empty slots
-                        // and wrap lines add no flag.
+                        // One flag is added per cell of every line; empty slots add false and
+                        // wrap lines repeat the flag of their cell.
                         highlightsOfLine.Add(selectedCell.IsHighlighted);
                         var iLongerText = selectedCell.CanSortFilterText;
                         if (iLongerText.Length < columnWidth)
@@ -749,6 +749,7 @@ namespace SolreVex.Report.TableFormat
                     }
                     else
                     {
+                        highlightsOfLine.Add(false);
                         string firstRow = new string(' ', columnWidth);
                         sb.Append(firstRow);
                         cellsOfLines.Last().Add(firstRow);
@@ -779,7 +780,7 @@ namespace SolreVex.Report.TableFormat
                             }
 
                             columnWidth = widthList[j];
-                            if (columnWidth <= 0)
+                            if (columnWidth <= 1)
                             {
                                 // make table output handle empty columns more gracefully:
                                 // here it resizes empty columns by force to have at least width of 2 chars, using format "| |"
@@ -787,6 +788,7 @@ namespace SolreVex.Report.TableFormat
                                 columnWidth++;
                             }
                             int columnCharOffset = k * (columnWidth - 1);
+                            highlightsOfLine.Add(selectedCell != null && selectedCell.IsHighlighted);
                             // check if we need to write down some more data
                             if (selectedCell != null)
                             {
