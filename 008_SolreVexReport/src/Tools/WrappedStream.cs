@@ -191,7 +191,7 @@ public class WrappedStream : Stream
     {
         // The source is closed before base.Close, because base.Close calls Dispose(true), which
         // clears the field.
-        m_stream.Close();
+        m_stream?.Close();
         base.Close();
     }
 
