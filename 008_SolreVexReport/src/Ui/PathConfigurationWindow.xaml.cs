@@ -149,6 +149,11 @@ namespace SolreVex.Report.Ui
                     var suggestedFile = this.IsNotDefaultGrafixConfigFile ? Path.GetFileName(this.GrafixConfigFilePath) : ""; //no suggestion to file name if default
                     var filter = "(*.xml)|*.xml|(*.*)|*.*";
                     this.GrafixConfigFilePath = this.ChooseFile(suggestedDir, suggestedFile, filter);
+                    // Choosing the default file clears a stored custom file.
+                    if (!this.IsNotDefaultGrafixConfigFile && Registry.GetUserRtGrafixConfigurationFile() != null)
+                    {
+                        Registry.ClearUserRtGrafixConfigurationFile();
+                    }
                 }, App.ViewModel.CommandAlwaysCanExecute);
             }
         }
@@ -170,8 +175,8 @@ namespace SolreVex.Report.Ui
 
         /// <summary>
         /// A save dialog picks the target, suggesting the default file's name in the user
-        /// directory. The new path becomes active, then the default configuration is copied into
-        /// it.
+        /// directory. The default configuration is copied into the new path, which then becomes
+        /// active.
         /// </summary>
         public ICommand GrafixConfigFileCreater
         {
@@ -183,14 +188,13 @@ namespace SolreVex.Report.Ui
                     var filter = "(*.xml)|*.xml|(*.*)|*.*";
                     var createdFile = this.CreateFile(suggestedDir, suggestedFile, filter);
                     // On cancel, CreateFile returns an empty string. The setter would ignore it,
-                    // but without this return the copy would still run against the currently
-                    // active file.
+                    // but without this return the copy would still run with an empty path.
                     if (string.IsNullOrEmpty(createdFile))
                     {
                         return;
                     }
+                    Registry.CopyRtGrafixDefaultConfigFile(createdFile);
                     this.GrafixConfigFilePath = createdFile;
-                    Registry.CopyRtGrafixDefaultConfigFile(this.GrafixConfigFilePath);
                 }, App.ViewModel.CommandAlwaysCanExecute);
             }
         }
