@@ -58,7 +58,14 @@ namespace SolreVex.Report.Ui
             set { InsertMode = RefAddingMode.Replace; }
         }
 
-        public bool IsCount { get; set; }
+        private bool isCount;
+        public bool IsCount
+        {
+            get { return isCount; }
+            set { isCount = value;
+            NotifyPropertyChanged("IsCount");
+            }
+        }
 
         public RefInsertWindow()
         {
