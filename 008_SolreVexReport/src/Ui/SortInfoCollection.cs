@@ -38,14 +38,14 @@ namespace SolreVex.Report.Ui
       return new TableSort() { ColumnName = sortItemInfo.ColumnName, SortDirection = sortItemInfo.SortDirection };
     }
     /// <summary>
-    /// Copies only the list: both collections share the same SortInfo objects.
+    /// Copies the list and each SortInfo, so the two collections share no SortInfo objects.
     /// </summary>
     public SortInfoCollection DeepClone()
     {
       var deepClone = new SortInfoCollection();
       foreach (var coll in this)
       {
-        deepClone.Add(coll);
+        deepClone.Add(new SortInfo(coll));
       }
 
       return deepClone;
