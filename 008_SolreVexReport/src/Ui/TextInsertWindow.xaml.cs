@@ -105,9 +105,9 @@ namespace SolreVex.Report.Ui
             txtHeadline.Text = infoEdit.Headline;
             txtContent.Text = infoEdit.Content;
             // The checkbox means "hide", so it is the inverse of ShowHeadlinePreview. Setting
-            // IsChecked from code does not raise Click, so HidePreviewHeadline changes only on a
-            // user click.
+            // IsChecked from code does not raise Click, so HidePreviewHeadline is set here as well.
             headlineShowCheckBox.IsChecked = !infoEdit.ShowHeadlinePreview;
+            HidePreviewHeadline = !infoEdit.ShowHeadlinePreview;
             headlineStylesComboBox.SelectedItem = infoEdit.HeadlineStyle;
         }
 
