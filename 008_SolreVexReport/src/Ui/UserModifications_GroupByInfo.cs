@@ -149,7 +149,7 @@ namespace SolreVex.Report.Ui
 		}
 
 		/// <summary>
-		/// Only the list is new; the GroupByInfo items are the same instances as in this
+		/// Both the list and the GroupByInfo items are new copies of those in this
 		/// collection.
 		/// </summary>
 		public GroupByInfoCollection DeepClone()
@@ -157,7 +157,7 @@ namespace SolreVex.Report.Ui
 			GroupByInfoCollection itemsCollection = new GroupByInfoCollection();
 			foreach (GroupByInfo itemToAdd in this)
 			{
-				itemsCollection.Add(itemToAdd);
+				itemsCollection.Add(new GroupByInfo(itemToAdd));
 			}
 			return itemsCollection;
 		}
