@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Security;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -28,8 +29,7 @@ namespace SolreVex.Report.UserModifications
             string applicationName, string originalLayout, string layoutVersion, string rtumXsdPath)
         {
             XmlDocument doc = new XmlDocument();
-            // The frame is built from fixed text with the attribute values joined in directly, so
-            // a value that contains a quote or an ampersand makes LoadXml throw.
+            // The frame is built from fixed text with the attribute values escaped and joined in.
             doc.LoadXml(GenerateRtumFrame(applicationName, originalLayout, layoutVersion, rtumXsdPath));
 
             foreach (XmlNode node in doc.ChildNodes)
@@ -87,9 +87,9 @@ namespace SolreVex.Report.UserModifications
         {
             string result =
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
-                "<RtReport Application=\"" + applicationName + "\" OriginalLayout=\"" + originalLayout + "\" LayoutVersion=\"" + layoutVersion + "\" " +
+                "<RtReport Application=\"" + SecurityElement.Escape(applicationName) + "\" OriginalLayout=\"" + SecurityElement.Escape(originalLayout) + "\" LayoutVersion=\"" + SecurityElement.Escape(layoutVersion) + "\" " +
                     "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
-                    "xsi:noNamespaceSchemaLocation=\"" + rtumXsdPath + "\">\n" +
+                    "xsi:noNamespaceSchemaLocation=\"" + SecurityElement.Escape(rtumXsdPath) + "\">\n" +
                 "<Origin/>\n" +
                 "<PageNumbering/>\n" +
                 "<UserModifications>\n" +
