@@ -880,7 +880,7 @@ namespace SolreVex.Report.Utils
                         string filePath = System.IO.Path.Combine(App.DataModel.Configuration.ProjectDirectory, file);
                         if (System.IO.File.Exists(filePath))
                         {
-                            XElement rootNode = (XElement) SolreVex.Utensils.Xml.LoadXDocument(filePath).FirstNode;
+                            XElement rootNode = SolreVex.Utensils.Xml.LoadXDocument(filePath).Root;
                             string xPathToRootNode = string.Empty;
                             if (string.IsNullOrEmpty(xPathToRootNode))
                             {
