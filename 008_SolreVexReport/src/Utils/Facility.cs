@@ -562,6 +562,10 @@ namespace SolreVex.Report.Utils
 						}
 						stackFlower.Add( i );
 					}
+					else if ( stackFlower.Count > 0 )
+					{
+						stackFlower.Add( i );
+					}
 					else
 					{
 						buildText.Append( currentChar );
@@ -576,7 +580,8 @@ namespace SolreVex.Report.Utils
 						int length = i - startIndex + 1;
 						// This also runs for inner closing braces, so a nested binding adds its
 						// own fragment as well as the outer one.
-						listTextFragment.Add( textXPathExpression.Substring( startIndex, length ) );
+						if ( textXPathExpression.Substring( startIndex ).StartsWith( "{Binding" ) )
+							listTextFragment.Add( textXPathExpression.Substring( startIndex, length ) );
 						stackFlower.RemoveAt( last );
 					}
 					else
@@ -976,7 +981,9 @@ namespace SolreVex.Report.Utils
 		{
 			// Fields are split at both '_' and '^' in order, so the second field is always the
 			// subscript and the third the superscript. Example: "x_i^2" gives x, subscript i,
-			// superscript 2, and "x^2" gives subscript "2".
+			// superscript 2, and "x^2" gives superscript "2".
+			if ( strOrigin.IndexOf( '^' ) != -1 && strOrigin.IndexOf( '_' ) == -1 )
+				strOrigin = strOrigin.Insert( strOrigin.IndexOf( '^' ), "_" );
 			string[] subsets = strOrigin.Split( new char[] { '_', '^' } );
 
 			// 普通文本
