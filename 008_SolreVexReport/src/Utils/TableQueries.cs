@@ -409,28 +409,28 @@ namespace SolreVex.Report.Utils
                     // Min and Max run here against tableData, so they execute the query
                     // immediately. When called from the group path, tableData is one group, which
                     // makes the extremum per group.
-                    var query = tableData.Where(xe => xe.Attribute(columnName) != null);
+                    var query = tableData.Where(xe => xe.Attribute(columnName) != null && xe.Attribute(columnName).Value != string.Empty);
                     col = new ColumnExtrema();
                     if (columnKind == ColumnKind.Number)
                     {
                         if (f.CompareCondition == CompareCondition.Minimum)
                         {
                             // Parsing is not guarded here, so every present value in a number
-                            // column must parse. Min on a sequence with no rows throws for a
-                            // non-nullable double.
-                            col.MinValue = query.Min(xe => double.Parse(xe.Attribute(columnName).Value));
+                            // column must parse. Min on a sequence with no rows gives null for a
+                            // nullable double.
+                            col.MinValue = query.Min(xe => (double?)double.Parse(xe.Attribute(columnName).Value));
                         }
                         else if (f.CompareCondition == CompareCondition.Maximum)
                         {
-                            col.MaxValue = query.Max(xe => double.Parse(xe.Attribute(columnName).Value));
+                            col.MaxValue = query.Max(xe => (double?)double.Parse(xe.Attribute(columnName).Value));
                         }
                         if (f.CompareCondition == CompareCondition.MinimumAbsolute)
                         {
-                            col.AbsMinValue = query.Min(xe => Math.Abs(double.Parse(xe.Attribute(columnName).Value)));
+                            col.AbsMinValue = query.Min(xe => (double?)Math.Abs(double.Parse(xe.Attribute(columnName).Value)));
                         }
                         else if (f.CompareCondition == CompareCondition.MaximumAbsolute)
                         {
-                            col.AbsMaxValue = query.Max(xe => Math.Abs(double.Parse(xe.Attribute(columnName).Value)));
+                            col.AbsMaxValue = query.Max(xe => (double?)Math.Abs(double.Parse(xe.Attribute(columnName).Value)));
                         }
                     }
                     else if (columnKind == ColumnKind.Mixed)
@@ -587,8 +587,9 @@ namespace SolreVex.Report.Utils
             else
             {
                 MethodInfo methodInfoTrim = typeof(string).GetMethod("Trim", new Type[] { });
-                expLeft = Expression.Call(expLeft, methodInfoTrim);
-                expRight = Expression.Constant(groupBy.ComparedValue);
+                MethodInfo methodInfoCompare = typeof(string).GetMethod("Compare", new Type[] { typeof(string), typeof(string) });
+                expLeft = Expression.Call(methodInfoCompare, Expression.Call(expValue, methodInfoTrim), Expression.Constant(groupBy.ComparedValue, typeof(string)));
+                expRight = Expression.Constant(0);
             }
 
             Expression expConditionLessThanOrEqual = Expression.LessThanOrEqual(expLeft, expRight);
