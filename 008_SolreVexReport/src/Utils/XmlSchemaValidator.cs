@@ -16,8 +16,10 @@ namespace SolreVex.Report.Utils
             settings.Schemas.Add(targetNamespace, xsdPath);
             settings.ValidationType = ValidationType.Schema;
             settings.ValidationEventHandler += new ValidationEventHandler(layoutSettingsValidationEventHandler);
-            XmlReader reader = XmlReader.Create(xmlPath, settings);
-            while (reader.Read()) ;
+            using (XmlReader reader = XmlReader.Create(xmlPath, settings))
+            {
+                while (reader.Read()) ;
+            }
         }
 
         /// <summary>
