@@ -49,6 +49,7 @@ namespace SolreVex.Report.ViewModel
 				this.MultiExternalDataSourcePairs = other.MultiExternalDataSourcePairs;
 				this.PageNumbering = other.PageNumbering;
 				this.PageOrigin = other.PageOrigin;
+				this.MaskOrigin = other.MaskOrigin;
 			}
 
 			// With no source, the licence level starts as Trial and every path and name starts
