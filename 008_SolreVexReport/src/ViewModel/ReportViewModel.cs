@@ -793,9 +793,9 @@ namespace SolreVex.Report.ViewModel
             foreach (string item in ids)
             {
                 // The visibility flag is set only for ids that have long table printing info.
-                if (App.DataModel.Document.LongTablePrintingInfos.ContainsKey(id))
+                if (App.DataModel.Document.LongTablePrintingInfos.ContainsKey(item))
                 {
-                    App.DataModel.Document.LongTablePrintingInfos[id].IsVisible = true;
+                    App.DataModel.Document.LongTablePrintingInfos[item].IsVisible = true;
                 }
             }
         }
@@ -805,9 +805,9 @@ namespace SolreVex.Report.ViewModel
             List<string> ids = CollectDescendentIds(id);
             foreach (string item in ids)
             {
-                if (App.DataModel.Document.LongTablePrintingInfos.ContainsKey(id))
+                if (App.DataModel.Document.LongTablePrintingInfos.ContainsKey(item))
                 {
-                    App.DataModel.Document.LongTablePrintingInfos[id].IsVisible = false;
+                    App.DataModel.Document.LongTablePrintingInfos[item].IsVisible = false;
                 }
             }
         }
