@@ -96,5 +96,17 @@ namespace SolreVex.InterProcess.Tests
             table.Insert(60, new Entry { Number = 6, Name = "sixth" });
             Assert.Equal(new[] { 22, 4, 5, 6 }, other.Select(e => e.Number).ToArray());
         }
+
+        [Fact]
+        public void SharedTable_InsertIntoAFullTableKeepsTheCount()
+        {
+            string map = UniqueName("full"), locker = UniqueName("lock");
+            SharedMemoryAtIds<Entry> table = new SharedMemoryAtIds<Entry>(map, locker, 2);
+            table.Insert(1, new Entry { Number = 1, Name = "one" });
+            table.Insert(2, new Entry { Number = 2, Name = "two" });
+
+            Assert.ThrowsAny<ArgumentOutOfRangeException>(() => table.Insert(3, new Entry { Number = 3, Name = "three" }));
+            Assert.Equal(new[] { 1, 2 }, table.Select(e => e.Number).ToArray());
+        }
     }
 }
