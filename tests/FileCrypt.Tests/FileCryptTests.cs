@@ -90,5 +90,16 @@ namespace SolreVex.FileCrypt.Tests
             Assert.False(util.IsEncrypted(PathOf("plain"), Password));
             Assert.False(util.IsEncrypted(PathOf("missing"), Password));
         }
+
+        [Fact]
+        public void IsEncrypted_WrongPasswordLeavesAnEmptyFileClosed()
+        {
+            File.WriteAllBytes(PathOf("plain"), new byte[0]);
+            Assert.True(RemxUtil.Encrypt(PathOf("plain"), PathOf("encrypted"), Password));
+
+            Assert.False(RemxUtil.IsEncrypted(PathOf("encrypted"), "wrong"));
+            // Nothing holds the file any more, so it opens for exclusive use.
+            using (new FileStream(PathOf("encrypted"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
     }
 }
