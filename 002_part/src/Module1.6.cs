@@ -667,6 +667,12 @@ internal unsafe partial class Module1
 
     internal static void ResetCurvePartResult(LoadSuperpositionCurvePartResult* r)
     {
+        LoadSuperpositionCurvePartResultWrapper* wrapper = *(LoadSuperpositionCurvePartResultWrapper**)r;
+        if (wrapper != null)
+        {
+            FreeCurvePart((CurvePartHandle2*)wrapper);
+            delete(wrapper, 8ul);
+        }
     }
 
     /// <summary>
