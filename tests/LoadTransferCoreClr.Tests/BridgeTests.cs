@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using SolreVex.LoadTransferCore.Enumerations;
@@ -255,6 +256,68 @@ public unsafe class BridgeTests
         using var same = new NativeText(text);
         Assert.Equal(text, Module1.ToManagedString(native.Ptr));
         Assert.True(Module1.StringEquals(native.Ptr, same.Ptr));
+    }
+
+    /// <summary>
+    /// Each kind of curve part result: a source holding a wrapper with a handle, a copy of it, both
+    /// destroyed. What is returned tells whether anything still roots the managed result.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static WeakReference CopyAndDestroyCombinationCurvePart()
+    {
+        var part = new SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationCircularArcPartResult();
+        var wrapper = Module1.InitCurvePartResultWrapper(New<Clr.FoundationDesignCombinationCurvePartResultWrapper>());
+        Module1.AssignCurvePartResult(wrapper, part);
+        var source = New<Clr.FoundationDesignCombinationCurvePartResult>();
+        *(void**)source = wrapper;
+        var copy = Module1.ConstructCurvePartResult(New<Clr.FoundationDesignCombinationCurvePartResult>(), source);
+        Module1.SetCurveNumber(source, 8);
+        Assert.Equal(8, Module1.GetCurveNumber(copy));
+        Module1.DestroyCurvePartResult(source);
+        Module1.DestroyCurvePartResult(copy);
+        return new WeakReference(part);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static WeakReference CopyAndDestroyDesignSuperpositionCurvePart()
+    {
+        var part = new SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionCircularArcPartResult();
+        var wrapper = Module1.InitCurvePartWrapper(New<Clr.FoundationDesignSuperpositionCurvePartResultWrapper>());
+        Module1.SetCurvePart((CurvePartHandle2*)wrapper, part);
+        var source = New<Clr.FoundationDesignSuperpositionCurvePartResult>();
+        *(void**)source = wrapper;
+        var copy = Module1.ConstructCurvePartResult(New<Clr.FoundationDesignSuperpositionCurvePartResult>(), source);
+        Module1.SetCurveNumber(source, 8);
+        Assert.Equal(8, Module1.GetCurveNumber(copy));
+        Module1.DestroyCurvePartResult(source);
+        Module1.DestroyCurvePartResult(copy);
+        return new WeakReference(part);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static WeakReference CopyAndDestroySuperpositionCurvePart()
+    {
+        var part = new SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCircularArcPartResult();
+        var wrapper = Module1.AllocateCurvePartResultWrapper(New<Clr.LoadSuperpositionCurvePartResultWrapper>());
+        Module1.AssignCurvePartResult(wrapper, part);
+        var source = New<Clr.LoadSuperpositionCurvePartResult>();
+        *(void**)source = wrapper;
+        var copy = Module1.AssignCurvePartResult(New<Clr.LoadSuperpositionCurvePartResult>(), source);
+        Module1.SetCurveNumber(source, 8);
+        Assert.Equal(8, Module1.GetCurveNumber(copy));
+        Module1.ResetCurvePartResult(source);
+        Module1.ResetCurvePartResult(copy);
+        return new WeakReference(part);
+    }
+
+    [Fact]
+    public void DestroyedCurvePartCopiesReleaseTheirResult()
+    {
+        var parts = new[] { CopyAndDestroyCombinationCurvePart(), CopyAndDestroyDesignSuperpositionCurvePart(), CopyAndDestroySuperpositionCurvePart() };
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GC.Collect();
+        Assert.All(parts, part => Assert.False(part.IsAlive));
     }
 
     [Fact]
