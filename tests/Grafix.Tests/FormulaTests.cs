@@ -19,6 +19,18 @@ namespace Grafix.Tests
             Assert.Equal(expected, Describe(new Formula(math)));
         }
 
+        [Theory]
+        [InlineData(@"\$5 for $x$", @"Text(\$5 for ) [Normal(x)]")]
+        [InlineData(@"\(a $b$", @"Text(\(a ) [Normal(b)]")]
+        [InlineData(@"$ \(c\)", @"Text($ ) [Normal(c)]")]
+        public void ReadsTextAndInlineMath(string text, string expected)
+        {
+            var interpreter = new Interpreter();
+            interpreter.Read(text);
+            var elements = (IEnumerable)Field(interpreter, "_elements");
+            Assert.Equal(expected, string.Join(" ", elements.Cast<object>().Select(e => e is Formula ? "[" + Describe(e) + "]" : Describe(e))));
+        }
+
         /// <summary>
         /// A formula lists its elements, a group in brackets; a script shows one-character content
         /// in parentheses and a formula in brackets.
