@@ -117,7 +117,7 @@ namespace SolreVex.Report.Docx
 
             DWw.VerticalMerge wVertMerge = new DWw.VerticalMerge()
             {
-                Val = DWw.MergedCellValues.Restart
+                Val = DWw.MergedCellValues.Continue
             };
             wTableCellProps.Append(wVertMerge);
 
