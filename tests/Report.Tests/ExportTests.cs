@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -153,6 +155,56 @@ namespace Report.Tests
 
                 Assert.NotEqual(first.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>().Single().Id.Value,
                                 second.Descendants<DocumentFormat.OpenXml.Drawing.Wordprocessing.DocProperties>().Single().Id.Value);
+                AssertValid(document);
+            }
+        }
+
+        [Fact]
+        public void HeaderFrameWithOuterBordersAndEmptyCellsIsValid()
+        {
+            // As Docx.Writer.GenerateHeaderFooterPartContent, with the frame as ParseHeaderFooter
+            // leaves it for a two-column header grid whose bottom outer splitter and column
+            // splitter are visible, and one row holding no cell, so every column gets an empty
+            // cell. HeaderFooterFrame and its rows are internal, so they are reached by reflection.
+            var report = typeof(SolreVex.Report.Docx.Theme).Assembly;
+            Type frameType = report.GetType("SolreVex.Report.Docx.HeaderFooterFrame", true);
+            Type rowType = report.GetType("SolreVex.Report.Docx.HeaderFooterRow", true);
+            Type cellType = report.GetType("SolreVex.Report.Docx.HeaderFooterCell", true);
+            Type borderType = report.GetType("SolreVex.Report.Docx.FrameBorderInfo", true);
+
+            var borders = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(borderType));
+            borders.Add(Activator.CreateInstance(borderType));
+            borders.Add(Activator.CreateInstance(borderType));
+            borderType.GetProperty("RightGridLineWidth").SetValue(borders[0], 1.0);
+            object row = Activator.CreateInstance(rowType);
+            rowType.GetProperty("RowHeight").SetValue(row, 20.0);
+            rowType.GetProperty("FrameCells").SetValue(row, Activator.CreateInstance(typeof(List<>).MakeGenericType(cellType)));
+            rowType.GetProperty("CellBorders").SetValue(row, borders);
+            var rows = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(rowType));
+            rows.Add(row);
+
+            object frame = Activator.CreateInstance(frameType);
+            frameType.GetProperty("ColumnWidths").SetValue(frame, new List<double> { 100, 200 });
+            frameType.GetProperty("FrameRows").SetValue(frame, rows);
+            foreach (string side in new[] { "Left", "Top", "Right" })
+            {
+                frameType.GetProperty(side + "GridLineWidth").SetValue(frame, double.NaN);
+            }
+            frameType.GetProperty("BottomGridLineWidth").SetValue(frame, 1.0);
+
+            using var stream = new MemoryStream();
+            using (var document = WordprocessingDocument.Create(stream, WordprocessingDocumentType.Document))
+            {
+                MainDocumentPart mainPart = document.AddMainDocumentPart();
+                HeaderPart headerPart = mainPart.AddNewPart<HeaderPart>("rIdHeader1");
+                var header = new W.Header();
+                frameType.GetMethod("GenerateHeaderFooterDocx").Invoke(frame, new object[] { header });
+                headerPart.Header = header;
+                mainPart.Document = new W.Document(new W.Body(new W.Paragraph(),
+                    new W.SectionProperties(new W.HeaderReference { Type = W.HeaderFooterValues.Default, Id = "rIdHeader1" })));
+
+                Assert.IsType<W.BottomBorder>(header.Descendants<W.TableBorders>().Single().Single());
+                Assert.Equal(2, header.Descendants<W.TableCell>().Count());
                 AssertValid(document);
             }
         }
