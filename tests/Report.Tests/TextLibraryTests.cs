@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using SolreVex.Report.LayoutElements;
 using SolreVex.Report.Utils;
+using Text = SolreVex.Report.LayoutElements.Text;
 using Xunit;
 
 namespace Report.Tests
@@ -51,6 +53,25 @@ namespace Report.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void InsertedFieldIsSavedAsItsBindingAfterRendering()
+        {
+            // A field of an inserted text as InsertInfo builds it, after rendering has put the
+            // bound value into Content, then saved with the user modifications and read back.
+            const string binding = "{Binding XPath=@Name}";
+            var field = new Text { Kind = TextKind.Binding, Content = "Beam 1", ContentXPathExpression = binding };
+            var sum = new Text { Kind = TextKind.Sum, ContentXPathExpression = "{Sum XPath=Row/@Load}" };
+
+            var saved = new System.Xml.XmlDocument();
+            saved.LoadXml(field.SerializeToXElement().ToString());
+            var read = new Text();
+            read.ReadLayoutNode(saved.DocumentElement);
+
+            Assert.Equal(TextKind.Binding, read.Kind);
+            Assert.Equal(binding, read.ContentXPathExpression);
+            Assert.Equal("{Sum XPath=Row/@Load}", sum.SerializeToXElement().Attribute("Content").Value);
         }
     }
 }
