@@ -98,6 +98,9 @@ namespace SolreVex.Report.Output {
 			else if (App.StartupArguments.PrintMode == StartupPrintModes.PrinterDialog) {
 				Environment.Exit(0);
 			}
+			else {
+				PrePostPrinting.Restore();
+			}
 		}
 
 		public static void SetPrintTicketPage(PrintTicket printTicket) {
