@@ -70,14 +70,14 @@ namespace SolreVex.Report.Ui
     }
 
     /// <summary>
-    /// Copies only the list: both collections share the same FilterInfo objects.
+    /// Copies the list and each FilterInfo, so the two collections share no FilterInfo objects.
     /// </summary>
     public FilterInfoCollection DeepClone()
     {
       var deepClone = new FilterInfoCollection();
       foreach (var coll in this)
       {
-        deepClone.Add(coll);
+        deepClone.Add(new FilterInfo(coll));
       }
 
       return deepClone;
