@@ -345,29 +345,38 @@ namespace SolreVex.Report.Utils
             List<TableGroupBy> tableGroupBys = layoutTable.GetEffectiveGroupBys();
             List<TableFilter> tableFilters = layoutTable.GetEffectiveFilters();
             List<TableSort> tableSorts = layoutTable.GetEffectiveSorts();
-            List<string> columnNamesOfOriginalTable = layoutTable.CollectColumnNames(false); //original column names are all different from each other.
+            List<string> columnNamesOfOriginalTable = layoutTable.CollectColumnNames(true); //original column names are all different from each other.
 
             foreach (TableGroupBy tableGroupBy in tableGroupBys)
             {
                 // Each group-by, filter and sort entry takes its ColumnKind from the DataInfo at
-                // the position of its column name. A name missing from the table gives index -1,
-                // which makes the DataInfos lookup throw.
+                // the position of its column name, counting empty placeholders as DataInfos does.
+                // A name missing from the table gives index -1 and keeps its ColumnKind.
                 int columnNameIndex = columnNamesOfOriginalTable.IndexOf(tableGroupBy.ColumnName);
                 // highlight name is already resolved in LayoutElements.Table.
                 // we set tableGroupBy.ColumnKind because we keep this table config file separate from LayoutElement.Table.
-                tableGroupBy.ColumnKind = layoutTable.DataInfos.DataInfos[columnNameIndex].DataType;
+                if (columnNameIndex >= 0)
+                {
+                    tableGroupBy.ColumnKind = layoutTable.DataInfos.DataInfos[columnNameIndex].DataType;
+                }
             }
 
             foreach (TableFilter tableFilter in tableFilters)
             {
                 int columnNameIndex = columnNamesOfOriginalTable.IndexOf(tableFilter.ColumnName);
-                tableFilter.ColumnKind = layoutTable.DataInfos.DataInfos[columnNameIndex].DataType;
+                if (columnNameIndex >= 0)
+                {
+                    tableFilter.ColumnKind = layoutTable.DataInfos.DataInfos[columnNameIndex].DataType;
+                }
             }
 
             foreach (TableSort tableSort in tableSorts)
             {
                 int columnNameIndex = columnNamesOfOriginalTable.IndexOf(tableSort.ColumnName);
-                tableSort.ColumnKind = layoutTable.DataInfos.DataInfos[columnNameIndex].DataType;
+                if (columnNameIndex >= 0)
+                {
+                    tableSort.ColumnKind = layoutTable.DataInfos.DataInfos[columnNameIndex].DataType;
+                }
             }
 
 
