@@ -52,11 +52,11 @@ namespace TallaFen.Clr
         public unsafe int Show()
         {
             SetDllDirectoryToPath();
-            int num2 = CALBETOAbout__Show_FROM_SRC_CSHARP(m_calbetoAboutDialog);
+            int result = CALBETOAbout__Show_FROM_SRC_CSHARP(m_calbetoAboutDialog);
             SetDllDirectoryToDefault();
             // Keeps this instance reachable until the native call returns.
             GC.KeepAlive(this);
-            return num2;
+            return result;
         }
 
 
