@@ -25,14 +25,14 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Bit 0 of A_0 chooses between destroy-and-free and destroy-only. With bit 0 clear, the caller
+  /// Bit 0 of flags chooses between destroy-and-free and destroy-only. With bit 0 clear, the caller
   /// owns the memory, as for arrays or storage it placed itself. The 24 passed to delete must match
   /// the native object's size.
   /// </summary>
-  internal static unsafe void* DeleteCircularArcPartResult(LoadTrans.Core.Clr.FoundationDesignCombinationCircularArcPartResult* r, uint A_0)
+  internal static unsafe void* DeleteCircularArcPartResult(LoadTrans.Core.Clr.FoundationDesignCombinationCircularArcPartResult* r, uint flags)
   {
     Module1.DestructCircularArcPartResult(r);
-    if (((int) A_0 & 1) != 0)
+    if ((flags & 1) != 0)
       Module1.delete((void*) r, 24UL);
     return (void*) r;
   }
@@ -133,14 +133,14 @@ internal partial class Module1
 
   /// <summary>
   /// Uses the same destroy / optional-free scheme as the circular-arc variant, with a 24-byte
-  /// native object. Bit 0 of A_0 requests the free.
+  /// native object. Bit 0 of flags requests the free.
   /// </summary>
   internal static unsafe void* DeleteCubicParabolaPartResult(
     LoadTrans.Core.Clr.FoundationDesignCombinationCubicParabolaPartResult* r,
-    uint A_0)
+    uint flags)
   {
     Module1.DestructCubicParabolaPartResult(r);
-    if (((int) A_0 & 1) != 0)
+    if ((flags & 1) != 0)
       Module1.delete((void*) r, 24UL);
     return (void*) r;
   }

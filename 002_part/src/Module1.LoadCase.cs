@@ -8,16 +8,16 @@ using System.Security;
 internal partial class Module1
 {
     /// <summary>
-    /// Called with bit 0 of A_0 set, this releases the held result and then frees the 24-byte block
+    /// Called with bit 0 of flags set, this releases the held result and then frees the 24-byte block
     /// itself. With the bit clear, only the release runs and the caller still owns the storage. The
     /// same pointer is returned either way.
     /// </summary>
-    internal static unsafe void* DestroyCircularArcPartResult(LoadCaseCircularArcPartResult* r, uint A_0)
+    internal static unsafe void* DestroyCircularArcPartResult(LoadCaseCircularArcPartResult* r, uint flags)
     {
         // Release has to come before delete, because the release reads the handle stored inside
         // the block that delete frees.
         ReleaseCircularArcPartResult(r);
-        if (((int)A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             // The size 24 must match the size the block was allocated with.
             delete((void*)r, 24UL);
@@ -142,13 +142,13 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// This uses the same deleting-destructor rule as the circular arc: bit 0 of A_0 decides
+    /// This uses the same deleting-destructor rule as the circular arc: bit 0 of flags decides
     /// whether the 24-byte block is freed after the release.
     /// </summary>
-    internal static unsafe void* DestroyCubicParabolaPartResult(LoadCaseCubicParabolaPartResult* r, uint A_0)
+    internal static unsafe void* DestroyCubicParabolaPartResult(LoadCaseCubicParabolaPartResult* r, uint flags)
     {
         ReleaseCubicParabolaPartResult(r);
-        if (((int)A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             delete((void*)r, 24UL);
         }
@@ -224,12 +224,12 @@ internal partial class Module1
 
     /// <summary>
     /// This uses the same deleting-destructor rule: release first, then free the 24 bytes only if
-    /// bit 0 of A_0 is set.
+    /// bit 0 of flags is set.
     /// </summary>
-    internal static unsafe void* DestroyEllipticalArcPartResult(LoadCaseEllipticalArcPartResult* r, uint A_0)
+    internal static unsafe void* DestroyEllipticalArcPartResult(LoadCaseEllipticalArcPartResult* r, uint flags)
     {
         ReleaseEllipticalArcPartResult(r);
-        if (((int)A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             delete((void*)r, 24UL);
         }
@@ -395,12 +395,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of A_0 decides whether the 8-byte wrapper itself is freed after its handle.
+    /// Bit 0 of flags decides whether the 8-byte wrapper itself is freed after its handle.
     /// </summary>
-    internal static unsafe void* DestroyLoadCaseFactorWrapper(LoadCaseFactorWrapper* r, uint A_0)
+    internal static unsafe void* DestroyLoadCaseFactorWrapper(LoadCaseFactorWrapper* r, uint flags)
     {
         FreeLoadCaseFactorHandle((LoadCaseFactorHandle*)r);
-        if (((int)A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             delete((void*)r, 8UL);
         }
@@ -654,12 +654,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of A_0 decides whether the 8-byte wrapper is freed after its handle.
+    /// Bit 0 of flags decides whether the 8-byte wrapper is freed after its handle.
     /// </summary>
-    internal static unsafe void* DestroyPointResultWrapper(LoadCasePointResultWrapper* r, uint A_0)
+    internal static unsafe void* DestroyPointResultWrapper(LoadCasePointResultWrapper* r, uint flags)
     {
         FreePointResultHandle((LoadCasePointHandle*)r);
-        if (((int)A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             delete((void*)r, 8UL);
         }
@@ -894,12 +894,12 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Bit 0 of A_0 decides whether the 24-byte block is freed after the release.
+    /// Bit 0 of flags decides whether the 24-byte block is freed after the release.
     /// </summary>
-    internal static unsafe void* DestroyQuadraticParabolaPartResult(LoadCaseQuadraticParabolaPartResult* r, uint A_0)
+    internal static unsafe void* DestroyQuadraticParabolaPartResult(LoadCaseQuadraticParabolaPartResult* r, uint flags)
     {
         ReleaseQuadraticParabolaPartResult(r);
-        if (((int)A_0 & 1) != 0)
+        if ((flags & 1) != 0)
         {
             delete((void*)r, 24UL);
         }

@@ -108,10 +108,10 @@ internal partial class Module1
 	/// set. Without that bit the memory is left to the caller, as for an object that lives inside
 	/// another.
 	/// </summary>
-	internal unsafe static void* DestroyCircularArc(CircularArc* r, uint A_0)
+	internal unsafe static void* DestroyCircularArc(CircularArc* r, uint flags)
 	{
 		eol(r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 24uL);
 		}
@@ -127,10 +127,10 @@ internal partial class Module1
 	/// Same destroy-then-optionally-delete pattern, but the object takes 8 bytes. The size passed
 	/// to delete must match the allocation.
 	/// </summary>
-	internal unsafe static void* DestroyCurveVisitor(CurveVisitor* r, uint A_0)
+	internal unsafe static void* DestroyCurveVisitor(CurveVisitor* r, uint flags)
 	{
 		eul(r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 8uL);
 		}
@@ -152,10 +152,10 @@ internal partial class Module1
 	/// The handle must be freed before the 8-byte wrapper is deleted, otherwise the managed arc
 	/// would stay rooted with nothing left pointing to it.
 	/// </summary>
-	internal unsafe static void* DestroyCircularArcWrapper(CircularArcWrapper* r, uint A_0)
+	internal unsafe static void* DestroyCircularArcWrapper(CircularArcWrapper* r, uint flags)
 	{
 		FreeCircularArcHandle((CircularArcHandle*)r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 8uL);
 		}
@@ -410,10 +410,10 @@ internal partial class Module1
 	/// <summary>
 	/// Destroys through erj, and the 24-byte block is freed only when bit 0 of the flags is set.
 	/// </summary>
-	internal unsafe static void* DestroyCubicParabola(CubicParabola* r, uint A_0)
+	internal unsafe static void* DestroyCubicParabola(CubicParabola* r, uint flags)
 	{
 		erj(r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 24uL);
 		}
@@ -427,12 +427,12 @@ internal partial class Module1
 		return r;
 	}
 
-	internal unsafe static void* DestroyCubicParabolaWrapper(CubicParabolaWrapper* r, uint A_0)
+	internal unsafe static void* DestroyCubicParabolaWrapper(CubicParabolaWrapper* r, uint flags)
 	{
 		// Releases the managed cubic parabola before the 8-byte wrapper goes away, so the object
 		// is not kept alive afterwards.
 		FreeCubicParabolaHandle((CubicParabolaHandle*)r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 8uL);
 		}
@@ -676,10 +676,10 @@ internal partial class Module1
 	/// <summary>
 	/// Destroys through euq, and the 24-byte block is freed only when bit 0 of the flags is set.
 	/// </summary>
-	internal unsafe static void* DestroyEllipticalArc(EllipticalArc* r, uint A_0)
+	internal unsafe static void* DestroyEllipticalArc(EllipticalArc* r, uint flags)
 	{
 		euq(r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 24uL);
 		}
@@ -693,12 +693,12 @@ internal partial class Module1
 		return r;
 	}
 
-	internal unsafe static void* DestroyEllipticalArcWrapper(EllipticalArcWrapper* r, uint A_0)
+	internal unsafe static void* DestroyEllipticalArcWrapper(EllipticalArcWrapper* r, uint flags)
 	{
 		// The elliptical arc handle is freed first, and the wrapper's memory only when bit 0 of
 		// the flags is set.
 		FreeEllipticalArcHandle((EllipticalArcHandle*)r);
-		if ((A_0 & 1u) != 0)
+		if ((flags & 1u) != 0)
 		{
 			delete(r, 8uL);
 		}
