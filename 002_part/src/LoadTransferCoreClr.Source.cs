@@ -17,7 +17,7 @@ internal partial class Module1
         // layout assumes a 64-bit process. A null return from @new leaves r holding null rather
         // than throwing.
         FoundationDesignSuperpositionPointResultWrapper* wrapper = (FoundationDesignSuperpositionPointResultWrapper*)@new(8UL);
-        bool flag = false;
+        bool constructed = false;
         FoundationDesignSuperpositionPointResultWrapper* r2;
         try
         {
@@ -37,13 +37,13 @@ internal partial class Module1
 
             // Set last inside the try so the finally block can tell a normal exit from an
             // exception.
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
-                // Runs only when an exception escaped the try before flag was set, such as a
+                // Runs only when an exception escaped the try before constructed was set, such as a
                 // failure while allocating the GCHandle. It returns the 8-byte block so it does
                 // not leak; the caller's slot is never written in that case.
                 delete((void*)wrapper, 8UL);
@@ -58,7 +58,7 @@ internal partial class Module1
     internal unsafe static FoundationDesignSuperpositionPointResult* CopyPointResult(FoundationDesignSuperpositionPointResult* r, FoundationDesignSuperpositionPointResult* rhs)
     {
         FoundationDesignSuperpositionPointResultWrapper* wrapper = (FoundationDesignSuperpositionPointResultWrapper*)@new(8UL);
-        bool flag = false;
+        bool constructed = false;
         FoundationDesignSuperpositionPointResultWrapper* r2;
         try
         {
@@ -73,11 +73,11 @@ internal partial class Module1
                 r2 = null;
             }
 
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete((void*)wrapper, 8UL);
             }
@@ -575,7 +575,7 @@ internal partial class Module1
     internal unsafe static LoadCase* CreateLoadCase(LoadCase* r)
     {
         LoadCaseWrapper* wrapper = (LoadCaseWrapper*)@new(8UL);
-        bool flag = false;
+        bool constructed = false;
         LoadCaseWrapper* r2;
         try
         {
@@ -590,12 +590,12 @@ internal partial class Module1
                 r2 = null;
             }
 
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            // Deletes the cell only when an exception left the try before flag was set.
-            if (!flag)
+            // Deletes the cell only when an exception left the try before constructed was set.
+            if (!constructed)
             {
                 delete((void*)wrapper, 8UL);
             }
@@ -609,7 +609,7 @@ internal partial class Module1
     internal static unsafe LoadCase* CopyLoadCase(LoadCase* r, LoadCase* rhs)
     {
         LoadCaseWrapper* wrapper = (LoadCaseWrapper*)@new(8UL);
-        bool flag = false;
+        bool constructed = false;
         LoadCaseWrapper* r2;
         try
         {
@@ -624,11 +624,11 @@ internal partial class Module1
                 r2 = null;
             }
 
-            flag = true;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete((void*)wrapper, 8UL);
             }

@@ -201,7 +201,7 @@ internal partial class Module1
     // holds the GCHandle value. So there are two levels of indirection from r to the managed
     // result.
     FoundationDesignCombinationCurvePartResultWrapper* allocated = (FoundationDesignCombinationCurvePartResultWrapper*) Module1.@new(8UL);
-    bool flag = false;
+    bool constructed = false;
     FoundationDesignCombinationCurvePartResultWrapper* wrapper;
     try
     {
@@ -216,13 +216,13 @@ internal partial class Module1
         // dereferenced. The steps below assume allocation succeeded.
         wrapper = null;
       }
-      flag = true;
+      constructed = true;
     }
     finally
     {
       // The flag is set only after the handle is allocated. If GCHandle.Alloc throws, the 8-byte
       // block is released here, and the exception still propagates, so no half-built block leaks.
-      if (!flag)
+      if (!constructed)
         Module1.delete((void*) allocated, 8UL);
     }
     *(long*) r = (long) wrapper;

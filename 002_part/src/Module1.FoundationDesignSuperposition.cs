@@ -201,9 +201,9 @@ internal partial class Module1
     {
         // The size of 8 matches the single 64-bit handle slot that the wrapper holds.
         FoundationDesignSuperpositionCurvePartResultWrapper* ptr = (FoundationDesignSuperpositionCurvePartResultWrapper*)Module1.@new((ulong)8);
-        // flag turns true only when the allocation block finishes. The finally block uses it to
+        // constructed turns true only when the allocation block finishes. The finally block uses it to
         // tell normal exit from an exception.
-        bool flag = false;
+        bool constructed = false;
         FoundationDesignSuperpositionCurvePartResultWrapper* ptr2;
         try
         {
@@ -221,13 +221,13 @@ internal partial class Module1
             }
             // Any code that may throw has to stay above this line, so that a failed handle
             // allocation still releases the wrapper memory.
-            flag = true;
+            constructed = true;
         }
         finally
         {
             // Runs only on an exception. The wrapper is deleted so the 8 bytes do not leak, and r
             // is left unwritten.
-            if (!flag)
+            if (!constructed)
             {
                 Module1.delete((void*)ptr, (ulong)8);
             }

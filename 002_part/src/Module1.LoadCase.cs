@@ -294,9 +294,9 @@ internal partial class Module1
     {
         // @new may return null. In that case null is stored into r and no handle is allocated.
         LoadCaseFactorWrapper* ptr = (LoadCaseFactorWrapper*)(void*)@new(8UL);
-        // flag is set only once construction has finished. If GCHandle.Alloc or the LoadCaseFactor
+        // constructed is set only once construction has finished. If GCHandle.Alloc or the LoadCaseFactor
         // constructor throws, the finally block frees the 8 bytes instead of leaking them.
-        bool flag = false;
+        bool constructed = false;
         LoadCaseFactorWrapper* result;
         try
         {
@@ -305,17 +305,17 @@ internal partial class Module1
                 IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
                 *(long*)ptr = (long)ptr2.ToPointer();
                 result = ptr;
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 // This runs only on an exception path, and the exception still propagates after
                 // the memory is freed.
@@ -334,7 +334,7 @@ internal partial class Module1
     internal static unsafe LoadCaseFactor* AssignLoadCaseFactor(LoadCaseFactor* r, LoadCaseFactor* rhs)
     {
         LoadCaseFactorWrapper* ptr = (LoadCaseFactorWrapper*)(void*)@new(8UL);
-        bool flag = false;
+        bool constructed = false;
         LoadCaseFactorWrapper* result;
         try
         {
@@ -343,17 +343,17 @@ internal partial class Module1
                 IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
                 *(long*)ptr = (long)ptr2.ToPointer();
                 result = ptr;
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete((void*)ptr, 8UL);
             }
@@ -556,8 +556,8 @@ internal partial class Module1
     internal static unsafe LoadCasePointResult* CreatePointResult(LoadCasePointResult* r)
     {
         LoadCasePointResultWrapper* ptr = (LoadCasePointResultWrapper*)(void*)@new(8UL);
-        bool flag = false;
-        // flag marks successful construction. Without it, an exception from Alloc or the
+        bool constructed = false;
+        // constructed marks successful construction. Without it, an exception from Alloc or the
         // constructor would leak the 8 bytes.
         LoadCasePointResultWrapper* result;
         try
@@ -567,17 +567,17 @@ internal partial class Module1
                 IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
                 *(long*)ptr = (long)ptr2.ToPointer();
                 result = ptr;
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete((void*)ptr, 8UL);
             }
@@ -594,7 +594,7 @@ internal partial class Module1
     internal static unsafe LoadCasePointResult* AssignPointResult(LoadCasePointResult* r, LoadCasePointResult* rhs)
     {
         LoadCasePointResultWrapper* ptr = (LoadCasePointResultWrapper*)(void*)@new(8UL);
-        bool flag = false;
+        bool constructed = false;
         LoadCasePointResultWrapper* result;
         try
         {
@@ -603,17 +603,17 @@ internal partial class Module1
                 IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
                 *(long*)ptr = (long)ptr2.ToPointer();
                 result = ptr;
-                flag = true;
+                constructed = true;
             }
             else
             {
                 result = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
-            if (!flag)
+            if (!constructed)
             {
                 delete((void*)ptr, 8UL);
             }
