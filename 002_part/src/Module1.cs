@@ -506,17 +506,17 @@ internal partial class Module1
 		// Calling with a null output buffer and zero length returns the number of wide characters
 		// needed without converting anything. Code page 3 and flags 0 are passed through
 		// unchanged.
-		ulong num = (ulong)MultiByteToWideChar(3u, 0u, _str, (int)_count, null, 0);
+		ulong charCount = (ulong)MultiByteToWideChar(3u, 0u, _str, (int)_count, null, 0);
 		// A zero result for non-empty input means the conversion failed. For empty input zero is
 		// the correct count, so it must not throw.
-		if (num == 0L && _count != 0L)
+		if (charCount == 0L && _count != 0L)
 		{
 			throw new ArgumentException("Conversion from MultiByte to WideChar failed.  Please check the content of the string and/or locale settings.");
 		}
 		// One extra slot is added for the terminating null character, e.g. 5 input bytes that map
 		// to 5 wide characters give 6.
-		num += 1;
-		return num;
+		charCount += 1;
+		return charCount;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -577,8 +577,8 @@ internal partial class Module1
 		// doubling would wrap to a small value and allocate a buffer too short for the characters.
 		// Otherwise the byte count is twice the character count, since each wide character takes
 		// two bytes, e.g. 10 characters need 20 bytes.
-		ulong num = ((_size > long.MaxValue) ? ulong.MaxValue : (_size * 2));
-		*(long*)r = (long)AllocateMemory(num);
+		ulong byteCount = ((_size > long.MaxValue) ? ulong.MaxValue : (_size * 2));
+		*(long*)r = (long)AllocateMemory(byteCount);
 		return r;
 	}
 
