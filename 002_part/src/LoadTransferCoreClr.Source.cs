@@ -148,9 +148,9 @@ internal partial class Module1
     /// </summary>
     internal unsafe static FoundationDesignSuperpositionPointResult* AssignPointResult(FoundationDesignSuperpositionPointResult* r, FoundationDesignSuperpositionPointResult* rhs)
     {
-        long num = *(long*)rhs;
+        long rhsWrapper = *(long*)rhs;
         FoundationDesignSuperpositionPointResultWrapper* ptr = (FoundationDesignSuperpositionPointResultWrapper*)(*(long*)r);
-        FoundationDesignSuperpositionPointResultNetWrapper value = GetPointResultFromHandleRef((FoundationSuperpositionPointHolder*)num);
+        FoundationDesignSuperpositionPointResultNetWrapper value = GetPointResultFromHandleRef((FoundationSuperpositionPointHolder*)rhsWrapper);
         IntPtr intPtr = (IntPtr)(*(long*)ptr);
         GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
         gchandle.Target = value;
@@ -691,9 +691,9 @@ internal partial class Module1
     /// </summary>
     internal unsafe static LoadCase* AssignLoadCase(LoadCase* r, LoadCase* rhs)
     {
-        long num = *(long*)rhs;
+        long rhsWrapper = *(long*)rhs;
         LoadCaseWrapper* ptr = (LoadCaseWrapper*)(*(long*)r);
-        LoadCaseNetWrapper value = GetLoadCaseFromHandleRef((LoadCaseHandle*)num);
+        LoadCaseNetWrapper value = GetLoadCaseFromHandleRef((LoadCaseHandle*)rhsWrapper);
         IntPtr intPtr = (IntPtr)(*(long*)ptr);
         GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
         gchandle.Target = value;

@@ -261,11 +261,11 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void DestroyCurvePartResult(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        long num = *(long*)r;
-        if (num != 0)
+        long wrapper = *(long*)r;
+        if (wrapper != 0)
         {
-            Module1.FreeCurvePart((CurvePartHandle2*)num);
-            Module1.delete((void*)num, (ulong)8);
+            Module1.FreeCurvePart((CurvePartHandle2*)wrapper);
+            Module1.delete((void*)wrapper, (ulong)8);
             *(long*)r = (long)0;
         }
     }
@@ -279,9 +279,9 @@ internal partial class Module1
     {
         // rhs's wrapper pointer is read up front and its target fetched before r's handle changes.
         // With r and rhs the same, the handle is just reset to its own target.
-        long num = *(long*)rhs;
+        long rhsWrapper = *(long*)rhs;
         CurvePartHandle2* ptr = (CurvePartHandle2*)(*(long*)r);
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((CurvePartHandle2*)num);
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((CurvePartHandle2*)rhsWrapper);
         IntPtr intPtr = new IntPtr(*(long*)ptr);
         GCHandle gchandle = (GCHandle)intPtr;
         gchandle.Target = loadSuperpositionCurvePartResult;
