@@ -149,71 +149,71 @@ internal unsafe partial class Module1 {
     /// through r's GCHandle, convert the native string, then assign the property. Each one requires
     /// r to hold a live handle.
     /// </summary>
-    internal static void SetLoadTransferVersion(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetLoadTransferVersion(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
         // The conversion runs before the assignment, so a conversion failure leaves the property
         // unchanged.
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.LoadTransferVersion = typeMarshalled;
     }
 
-    internal static void SetProgramName(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetProgramName(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.ProgramName = typeMarshalled;
     }
 
-    internal static void SetProgramVersion(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetProgramVersion(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.ProgramVersion = typeMarshalled;
     }
 
-    internal static void SetProgramBuildNr(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetProgramBuildNr(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.ProgramBuildNr = typeMarshalled;
     }
 
-    internal static void SetCreationDate(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetCreationDate(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.CreationDate = typeMarshalled;
     }
 
-    internal static void SetCreationTime(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetCreationTime(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.CreationTime = typeMarshalled;
     }
 
-    internal static void SetStandardLoadConcept(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetStandardLoadConcept(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.StandardLoadConcept = typeMarshalled;
     }
 
-    internal static void SetStandardDesign(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetStandardDesign(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.StandardDesign = typeMarshalled;
     }
 
-    internal static void SetMemberName(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetMemberName(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.MemberName = typeMarshalled;
     }
 
-    internal static void SetPositionName(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetPositionName(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.PositionName = typeMarshalled;
     }
 
-    internal static void SetOriginator(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* A_0) {
+    internal static void SetOriginator(LoadTrans.Core.Clr.LoadTransferInfo* r, global::std.NativeString* value) {
         global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadTransferInfo typeManagedValue = GetLoadTransferInfo((global::LoadTransferInfoHandle*)*(void**)(r));
-        string typeMarshalled = ToManagedString(A_0);
+        string typeMarshalled = ToManagedString(value);
         typeManagedValue.Originator = typeMarshalled;
     }
 
@@ -282,7 +282,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Always returns null, so no type-info lookup ever succeeds through this path.
     /// </summary>
-    internal static void* QueryTypeInfo(global::std._Ref_count_base* r, global::type_info* A_0) {
+    internal static void* QueryTypeInfo(global::std._Ref_count_base* r, global::type_info* typeInfo) {
         return default(void*);
     }
 
