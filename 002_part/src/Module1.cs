@@ -118,7 +118,7 @@ internal partial class Module1
 		return r;
 	}
 
-	internal unsafe static CurveVisitor* SelectCurveVisitor(CurveVisitor* r, CurveVisitor* A_0)
+	internal unsafe static CurveVisitor* SelectCurveVisitor(CurveVisitor* r, CurveVisitor* other)
 	{
 		return r;
 	}
@@ -239,7 +239,7 @@ internal partial class Module1
 		return _First1;
 	}
 
-	internal unsafe static ulong GetMaxSize(CharAllocator* A_0)
+	internal unsafe static ulong GetMaxSize(CharAllocator* allocator)
 	{
 		return ulong.MaxValue;
 	}
@@ -348,7 +348,7 @@ internal partial class Module1
 	{
 	}
 
-	internal unsafe static _Fake_proxy_ptr_impl* CreateProxy(_Fake_proxy_ptr_impl* r, _Fake_allocator* A_0, _Container_base0* A_1)
+	internal unsafe static _Fake_proxy_ptr_impl* CreateProxy(_Fake_proxy_ptr_impl* r, _Fake_allocator* allocator, _Container_base0* container)
 	{
 		return r;
 	}
@@ -641,7 +641,7 @@ internal partial class Module1
 		return _Arg;
 	}
 
-	internal unsafe static void AllocateProxy(_Container_base0* r, _Fake_allocator* A_0)
+	internal unsafe static void AllocateProxy(_Container_base0* r, _Fake_allocator* allocator)
 	{
 	}
 
@@ -665,7 +665,7 @@ internal partial class Module1
 		*(long*)_Obj = *(long*)r;
 	}
 
-	internal unsafe static void SwapProxy(_Container_base0* r, _Container_base0* A_0)
+	internal unsafe static void SwapProxy(_Container_base0* r, _Container_base0* other)
 	{
 	}
 
