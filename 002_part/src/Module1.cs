@@ -70,36 +70,36 @@ internal partial class Module1
 
 	// The C runtime imports of the mixed-mode image, as managed bodies: native memory through
 	// NativeMemory, block copy through Buffer, and text as UTF-8 (code pages have no Linux counterpart).
-	internal unsafe static void* memmove(void* p0, void* p1, ulong p2)
+	internal unsafe static void* memmove(void* destination, void* source, ulong count)
 	{
-		Buffer.MemoryCopy(p1, p0, p2, p2);
-		return p0;
+		Buffer.MemoryCopy(source, destination, count, count);
+		return destination;
 	}
 
-	internal static unsafe void* @new(ulong p0) => NativeMemory.Alloc((nuint)p0);
+	internal static unsafe void* @new(ulong size) => NativeMemory.Alloc((nuint)size);
 
-	internal static unsafe void delete(void* p0, ulong p1) => NativeMemory.Free(p0);
+	internal static unsafe void delete(void* memory, ulong size) => NativeMemory.Free(memory);
 
-	internal static unsafe void* AllocateMemory(ulong p0) => NativeMemory.Alloc((nuint)p0);
+	internal static unsafe void* AllocateMemory(ulong size) => NativeMemory.Alloc((nuint)size);
 
-	internal static unsafe void FreeMemoryBlock(void* p0) => NativeMemory.Free(p0);
+	internal static unsafe void FreeMemoryBlock(void* memory) => NativeMemory.Free(memory);
 
 	/// <summary>
-	/// Returns the number of UTF-16 characters for the p3 bytes at p2 when p4 is null or p5 is 0,
-	/// otherwise converts them into p4 and returns the number written. p0 (code page) and p1 (flags)
+	/// Returns the number of UTF-16 characters for the byteCount bytes at bytes when chars is null or charCount is 0,
+	/// otherwise converts them into chars and returns the number written. codePage and flags
 	/// are not used: the text is UTF-8.
 	/// </summary>
-	internal unsafe static int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5)
+	internal unsafe static int MultiByteToWideChar(uint codePage, uint flags, sbyte* bytes, int byteCount, char* chars, int charCount)
 	{
-		if (p4 == null || p5 == 0)
+		if (chars == null || charCount == 0)
 		{
-			return System.Text.Encoding.UTF8.GetCharCount((byte*)p2, p3);
+			return System.Text.Encoding.UTF8.GetCharCount((byte*)bytes, byteCount);
 		}
-		return System.Text.Encoding.UTF8.GetChars((byte*)p2, p3, p4, p5);
+		return System.Text.Encoding.UTF8.GetChars((byte*)bytes, byteCount, chars, charCount);
 	}
 
 	// exception_ptr holds nothing on the managed side.
-	internal unsafe static void __ExceptionPtrDestroy(void* p0)
+	internal unsafe static void __ExceptionPtrDestroy(void* exceptionPtr)
 	{
 	}
 
