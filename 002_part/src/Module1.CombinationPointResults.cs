@@ -268,11 +268,11 @@ internal static partial class Module1
         EllipticalArcPartHandle* self,
         EllipticalArcPartHandle* other)
     {
-        var obj = ReadEllipticalArcPartResultCopy(other);
+        var target = ReadEllipticalArcPartResultCopy(other);
         var p = (IntPtr)(*(long**)self);
 
         var gcHandle = (GCHandle)p;
-        gcHandle.Target = obj;
+        gcHandle.Target = target;
 
         return self;
     }
@@ -332,17 +332,17 @@ internal static partial class Module1
         // If @new returns null, no handle is made and the result holds null. DestroyPointResult
         // relies on that null check.
         var pContainer = (global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResultWrapper*)@new(8);
-        global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResultWrapper* p1 = null;
+        global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResultWrapper* wrapper = null;
         var constructed = false;
 
         try
         {
             if (pContainer != null)
             {
-                var p2 = (IntPtr)GCHandle.Alloc(new SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationPointResult());
-                *(long**)pContainer = (long*)p2;
+                var handle = (IntPtr)GCHandle.Alloc(new SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationPointResult());
+                *(long**)pContainer = (long*)handle;
 
-                p1 = pContainer;
+                wrapper = pContainer;
             }
 
             // If GCHandle.Alloc or the object's constructor throws, this flag stays false and the
@@ -355,7 +355,7 @@ internal static partial class Module1
                 delete(pContainer, 8);
         }
 
-        *(long**)self = (long*)p1;
+        *(long**)self = (long*)wrapper;
         return self;
     }
 
@@ -369,17 +369,17 @@ internal static partial class Module1
         global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResult* rhs)
     {
         var pContainer = (global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResultWrapper*)@new(8);
-        global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResultWrapper* p1 = null;
+        global::LoadTrans.Core.Clr.FoundationDesignCombinationPointResultWrapper* wrapper = null;
         var constructed = false;
 
         try
         {
             if (pContainer != null)
             {
-                var p2 = (IntPtr)GCHandle.Alloc(new SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationPointResult());
-                *(long**)pContainer = (long*)p2;
+                var handle = (IntPtr)GCHandle.Alloc(new SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationPointResult());
+                *(long**)pContainer = (long*)handle;
 
-                p1 = pContainer;
+                wrapper = pContainer;
             }
 
             constructed = true;
@@ -390,13 +390,13 @@ internal static partial class Module1
                 delete(pContainer, 8);
         }
 
-        *(long**)self = (long*)p1;
+        *(long**)self = (long*)wrapper;
 
-        // If @new returned null, p1 is null and the read below dereferences it.
-        var p3 = ReadPointResultCopy(*(FoundationCombinationPointHolder**)rhs);
-        var p = (IntPtr)(*(long**)p1);
+        // If @new returned null, wrapper is null and the read below dereferences it.
+        var target = ReadPointResultCopy(*(FoundationCombinationPointHolder**)rhs);
+        var p = (IntPtr)(*(long**)wrapper);
         var gcHandle = (GCHandle)p;
-            gcHandle.Target = p3;
+            gcHandle.Target = target;
 
         return self;
     }
@@ -468,10 +468,10 @@ internal static partial class Module1
     {
         var source = *(FoundationCombinationPointHolder**)rhs;
         var holder = *(FoundationCombinationPointHolder**)self;
-        var p = ReadPointResultCopy(source);
-        var p2 = (IntPtr)(*(long**)holder);
-        var gcHandle = (GCHandle)p2;
-            gcHandle.Target = p;
+        var target = ReadPointResultCopy(source);
+        var p = (IntPtr)(*(long**)holder);
+        var gcHandle = (GCHandle)p;
+            gcHandle.Target = target;
 
         return self;
     }
@@ -758,10 +758,10 @@ internal static partial class Module1
         FoundationCombinationPointHolder* self,
         FoundationCombinationPointHolder* other)
     {
-        var obj = ReadPointResultCopy(other);
-        var p1 = (IntPtr)(*(long**)self);
-        var gcHandle = (GCHandle)p1;
-            gcHandle.Target = obj;
+        var target = ReadPointResultCopy(other);
+        var p = (IntPtr)(*(long**)self);
+        var gcHandle = (GCHandle)p;
+            gcHandle.Target = target;
 
         return self;
     }
@@ -847,11 +847,11 @@ internal static partial class Module1
         FoundationCombinationQuadraticPartHolder* self,
         FoundationCombinationQuadraticPartHolder* other)
     {
-        var obj = ReadQuadraticParabolaPartResultCopy(other);
+        var target = ReadQuadraticParabolaPartResultCopy(other);
         var p = (IntPtr)(*(long**)self);
 
         var gcHandle = (GCHandle)p;
-        gcHandle.Target = obj;
+        gcHandle.Target = target;
 
         return self;
     }
@@ -913,11 +913,11 @@ internal static partial class Module1
         FoundationCombinationStraightPartHolder* self,
         FoundationCombinationStraightPartHolder* other)
     {
-        var obj = ReadStraightLinePartResult(other);
+        var target = ReadStraightLinePartResult(other);
         var p = (IntPtr)(*(long**)self);
 
         var gcHandle = (GCHandle)p;
-        gcHandle.Target = obj;
+        gcHandle.Target = target;
 
         return self;
     }
