@@ -981,9 +981,9 @@ internal static partial class Module1
     /// </summary>
     internal static unsafe void AssignCurvePartResult(
         global::LoadTrans.Core.Clr.LoadSuperpositionCurvePartResultWrapper* self,
-        SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCurvePartResult obj)
+        SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCurvePartResult result)
     {
-        SetCurvePart((CurvePartHandle2*)self, obj);
+        SetCurvePart((CurvePartHandle2*)self, result);
     }
 
     internal static unsafe void DisposeCurvePartResultWrapper(

@@ -50,9 +50,9 @@ internal partial class Module1
 
   internal static unsafe void AssignCurvePartResult(
     FoundationDesignCombinationCurvePartResultWrapper* r,
-    LoadCombinationCurvePartResult obj)
+    LoadCombinationCurvePartResult result)
   {
-    Module1.SetCurvePartResultTarget((CurvePartHandle*) r, obj);
+    Module1.SetCurvePartResultTarget((CurvePartHandle*) r, result);
   }
 
   internal static unsafe void DestroyCurvePartResultWrapper(FoundationDesignCombinationCurvePartResultWrapper* r)
