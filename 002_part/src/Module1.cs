@@ -278,7 +278,7 @@ internal partial class Module1
 	{
 		// The limit is the largest signed 64-bit value, so sizes stay representable as signed
 		// lengths.
-		return 9223372036854775807uL;
+		return long.MaxValue;
 	}
 
 	internal unsafe static void* AllocateBytes(ulong _Bytes)
@@ -499,7 +499,7 @@ internal partial class Module1
 	{
 		// The count has to fit in an int before it is passed on as one, otherwise the cast would
 		// truncate or go negative.
-		if (_count > 2147483647L)
+		if (_count > int.MaxValue)
 		{
 			throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
 		}
