@@ -18,7 +18,7 @@ internal partial class Module1
         // than throwing.
         FoundationDesignSuperpositionPointResultWrapper* wrapper = (FoundationDesignSuperpositionPointResultWrapper*)@new(8UL);
         bool constructed = false;
-        FoundationDesignSuperpositionPointResultWrapper* r2;
+        FoundationDesignSuperpositionPointResultWrapper* result;
         try
         {
             if (wrapper != null)
@@ -28,11 +28,11 @@ internal partial class Module1
                 // DisposePointResult or the object is never collected.
                 IntPtr value = GCHandle.ToIntPtr(GCHandle.Alloc(new FoundationDesignSuperpositionPointResultNetWrapper()));
                 *(long*)wrapper = value.ToInt64();
-                r2 = wrapper;
+                result = wrapper;
             }
             else
             {
-                r2 = null;
+                result = null;
             }
 
             // Set last inside the try so the finally block can tell a normal exit from an
@@ -50,7 +50,7 @@ internal partial class Module1
             }
         }
 
-        *(FoundationDesignSuperpositionPointResultWrapper**)r = r2;
+        *(FoundationDesignSuperpositionPointResultWrapper**)r = result;
         return r;
     }
 
@@ -59,18 +59,18 @@ internal partial class Module1
     {
         FoundationDesignSuperpositionPointResultWrapper* wrapper = (FoundationDesignSuperpositionPointResultWrapper*)@new(8UL);
         bool constructed = false;
-        FoundationDesignSuperpositionPointResultWrapper* r2;
+        FoundationDesignSuperpositionPointResultWrapper* result;
         try
         {
             if (wrapper != null)
             {
                 IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(new FoundationDesignSuperpositionPointResultNetWrapper()));
                 *(long*)wrapper = handle.ToInt64();
-                r2 = wrapper;
+                result = wrapper;
             }
             else
             {
-                r2 = null;
+                result = null;
             }
 
             constructed = true;
@@ -83,13 +83,13 @@ internal partial class Module1
             }
         }
 
-        *(FoundationDesignSuperpositionPointResultWrapper**)r = r2;
+        *(FoundationDesignSuperpositionPointResultWrapper**)r = result;
         // The new wrapper's handle first points at a fresh object and is then retargeted to the
         // object behind rhs, so both wrappers end up referring to the same managed instance; later
-        // writes through either are seen by both. If @new returned null, r2 is null and the read
-        // of *(long*)r2 below dereferences it.
+        // writes through either are seen by both. If @new returned null, result is null and the read
+        // of *(long*)result below dereferences it.
         FoundationDesignSuperpositionPointResultNetWrapper value = GetPointResultFromHandleRef(*(FoundationSuperpositionPointHolder**)rhs);
-        IntPtr intPtr = (IntPtr)(*(long*)r2);
+        IntPtr intPtr = (IntPtr)(*(long*)result);
         GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
         gchandle.Target = value;
         return r;
@@ -576,18 +576,18 @@ internal partial class Module1
     {
         LoadCaseWrapper* wrapper = (LoadCaseWrapper*)@new(8UL);
         bool constructed = false;
-        LoadCaseWrapper* r2;
+        LoadCaseWrapper* result;
         try
         {
             if (wrapper != null)
             {
                 IntPtr value = GCHandle.ToIntPtr(GCHandle.Alloc(new LoadCaseNetWrapper()));
                 *(long*)wrapper = value.ToInt64();
-                r2 = wrapper;
+                result = wrapper;
             }
             else
             {
-                r2 = null;
+                result = null;
             }
 
             constructed = true;
@@ -601,7 +601,7 @@ internal partial class Module1
             }
         }
 
-        *(LoadCaseWrapper**)r = r2;
+        *(LoadCaseWrapper**)r = result;
         return r;
     }
 
@@ -610,18 +610,18 @@ internal partial class Module1
     {
         LoadCaseWrapper* wrapper = (LoadCaseWrapper*)@new(8UL);
         bool constructed = false;
-        LoadCaseWrapper* r2;
+        LoadCaseWrapper* result;
         try
         {
             if (wrapper != null)
             {
                 IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(new LoadCaseNetWrapper()));
                 *(long*)wrapper = handle.ToInt64();
-                r2 = wrapper;
+                result = wrapper;
             }
             else
             {
-                r2 = null;
+                result = null;
             }
 
             constructed = true;
@@ -634,11 +634,11 @@ internal partial class Module1
             }
         }
 
-        *(LoadCaseWrapper**)r = r2;
+        *(LoadCaseWrapper**)r = result;
         // The copy takes on rhs's LoadCase object itself, not a duplicate, so the two wrappers
-        // share state. r2 is dereferenced without a null check.
+        // share state. result is dereferenced without a null check.
         LoadCaseNetWrapper value = GetLoadCaseFromHandleRef(*(LoadCaseHandle**)rhs);
-        IntPtr intPtr = (IntPtr)(*(long*)r2);
+        IntPtr intPtr = (IntPtr)(*(long*)result);
         GCHandle gchandle = GCHandle.FromIntPtr(intPtr);
         gchandle.Target = value;
         return r;
