@@ -563,8 +563,8 @@ internal partial class Module1
     internal unsafe static LoadCaseWrapper* AllocateLoadCaseWrapper(LoadCaseWrapper* r)
     {
         LoadCaseNetWrapper value = new LoadCaseNetWrapper();
-        IntPtr value2 = GCHandle.ToIntPtr(GCHandle.Alloc(value));
-        *(long*)r = value2.ToInt64();
+        IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(value));
+        *(long*)r = handle.ToInt64();
         return r;
     }
 
