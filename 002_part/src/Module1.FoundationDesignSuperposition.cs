@@ -200,24 +200,24 @@ internal partial class Module1
     internal unsafe static FoundationDesignSuperpositionCurvePartResult* ConstructCurvePartResult(FoundationDesignSuperpositionCurvePartResult* r, FoundationDesignSuperpositionCurvePartResult* rhs)
     {
         // The size of 8 matches the single 64-bit handle slot that the wrapper holds.
-        FoundationDesignSuperpositionCurvePartResultWrapper* ptr = (FoundationDesignSuperpositionCurvePartResultWrapper*)Module1.@new((ulong)8);
+        FoundationDesignSuperpositionCurvePartResultWrapper* wrapper = (FoundationDesignSuperpositionCurvePartResultWrapper*)Module1.@new((ulong)8);
         // constructed turns true only when the allocation block finishes. The finally block uses it to
         // tell normal exit from an exception.
         bool constructed = false;
-        FoundationDesignSuperpositionCurvePartResultWrapper* ptr2;
+        FoundationDesignSuperpositionCurvePartResultWrapper* result;
         try
         {
-            if (ptr != null)
+            if (wrapper != null)
             {
                 // The handle is created with a null target and filled in at the end, after the
                 // wrapper pointer is stored in r.
                 IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-                *(long*)ptr = (long)intPtr.ToPointer();
-                ptr2 = ptr;
+                *(long*)wrapper = (long)intPtr.ToPointer();
+                result = wrapper;
             }
             else
             {
-                ptr2 = null;
+                result = null;
             }
             // Any code that may throw has to stay above this line, so that a failed handle
             // allocation still releases the wrapper memory.
@@ -229,15 +229,15 @@ internal partial class Module1
             // is left unwritten.
             if (!constructed)
             {
-                Module1.delete((void*)ptr, (ulong)8);
+                Module1.delete((void*)wrapper, (ulong)8);
             }
         }
-        *(long*)r = (long)ptr2;
+        *(long*)r = (long)result;
         // rhs stores a pointer to a wrapper, so its slot is read once more to reach the handle.
         // The target is read through that handle.
         LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((CurvePartHandle2*)(*(long*)rhs));
-        // ptr2 is the wrapper just allocated, and its first slot holds the new null-target handle.
-        IntPtr handlePtr = new IntPtr(*(long*)ptr2);
+        // result is the wrapper just allocated, and its first slot holds the new null-target handle.
+        IntPtr handlePtr = new IntPtr(*(long*)result);
         GCHandle gchandle = (GCHandle)handlePtr;
         gchandle.Target = loadSuperpositionCurvePartResult;
         return r;
