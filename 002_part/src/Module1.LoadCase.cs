@@ -293,18 +293,18 @@ internal partial class Module1
     internal static unsafe LoadCaseFactor* CreateLoadCaseFactor(LoadCaseFactor* r)
     {
         // @new may return null. In that case null is stored into r and no handle is allocated.
-        LoadCaseFactorWrapper* ptr = (LoadCaseFactorWrapper*)(void*)@new(8UL);
+        LoadCaseFactorWrapper* wrapper = (LoadCaseFactorWrapper*)@new(8UL);
         // constructed is set only once construction has finished. If GCHandle.Alloc or the LoadCaseFactor
         // constructor throws, the finally block frees the 8 bytes instead of leaking them.
         bool constructed = false;
         LoadCaseFactorWrapper* result;
         try
         {
-            if (ptr != null)
+            if (wrapper != null)
             {
-                IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
-                *(long*)ptr = (long)ptr2.ToPointer();
-                result = ptr;
+                IntPtr handle = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
+                *(long*)wrapper = (long)handle.ToPointer();
+                result = wrapper;
                 constructed = true;
             }
             else
@@ -319,7 +319,7 @@ internal partial class Module1
             {
                 // This runs only on an exception path, and the exception still propagates after
                 // the memory is freed.
-                delete((void*)ptr, 8UL);
+                delete((void*)wrapper, 8UL);
             }
         }
         *(long*)r = (long)result;
@@ -333,16 +333,16 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe LoadCaseFactor* AssignLoadCaseFactor(LoadCaseFactor* r, LoadCaseFactor* rhs)
     {
-        LoadCaseFactorWrapper* ptr = (LoadCaseFactorWrapper*)(void*)@new(8UL);
+        LoadCaseFactorWrapper* wrapper = (LoadCaseFactorWrapper*)@new(8UL);
         bool constructed = false;
         LoadCaseFactorWrapper* result;
         try
         {
-            if (ptr != null)
+            if (wrapper != null)
             {
-                IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
-                *(long*)ptr = (long)ptr2.ToPointer();
-                result = ptr;
+                IntPtr handle = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
+                *(long*)wrapper = (long)handle.ToPointer();
+                result = wrapper;
                 constructed = true;
             }
             else
@@ -355,17 +355,17 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)ptr, 8UL);
+                delete((void*)wrapper, 8UL);
             }
         }
         *(long*)r = (long)result;
         // rhs must hold a non-null wrapper. A moved-from rhs holds zero, and reading through it
         // here fails.
-        global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor val = GetLoadCaseFactor((LoadCaseFactorHandle*)(*(long*)rhs));
-        GCHandle ptr3 = default(GCHandle);
+        global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor target = GetLoadCaseFactor((LoadCaseFactorHandle*)(*(long*)rhs));
+        GCHandle gcHandle = default(GCHandle);
         // If @new returned null, result is null and this dereference fails.
-        ptr3 = (GCHandle)new IntPtr(*(long*)result);
-        ptr3.Target = (object)val;
+        gcHandle = (GCHandle)new IntPtr(*(long*)result);
+        gcHandle.Target = target;
         return r;
     }
 
@@ -555,18 +555,18 @@ internal partial class Module1
 
     internal static unsafe LoadCasePointResult* CreatePointResult(LoadCasePointResult* r)
     {
-        LoadCasePointResultWrapper* ptr = (LoadCasePointResultWrapper*)(void*)@new(8UL);
+        LoadCasePointResultWrapper* wrapper = (LoadCasePointResultWrapper*)@new(8UL);
         bool constructed = false;
         // constructed marks successful construction. Without it, an exception from Alloc or the
         // constructor would leak the 8 bytes.
         LoadCasePointResultWrapper* result;
         try
         {
-            if (ptr != null)
+            if (wrapper != null)
             {
-                IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
-                *(long*)ptr = (long)ptr2.ToPointer();
-                result = ptr;
+                IntPtr handle = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
+                *(long*)wrapper = (long)handle.ToPointer();
+                result = wrapper;
                 constructed = true;
             }
             else
@@ -579,7 +579,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)ptr, 8UL);
+                delete((void*)wrapper, 8UL);
             }
         }
         *(long*)r = (long)result;
@@ -593,16 +593,16 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe LoadCasePointResult* AssignPointResult(LoadCasePointResult* r, LoadCasePointResult* rhs)
     {
-        LoadCasePointResultWrapper* ptr = (LoadCasePointResultWrapper*)(void*)@new(8UL);
+        LoadCasePointResultWrapper* wrapper = (LoadCasePointResultWrapper*)@new(8UL);
         bool constructed = false;
         LoadCasePointResultWrapper* result;
         try
         {
-            if (ptr != null)
+            if (wrapper != null)
             {
-                IntPtr ptr2 = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
-                *(long*)ptr = (long)ptr2.ToPointer();
-                result = ptr;
+                IntPtr handle = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
+                *(long*)wrapper = (long)handle.ToPointer();
+                result = wrapper;
                 constructed = true;
             }
             else
@@ -615,16 +615,16 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)ptr, 8UL);
+                delete((void*)wrapper, 8UL);
             }
         }
         *(long*)r = (long)result;
         // rhs must hold a non-null wrapper. A moved-from rhs holds zero, and reading through it
         // here fails.
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult val = ReadPointResult((LoadCasePointHandle*)(*(long*)rhs));
-        GCHandle ptr3 = default(GCHandle);
-        ptr3 = (GCHandle)new IntPtr(*(long*)result);
-        ptr3.Target = (object)val;
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult target = ReadPointResult((LoadCasePointHandle*)(*(long*)rhs));
+        GCHandle gcHandle = default(GCHandle);
+        gcHandle = (GCHandle)new IntPtr(*(long*)result);
+        gcHandle.Target = target;
         return r;
     }
 
