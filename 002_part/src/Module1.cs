@@ -538,8 +538,7 @@ internal partial class Module1
 
 	internal unsafe static sbyte* GetNarrowBuffer(MarshalBufferA* r)
 	{
-		long result = *(long*)r;
-		return (sbyte*)result;
+		return (sbyte*)*(long*)r;
 	}
 
 	/// <summary>
@@ -559,8 +558,7 @@ internal partial class Module1
 
 	internal unsafe static char* GetWideBuffer(MarshalBufferB* r)
 	{
-		char* result = (char*)*(long*)r;
-		return result;
+		return (char*)*(long*)r;
 	}
 
 	/// <summary>
