@@ -258,15 +258,13 @@ internal partial class Module1
 	{
 		// Ties return the left pointer, and the result is the address of the larger value, not a
 		// copy.
-		ulong* result = (*(ulong*)_Left >= *(ulong*)_Right) ? _Left : _Right;
-		return result;
+		return (*_Left >= *_Right) ? _Left : _Right;
 	}
 
 	internal unsafe static ulong* MinOf(ulong* _Left, ulong* _Right)
 	{
 		// Ties return the left pointer, so equal values always yield _Left.
-		ulong* result = (*(ulong*)_Right >= *(ulong*)_Left) ? _Left : _Right;
-		return result;
+		return (*_Right >= *_Left) ? _Left : _Right;
 	}
 
 	internal static long GetMaxSignedSize()
