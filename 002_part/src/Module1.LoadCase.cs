@@ -33,8 +33,8 @@ internal partial class Module1
     {
         // The first 8 bytes of the wrapper hold the GCHandle as a long. Every reader, setter and
         // free in this class depends on that layout.
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(null);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -77,12 +77,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseCircularArcPartHandle* AssignCircularArcPartResult(LoadCaseCircularArcPartHandle* s, LoadCaseCircularArcPartHandle* r)
     {
-        GCHandle val = default(GCHandle);
+        GCHandle gcHandle = default(GCHandle);
         // The source object is read before the target handle is touched, so a failing read leaves
         // s unchanged.
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCircularArcPartResult val2 = ReadCircularArcPartResult(r);
-        val = (GCHandle)new IntPtr(*(long*)s);
-        val.Target = (object)val2;
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCircularArcPartResult target = ReadCircularArcPartResult(r);
+        gcHandle = (GCHandle)new IntPtr(*(long*)s);
+        gcHandle.Target = target;
         return s;
     }
 
@@ -104,8 +104,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseCircularArcPartHandle* CreateCircularArcHandle(LoadCaseCircularArcPartHandle* r, global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCircularArcPartResult t)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(t);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -116,9 +116,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe LoadCaseCurvePartHandle* StoreCurvePartResult(LoadCaseCurvePartHandle* r, global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCurvePartResult t)
     {
-        GCHandle ptr = default(GCHandle);
-        ptr = (GCHandle)new IntPtr(*(long*)r);
-        ptr.Target = (object)t;
+        GCHandle gcHandle = default(GCHandle);
+        gcHandle = (GCHandle)new IntPtr(*(long*)r);
+        gcHandle.Target = t;
         return r;
     }
 
@@ -136,8 +136,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseCurvePartHandle* CreateCurvePartHandle(LoadCaseCurvePartHandle* r, global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCurvePartResult t)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(t);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -173,10 +173,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseCubicParabolaPartHandle* AssignCubicParabolaPartResult(LoadCaseCubicParabolaPartHandle* s, LoadCaseCubicParabolaPartHandle* r)
     {
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCubicParabolaPartResult val2 = ReadCubicParabolaPartResult(r);
-        val = (GCHandle)new IntPtr(*(long*)s);
-        val.Target = (object)val2;
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCubicParabolaPartResult target = ReadCubicParabolaPartResult(r);
+        gcHandle = (GCHandle)new IntPtr(*(long*)s);
+        gcHandle.Target = target;
         return s;
     }
 
@@ -193,8 +193,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseCubicParabolaPartHandle* CreateCubicParabolaHandle(LoadCaseCubicParabolaPartHandle* r, global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCubicParabolaPartResult t)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(t);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -209,10 +209,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseCurvePartHandle* CopyCurvePartHandle(LoadCaseCurvePartHandle* s, LoadCaseCurvePartHandle* r)
     {
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCurvePartResult val2 = ReadCurvePartResult(r);
-        val = (GCHandle)new IntPtr(*(long*)s);
-        val.Target = (object)val2;
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseCurvePartResult target = ReadCurvePartResult(r);
+        gcHandle = (GCHandle)new IntPtr(*(long*)s);
+        gcHandle.Target = target;
         return s;
     }
 
@@ -253,10 +253,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseEllipticalArcPartHandle* CopyEllipticalArcHandle(LoadCaseEllipticalArcPartHandle* s, LoadCaseEllipticalArcPartHandle* r)
     {
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseEllipticalArcPartResult val2 = ReadEllipticalArcPartResult(r);
-        val = (GCHandle)new IntPtr(*(long*)s);
-        val.Target = (object)val2;
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseEllipticalArcPartResult target = ReadEllipticalArcPartResult(r);
+        gcHandle = (GCHandle)new IntPtr(*(long*)s);
+        gcHandle.Target = target;
         return s;
     }
 
@@ -270,8 +270,8 @@ internal partial class Module1
 
     internal static unsafe LoadCaseEllipticalArcPartHandle* CreateEllipticalArcHandle(LoadCaseEllipticalArcPartHandle* r, global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCaseEllipticalArcPartResult t)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(t);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -281,8 +281,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseFactorWrapper* CreateLoadCaseFactorWrapper(LoadCaseFactorWrapper* r)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor());
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -386,11 +386,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DestroyLoadCaseFactor(LoadCaseFactor* r)
     {
-        LoadCaseFactorWrapper* ptr = (LoadCaseFactorWrapper*)(*(long*)r);
-        if (ptr != null)
+        LoadCaseFactorWrapper* wrapper = (LoadCaseFactorWrapper*)(*(long*)r);
+        if (wrapper != null)
         {
-            FreeLoadCaseFactorHandle((LoadCaseFactorHandle*)ptr);
-            delete((void*)ptr, 8UL);
+            FreeLoadCaseFactorHandle((LoadCaseFactorHandle*)wrapper);
+            delete((void*)wrapper, 8UL);
         }
     }
 
@@ -419,11 +419,11 @@ internal partial class Module1
     internal static unsafe LoadCaseFactor* AssignLoadCaseFactorValue(LoadCaseFactor* r, LoadCaseFactor* rhs)
     {
         long value = *(long*)rhs;
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor val2 = GetLoadCaseFactor((LoadCaseFactorHandle*)value);
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor target = GetLoadCaseFactor((LoadCaseFactorHandle*)value);
         // r points to a wrapper, and the wrapper holds the handle, hence the double dereference.
-        val = (GCHandle)new IntPtr(*(long*)(*(long*)r));
-        val.Target = (object)val2;
+        gcHandle = (GCHandle)new IntPtr(*(long*)(*(long*)r));
+        gcHandle.Target = target;
         return r;
     }
 
@@ -514,10 +514,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseFactorHandle* AssignLoadCaseFactorHandle(LoadCaseFactorHandle* s, LoadCaseFactorHandle* r)
     {
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor val2 = GetLoadCaseFactor(r);
-        val = (GCHandle)new IntPtr(*(long*)s);
-        val.Target = (object)val2;
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor target = GetLoadCaseFactor(r);
+        gcHandle = (GCHandle)new IntPtr(*(long*)s);
+        gcHandle.Target = target;
         return s;
     }
 
@@ -538,8 +538,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCaseFactorHandle* CreateLoadCaseFactorHandle(LoadCaseFactorHandle* r, global::SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor t)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(t);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -548,8 +548,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCasePointResultWrapper* CreatePointResultWrapper(LoadCasePointResultWrapper* r)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(new global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult());
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
@@ -645,11 +645,11 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void DestroyPointResult(LoadCasePointResult* r)
     {
-        LoadCasePointResultWrapper* ptr = (LoadCasePointResultWrapper*)(*(long*)r);
-        if (ptr != null)
+        LoadCasePointResultWrapper* wrapper = (LoadCasePointResultWrapper*)(*(long*)r);
+        if (wrapper != null)
         {
-            FreePointResultHandle((LoadCasePointHandle*)ptr);
-            delete((void*)ptr, 8UL);
+            FreePointResultHandle((LoadCasePointHandle*)wrapper);
+            delete((void*)wrapper, 8UL);
         }
     }
 
@@ -678,10 +678,10 @@ internal partial class Module1
     internal static unsafe LoadCasePointResult* AssignPointResultValue(LoadCasePointResult* r, LoadCasePointResult* rhs)
     {
         long value = *(long*)rhs;
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult val2 = ReadPointResult((LoadCasePointHandle*)value);
-        val = (GCHandle)new IntPtr(*(long*)(*(long*)r));
-        val.Target = (object)val2;
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult target = ReadPointResult((LoadCasePointHandle*)value);
+        gcHandle = (GCHandle)new IntPtr(*(long*)(*(long*)r));
+        gcHandle.Target = target;
         return r;
     }
 
@@ -862,10 +862,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCasePointHandle* AssignPointResultHandle(LoadCasePointHandle* s, LoadCasePointHandle* r)
     {
-        GCHandle val = default(GCHandle);
-        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult val2 = ReadPointResult(r);
-        val = (GCHandle)new IntPtr(*(long*)s);
-        val.Target = (object)val2;
+        GCHandle gcHandle = default(GCHandle);
+        global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult target = ReadPointResult(r);
+        gcHandle = (GCHandle)new IntPtr(*(long*)s);
+        gcHandle.Target = target;
         return s;
     }
 
@@ -882,8 +882,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCasePointHandle* CreatePointResultHandle(LoadCasePointHandle* r, global::SolreVex.LoadTransferCore.LoadCaseResults.LoadCasePointResult t)
     {
-        IntPtr ptr = (IntPtr)GCHandle.Alloc(t);
-        *(long*)r = (long)ptr.ToPointer();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(t);
+        *(long*)r = (long)handle.ToPointer();
         return r;
     }
 
