@@ -80,7 +80,7 @@ internal partial class Module1
   {
     SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationCircularArcPartResult target = Module1.ReadCircularArcPartResult(r);
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) s);
-    gcHandle.Target = (object) target;
+    gcHandle.Target = target;
     return s;
   }
 
@@ -109,7 +109,7 @@ internal partial class Module1
   internal static unsafe CurvePartHandle* SetCurvePartResultTarget(CurvePartHandle* r, LoadCombinationCurvePartResult t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) r);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return r;
   }
 
@@ -161,7 +161,7 @@ internal partial class Module1
   {
     SolreVex.LoadTransferCore.LoadCombinationResults.FoundationDesignCombinationCubicParabolaPartResult target = Module1.ReadCubicParabolaPartResult(r);
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) s);
-    gcHandle.Target = (object) target;
+    gcHandle.Target = target;
     return s;
   }
 
@@ -230,7 +230,7 @@ internal partial class Module1
     // points at the same target, so a setter called through either copy changes both.
     LoadCombinationCurvePartResult target = Module1.ReadCurvePartResult((CurvePartHandle*) *(long*) rhs);
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) wrapper);
-    gcHandle.Target = (object) target;
+    gcHandle.Target = target;
     return r;
   }
 
@@ -273,7 +273,7 @@ internal partial class Module1
     // matches the layout built by the copy constructor.
     CurvePartHandle* handlePtr = (CurvePartHandle*) *(long*) r;
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) handlePtr);
-    gcHandle.Target = (object) target;
+    gcHandle.Target = target;
     return r;
   }
 
@@ -868,7 +868,7 @@ internal partial class Module1
     SolreVex.LoadTransferCore.DatabaseRepresentation.LoadCaseFactor t)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) r);
-    gcHandle.Target = (object) t;
+    gcHandle.Target = t;
     return r;
   }
 
@@ -885,7 +885,7 @@ internal partial class Module1
   {
     LoadCombinationCurvePartResult target = Module1.ReadCurvePartResult(r);
     GCHandle gcHandle = (GCHandle) new IntPtr(*(long*) s);
-    gcHandle.Target = (object) target;
+    gcHandle.Target = target;
     return s;
   }
 

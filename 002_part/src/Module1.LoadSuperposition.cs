@@ -270,7 +270,7 @@ internal partial class Module1
         LoadSuperpositionPointResult loadSuperpositionPointResult = Module1.GetPointResultTarget((PointResultHandle*)*(long*)rhs);
         PointResultHandle* targetHandle = pointer;
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)targetHandle));
-        handle.Target = (object)loadSuperpositionPointResult;
+        handle.Target = loadSuperpositionPointResult;
         return r;
     }
 
@@ -385,7 +385,7 @@ internal partial class Module1
         LoadSuperpositionPointResult loadSuperpositionPointResult = Module1.GetPointResultTarget(r);
         PointResultHandle* targetHandle = sourceHandle;
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)targetHandle));
-        handle.Target = (object)loadSuperpositionPointResult;
+        handle.Target = loadSuperpositionPointResult;
         return s;
     }
 
@@ -401,7 +401,7 @@ internal partial class Module1
         LoadSuperpositionPointResult loadSuperpositionPointResult = t;
         PointResultHandle* targetHandle = sourceHandle;
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)targetHandle));
-        handle.Target = (object)loadSuperpositionPointResult;
+        handle.Target = loadSuperpositionPointResult;
         return r;
     }
 
