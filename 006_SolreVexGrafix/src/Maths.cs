@@ -44,15 +44,15 @@ namespace SolreVex.Grafix
         public static double TransformAngle(double angle)
         {
             var angleNew = angle;
-            var flag = false;
-            while (!flag)
+            var inRange = false;
+            while (!inRange)
             {
                 if (FuzzyCompare(angleNew, 0.0, eps) == -1)
                 { angleNew += 360.0; }
                 else if (FuzzyCompare(angleNew, 360.0, eps) >= 0)
                 { angleNew -= 360.0; }
                 else
-                { flag = true; }
+                { inRange = true; }
             }
             return angleNew;
         }
