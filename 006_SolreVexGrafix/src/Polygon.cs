@@ -217,9 +217,9 @@ namespace SolreVex.Grafix
 					bisection.Normalize();
 					bisection *= radius;
 					var tPlength = (startPoint + bisection - endPoint).Length;
-					var num = Math.Abs(tPlength - radius);
+					var radiusDeviation = Math.Abs(tPlength - radius);
 					var pointf3 = new Point();
-					if (Maths.FuzzyCompare(num, 0.0) == 0)
+					if (Maths.FuzzyCompare(radiusDeviation, 0.0) == 0)
 						// 求出圆心
 						pointf3 = startPoint + bisection;
 					else

@@ -111,9 +111,9 @@ namespace SolreVex.Grafix
 				bisection.Normalize();
 				bisection *= radius;
 				var tPlength = (start + bisection - end).Length;
-				var num = Math.Abs(tPlength - radius);
+				var radiusDeviation = Math.Abs(tPlength - radius);
 				var center = new Point();
-				if (Maths.FuzzyCompare(num, 0) == 0) // 求出圆心
+				if (Maths.FuzzyCompare(radiusDeviation, 0) == 0) // 求出圆心
 					center = start + bisection;
 				else
 					center = start - bisection;
