@@ -257,7 +257,7 @@ namespace SolreVex.Grafix
 					List<double> filletThickness1 = new List<double>(ptCount);
 					List<double> filletThickness2 = new List<double>(ptCount);
 
-					bool[] flag = new bool[ptCount];
+					bool[] leftIsOuter = new bool[ptCount];
 					//线条左右边缘点
 					Point[] leftStartPoints = new Point[ptCount];
 					Point[] leftEndPoints = new Point[ptCount];
@@ -329,11 +329,11 @@ namespace SolreVex.Grafix
 						// width, clamped at 0. Otherwise the two are swapped.
 						if (Vector.CrossProduct(temp[0] - temp[1], temp[2] - temp[1]) < 0)
 						{
-							flag[i] = true;
+							leftIsOuter[i] = true;
 						}
 						else
 						{
-							flag[i] = false;
+							leftIsOuter[i] = false;
 						}
 					}
 
@@ -351,7 +351,7 @@ namespace SolreVex.Grafix
 
 							if (Maths.FuzzyCompare(tempSmallThickness, 0) < 0)
 								tempSmallThickness = 0;
-							if (flag[i])
+							if (leftIsOuter[i])
 							{
 								filletThickness2.Add(tempSmallThickness);
 								filletThickness1.Add(tempBigThickness);
