@@ -46,10 +46,10 @@ namespace SolreVex.Grafix
             double xStart = points.First().X;
             for (int i = 1; i < points.Count; i++)
             {
-                var flag = Maths.FuzzyCompare(points[i].X, xStart, Maths.eps);
-                if (flag != 0)
+                var comparison = Maths.FuzzyCompare(points[i].X, xStart, Maths.eps);
+                if (comparison != 0)
                 {
-                    isAscending = flag > 0;
+                    isAscending = comparison > 0;
                     break;
                 }
             }
@@ -68,13 +68,13 @@ namespace SolreVex.Grafix
 
             for (int i = 0; i < points.Count; i++)
             {
-                var flag = Maths.FuzzyCompare(points[i].X, x, Maths.eps);
-                if (flag == 0)
+                var comparison = Maths.FuzzyCompare(points[i].X, x, Maths.eps);
+                if (comparison == 0)
                 {
                     index = i;
                     break;
                 }
-                if ((flag > 0 && isAscending) || (flag < 0 && !isAscending))
+                if ((comparison > 0 && isAscending) || (comparison < 0 && !isAscending))
                 {
                     break;
                 }
@@ -167,10 +167,10 @@ namespace SolreVex.Grafix
                 {
                     for (int i = index + 2; i < points.Count; i++)
                     {
-                        var flag = Maths.FuzzyCompare(p2.Y, points[i].Y, Maths.eps);
-                        if (flag != 0)
+                        var comparison = Maths.FuzzyCompare(p2.Y, points[i].Y, Maths.eps);
+                        if (comparison != 0)
                         {
-                            return flag > 0 ? true : false;
+                            return comparison > 0 ? true : false;
                         }
                     }
                 }
@@ -179,10 +179,10 @@ namespace SolreVex.Grafix
                 {
                     for (int i = index + 2; i < points.Count; i++)
                     {
-                        var flag = Maths.FuzzyCompare(p2.Y, points[i].Y, Maths.eps);
-                        if (flag != 0)
+                        var comparison = Maths.FuzzyCompare(p2.Y, points[i].Y, Maths.eps);
+                        if (comparison != 0)
                         {
-                            return flag < 0 ? true : false;
+                            return comparison < 0 ? true : false;
                         }
                     }
                 }
