@@ -287,11 +287,11 @@ namespace SolreVex.Grafix
 
             var innerLength = length / 3.0;
 
-            var num = 5;
-            var angle = 2.0 * Math.PI / num;
+            var pointCount = 5;
+            var angle = 2.0 * Math.PI / pointCount;
 
             var pts = new List<Point>();
-            for (int k = 0; k < num; k++)
+            for (int k = 0; k < pointCount; k++)
             {
                 var angleOuter = k * angle;
                 var angleInner = angleOuter + 0.5 * angle;
