@@ -740,13 +740,13 @@ namespace SolreVex.Report.Ui
                 valid = false;
             }
 
-            double? num = null;
+            double? percent = null;
             if (valid)
             {
-                num = optNum;
+                percent = optNum;
             }
                 
-            return num;
+            return percent;
         }
 
         /// <summary>
