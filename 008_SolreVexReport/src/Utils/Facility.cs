@@ -780,14 +780,14 @@ namespace SolreVex.Report.Utils
 
 			bool isLastXPath = false;
 
-			int num = strXPath.LastIndexOf( "/" );
-			if ( num == -1 )
+			int lastSlash = strXPath.LastIndexOf( "/" );
+			if ( lastSlash == -1 )
 			{
 				isLastXPath = strCurrentName == strXPath;
 			}
-			else if ( num != -1 )
+			else if ( lastSlash != -1 )
 			{
-				isLastXPath = strCurrentName == strXPath.Substring( num + 1, strXPath.Length - num - 1 );
+				isLastXPath = strCurrentName == strXPath.Substring( lastSlash + 1, strXPath.Length - lastSlash - 1 );
 			}
 
 			return isLastXPath;
