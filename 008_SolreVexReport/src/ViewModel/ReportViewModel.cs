@@ -596,28 +596,28 @@ namespace SolreVex.Report.ViewModel
                 Block block = Facility.FindBlock(App.ReportControl.flowDocReader.Document, temp);
                 if (null != block)
                 {
-                    bool flag = false;
+                    bool noSiblingContent = false;
                     if (null == block.SiblingBlocks)
                     {
-                        flag = true;
+                        noSiblingContent = true;
                     }
                     else
                     {
-                        flag = true;
+                        noSiblingContent = true;
                         foreach (Block sibBlock in block.SiblingBlocks)
                         {
                             if (null != sibBlock.Tag)
                             {
                                 if (sibBlock.Tag.ToString() == "Content")
                                 {
-                                    flag = false;
+                                    noSiblingContent = false;
                                     break;
                                 }
                                 else if (sibBlock.Tag.ToString() == "HierarchyContainer")
                                 {
                                     if (DownwardsCollectXamlIdNamesOfTaggedBlocks(sibBlock, "Content").Count > 0)
                                     {
-                                        flag = false;
+                                        noSiblingContent = false;
                                         break;
                                     }
                                 }
@@ -625,7 +625,7 @@ namespace SolreVex.Report.ViewModel
                                 {
                                     if (DownwardsCollectXamlIdNamesOfTaggedBlocks(sibBlock, "Content").Count > 0)
                                     {
-                                        flag = false;
+                                        noSiblingContent = false;
                                         break;
                                     }
                                 }
@@ -633,7 +633,7 @@ namespace SolreVex.Report.ViewModel
                         }
                     }
 
-                    if (flag)
+                    if (noSiblingContent)
                     {
                         ReplaceContentWithPlaceholder(block.Name, "MatterPlaceholder");
                     }
