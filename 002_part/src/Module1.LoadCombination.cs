@@ -670,7 +670,7 @@ internal unsafe partial class Module1
         LoadSuperpositionCurvePartResultWrapper* wrapper = *(LoadSuperpositionCurvePartResultWrapper**)r;
         if (wrapper != null)
         {
-            FreeCurvePart((CurvePartHandle2*)wrapper);
+            DisposeCurvePartResultWrapper(wrapper);
             delete(wrapper, 8ul);
         }
     }
