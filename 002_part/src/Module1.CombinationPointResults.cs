@@ -23,7 +23,7 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Copies the factors in [_First, _Last) to _Dest through fco. The slot is reinterpreted as its
+    /// Copies the factors in [_First, _Last) to _Dest through MoveLoadCaseFactors. The slot is reinterpreted as its
     /// allocator, so WideSlot must start with an AllocatorBase layout.
     /// </summary>
     internal static unsafe void CopyRange(
@@ -33,11 +33,11 @@ internal static partial class Module1
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Dest
     )
     {
-        fco(_First, _Last, _Dest, (std.AllocatorBase*)self);
+        MoveLoadCaseFactors(_First, _Last, _Dest, (std.AllocatorBase*)self);
     }
 
     /// <summary>
-    /// Same copy as CopyRange, but passes on the value fcl returns, which callers use as the end of
+    /// Same copy as CopyRange, but passes on the value CopyLoadCaseFactors returns, which callers use as the end of
     /// the written range.
     /// </summary>
     internal static unsafe global::LoadTrans.Core.Clr.LoadCaseFactor* CopyRangeReturningEnd(
@@ -47,7 +47,7 @@ internal static partial class Module1
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Dest
     )
     {
-        return fcl(_First, _Last, _Dest, (std.AllocatorBase*)self);
+        return CopyLoadCaseFactors(_First, _Last, _Dest, (std.AllocatorBase*)self);
     }
 
     /// <summary>
@@ -68,18 +68,18 @@ internal static partial class Module1
         ulong _Count)
     {
         // Counts above the limit would make _Count * 8 wrap, e.g. 2^61 * 8 = 0 in 64 bits, and
-        // hand back a tiny block. epv is called before any size is computed.
+        // hand back a tiny block. ThrowBadArrayNewLength is called before any size is computed.
         if (_Count > 2305843009213693951) // (1ULL << 61) - 1ULL
-            epv();
+            ThrowBadArrayNewLength();
 
         // Eight bytes per element, e.g. 600 elements give 4800 bytes.
         var _Size = _Count * 8;
         void* _Ptr;
-        // Requests of 4096 bytes or more take the epw path; smaller nonzero ones use plain @new.
+        // Requests of 4096 bytes or more take the AllocateLargeBlock path; smaller nonzero ones use plain @new.
         // Whoever frees the block must use the same size, so it goes back through the matching
         // path.
         if (_Size >= 0x1000)
-            _Ptr = epw(_Size);
+            _Ptr = AllocateLargeBlock(_Size);
         else if (_Size != 0)
             _Ptr = @new(_Size);
         else
@@ -107,7 +107,7 @@ internal static partial class Module1
         std.AllocationTag tag
     )
     {
-        fco(_First, _Last, _Dest, (std.AllocatorBase*)self);
+        MoveLoadCaseFactors(_First, _Last, _Dest, (std.AllocatorBase*)self);
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ internal static partial class Module1
         ulong _Count)
     {
         if (_Count > 2305843009213693951) // (1ULL << 61) - 1ULL
-            epv();
+            ThrowBadArrayNewLength();
 
         return _Count * 8;
     }
@@ -219,14 +219,14 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Part results occupy 24 bytes; fdf tears down their contents and bit 0 of flags also frees
+    /// Part results occupy 24 bytes; DestructEllipticalArcPartResult tears down their contents and bit 0 of flags also frees
     /// the block.
     /// </summary>
     internal static unsafe void* DestroyEllipticalArcPartResult(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationEllipticalArcPartResult* self,
         uint flags)
     {
-        fdf(self);
+        DestructEllipticalArcPartResult(self);
 
         if ((flags & 1) != 0)
             delete((void*)self, 24);
@@ -808,13 +808,13 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Same 24-byte layout and flags rule as the other part results, with teardown through fge.
+    /// Same 24-byte layout and flags rule as the other part results, with teardown through DestructQuadraticParabolaPartResult.
     /// </summary>
     internal static unsafe void* DestroyQuadraticParabolaPartResult(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationQuadraticParabolaPartResult* self,
         uint flags)
     {
-        fge(self);
+        DestructQuadraticParabolaPartResult(self);
 
         if ((flags & 1) != 0)
             delete(self, 24);
@@ -882,13 +882,13 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Teardown through fgz, with bit 0 of flags freeing the 24 bytes.
+    /// Teardown through DestructStraightLinePartResult, with bit 0 of flags freeing the 24 bytes.
     /// </summary>
     internal static unsafe void* DestroyStraightLinePartResult(
         global::LoadTrans.Core.Clr.FoundationDesignCombinationStraightLinePartResult* self,
         uint flags)
     {
-        fgz(self);
+        DestructStraightLinePartResult(self);
 
         if ((flags & 1) != 0)
             delete(self, 24);
@@ -948,13 +948,13 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Teardown through fho, with the same 24-byte and flags rule.
+    /// Teardown through DisposeCircularArcPartResult, with the same 24-byte and flags rule.
     /// </summary>
     internal static unsafe void* DestroySuperpositionCircularArcPartResult(
         global::LoadTrans.Core.Clr.FoundationDesignSuperpositionCircularArcPartResult* self,
         uint flags)
     {
-        fho(self);
+        DisposeCircularArcPartResult(self);
 
         if ((flags & 1) != 0)
             delete(self, 24);

@@ -396,7 +396,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void* DestroyQuadraticParabolaPartResultWrapper(LoadCombinationQuadraticParabolaPartResult* r, uint flags)
     {
-        gjy(r);
+        DestructQuadraticParabolaPartResult(r);
         if ((flags & 1u) != 0u)
         {
             delete(r, 24ul);
@@ -457,7 +457,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void* DestroyStraightLinePartResultWrapper(LoadCombinationStraightLinePartResult* r, uint flags)
     {
-        gkt(r);
+        DestructStraightLinePartResult(r);
         if ((flags & 1u) != 0u)
         {
             delete(r, 24ul);
@@ -508,7 +508,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void* DestroyCircularArcPartResultWrapper(LoadSuperpositionCircularArcPartResult* r, uint flags)
     {
-        glf(r);
+        DestroyCircularArcPartResult(r);
         if ((flags & 1u) != 0u)
         {
             delete(r, 24ul);
@@ -562,7 +562,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void* DestroyCubicParabolaPartResultWrapper(LoadSuperpositionCubicParabolaPartResult* r, uint flags)
     {
-        gma(r);
+        DestroyCubicParabolaPartResult(r);
         if ((flags & 1u) != 0u)
         {
             delete(r, 24ul);

@@ -40,7 +40,7 @@ internal partial class Module1
     /// std::string operator==: same size and same bytes.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ihu(NativeString* _Left, NativeString* _Right)
+    internal static unsafe bool IsEqualString(NativeString* _Left, NativeString* _Right)
     {
         ulong size = *(ulong*)((byte*)_Left + 16);
         return size == *(ulong*)((byte*)_Right + 16)
@@ -82,7 +82,7 @@ internal partial class Module1
     /// Point ==: all fields equal, like LoadCaseFactorEquals.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ihd(Point* r, Point* rhs)
+    internal static unsafe bool IsEqualPoint(Point* r, Point* rhs)
     {
         var left = GetTarget(*(PointHandle**)r);
         var right = GetTarget(*(PointHandle**)rhs);
@@ -94,7 +94,7 @@ internal partial class Module1
     /// known, so a curve equals only itself.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool esu(Curve* r, Curve* rhs) => r == rhs;
+    internal static unsafe bool IsEqualCurve(Curve* r, Curve* rhs) => r == rhs;
 
     /// <summary>
     /// Constructor: one 8-byte cell holding a handle to a new LoadSuperpositionPointResult, as for
@@ -208,7 +208,7 @@ internal partial class Module1
     /// <summary>
     /// _Uninitialized_move of LoadCaseFactors: each one moves to _Dest; returns the end written.
     /// </summary>
-    internal static unsafe LoadCaseFactor* fco(LoadCaseFactor* _First, LoadCaseFactor* _Last, LoadCaseFactor* _Dest, AllocatorBase* allocator)
+    internal static unsafe LoadCaseFactor* MoveLoadCaseFactors(LoadCaseFactor* _First, LoadCaseFactor* _Last, LoadCaseFactor* _Dest, AllocatorBase* allocator)
     {
         for (; _First != _Last; _First++, _Dest++)
             MoveLoadCaseFactor(_Dest, _First);
@@ -218,7 +218,7 @@ internal partial class Module1
     /// <summary>
     /// _Uninitialized_copy of LoadCaseFactors: each one is copy-constructed at _Dest.
     /// </summary>
-    internal static unsafe LoadCaseFactor* fcl(LoadCaseFactor* _First, LoadCaseFactor* _Last, LoadCaseFactor* _Dest, AllocatorBase* allocator)
+    internal static unsafe LoadCaseFactor* CopyLoadCaseFactors(LoadCaseFactor* _First, LoadCaseFactor* _Last, LoadCaseFactor* _Dest, AllocatorBase* allocator)
     {
         for (; _First != _Last; _First++, _Dest++)
             AssignLoadCaseFactor(_Dest, _First);
@@ -228,37 +228,37 @@ internal partial class Module1
     /// <summary>
     /// Allocation of 4096 bytes and more; delete frees it like any other block.
     /// </summary>
-    internal static unsafe void* epw(ulong _Bytes) => @new(_Bytes);
+    internal static unsafe void* AllocateLargeBlock(ulong _Bytes) => @new(_Bytes);
 
     /// <summary>
     /// std::_Throw_bad_array_new_length.
     /// </summary>
-    internal static void epv() => throw new OutOfMemoryException("bad array new length");
+    internal static void ThrowBadArrayNewLength() => throw new OutOfMemoryException("bad array new length");
 
     // Destructors of the 24-byte part results and curves and of CurveVisitor, called by their
     // scalar deleting destructors. Their constructors are not part of the bridge, so nothing is
     // ever built in them and there is nothing to release.
-    internal static unsafe void eol(CircularArc* r) { }
-    internal static unsafe void erj(CubicParabola* r) { }
-    internal static unsafe void euq(EllipticalArc* r) { }
-    internal static unsafe void iia(QuadraticParabola* r) { }
-    internal static unsafe void eul(CurveVisitor* r) { }
+    internal static unsafe void DestructCircularArc(CircularArc* r) { }
+    internal static unsafe void DestructCubicParabola(CubicParabola* r) { }
+    internal static unsafe void DestructEllipticalArc(EllipticalArc* r) { }
+    internal static unsafe void DestructQuadraticParabola(QuadraticParabola* r) { }
+    internal static unsafe void DestructCurveVisitor(CurveVisitor* r) { }
     internal static unsafe void DestructCircularArcPartResult(FoundationDesignCombinationCircularArcPartResult* r) { }
     internal static unsafe void DestructCubicParabolaPartResult(FoundationDesignCombinationCubicParabolaPartResult* r) { }
-    internal static unsafe void fdf(FoundationDesignCombinationEllipticalArcPartResult* r) { }
-    internal static unsafe void fge(FoundationDesignCombinationQuadraticParabolaPartResult* r) { }
-    internal static unsafe void fgz(FoundationDesignCombinationStraightLinePartResult* r) { }
-    internal static unsafe void fho(FoundationDesignSuperpositionCircularArcPartResult* r) { }
+    internal static unsafe void DestructEllipticalArcPartResult(FoundationDesignCombinationEllipticalArcPartResult* r) { }
+    internal static unsafe void DestructQuadraticParabolaPartResult(FoundationDesignCombinationQuadraticParabolaPartResult* r) { }
+    internal static unsafe void DestructStraightLinePartResult(FoundationDesignCombinationStraightLinePartResult* r) { }
+    internal static unsafe void DisposeCircularArcPartResult(FoundationDesignSuperpositionCircularArcPartResult* r) { }
     internal static unsafe void DisposeQuadraticPartResult(FoundationDesignSuperpositionQuadraticParabolaPartResult* r) { }
     internal static unsafe void DisposeStraightLinePartResult(FoundationDesignSuperpositionStraightLinePartResult* r) { }
     internal static unsafe void ReleaseCircularArcPartResult(LoadCaseCircularArcPartResult* r) { }
     internal static unsafe void ReleaseCubicParabolaPartResult(LoadCaseCubicParabolaPartResult* r) { }
     internal static unsafe void ReleaseEllipticalArcPartResult(LoadCaseEllipticalArcPartResult* r) { }
     internal static unsafe void ReleaseQuadraticParabolaPartResult(LoadCaseQuadraticParabolaPartResult* r) { }
-    internal static unsafe void gjy(LoadCombinationQuadraticParabolaPartResult* r) { }
-    internal static unsafe void gkt(LoadCombinationStraightLinePartResult* r) { }
-    internal static unsafe void glf(LoadSuperpositionCircularArcPartResult* r) { }
-    internal static unsafe void gma(LoadSuperpositionCubicParabolaPartResult* r) { }
+    internal static unsafe void DestructQuadraticParabolaPartResult(LoadCombinationQuadraticParabolaPartResult* r) { }
+    internal static unsafe void DestructStraightLinePartResult(LoadCombinationStraightLinePartResult* r) { }
+    internal static unsafe void DestroyCircularArcPartResult(LoadSuperpositionCircularArcPartResult* r) { }
+    internal static unsafe void DestroyCubicParabolaPartResult(LoadSuperpositionCubicParabolaPartResult* r) { }
     internal static unsafe void DestroyEllipticalArcPartResult(LoadSuperpositionEllipticalArcPartResult* r) { }
     internal static unsafe void DestroyQuadraticParabolaPartResult(LoadSuperpositionQuadraticParabolaPartResult* r) { }
     internal static unsafe void DestroyStraightLinePartResult(LoadSuperpositionStraightLinePartResult* r) { }

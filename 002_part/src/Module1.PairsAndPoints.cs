@@ -299,12 +299,12 @@ internal partial class Module1
 
     internal static ulong GetByteCount(ulong _Count)
     {
-        // The limit is ulong.MaxValue / 4 (2^62 - 1), so epv is reached before _Count * 4 could
+        // The limit is ulong.MaxValue / 4 (2^62 - 1), so ThrowBadArrayNewLength is reached before _Count * 4 could
         // wrap past 64 bits. For example, a _Count of 10 gives 40 bytes, while 2^62 would wrap to
         // 0 without this check.
         if (_Count > 4611686018427387903UL)
         {
-            epv();
+            ThrowBadArrayNewLength();
         }
         // This cannot overflow here, because _Count is at most 2^62 - 1 once the check above has
         // passed.
@@ -482,7 +482,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool NotEquals(Point* r, Point* rhs) => !ihd(r, rhs);
+    internal static unsafe bool NotEquals(Point* r, Point* rhs) => !IsEqualPoint(r, rhs);
 
     /// <summary>
     /// Every getter and setter below goes through the handle stored in *r, so r must hold a live,
@@ -549,18 +549,18 @@ internal partial class Module1
     internal static unsafe DbPoint ToManaged(PointHandle* r) => (DbPoint)((GCHandle)new IntPtr(*(long*)r)).Target;
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool StringEquals(NativeString* _Left, NativeString* _Right) => ihu(_Left, _Right);
+    internal static unsafe bool StringEquals(NativeString* _Left, NativeString* _Right) => IsEqualString(_Left, _Right);
 
     internal static double abs(double _Xx) => Math.Abs(_Xx);
 
 
     /// <summary>
     /// The curve object takes 24 bytes, while the wrapper blocks take 8. Bit 0 of flags decides
-    /// whether those 24 bytes are released after iia runs.
+    /// whether those 24 bytes are released after DestructQuadraticParabola runs.
     /// </summary>
     internal static unsafe void* DeleteQuadraticParabola(QuadraticParabola* r, uint flags)
     {
-        iia(r);
+        DestructQuadraticParabola(r);
         if ((flags & 1U) != 0U)
         {
             delete((void*)r, 24);

@@ -104,13 +104,13 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Runs eol as the destructor, then frees the 24-byte object only when bit 0 of the flags is
+	/// Runs DestructCircularArc as the destructor, then frees the 24-byte object only when bit 0 of the flags is
 	/// set. Without that bit the memory is left to the caller, as for an object that lives inside
 	/// another.
 	/// </summary>
 	internal unsafe static void* DestroyCircularArc(CircularArc* r, uint flags)
 	{
-		eol(r);
+		DestructCircularArc(r);
 		if ((flags & 1u) != 0)
 		{
 			delete(r, 24uL);
@@ -129,7 +129,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void* DestroyCurveVisitor(CurveVisitor* r, uint flags)
 	{
-		eul(r);
+		DestructCurveVisitor(r);
 		if ((flags & 1u) != 0)
 		{
 			delete(r, 8uL);
@@ -286,11 +286,11 @@ internal partial class Module1
 
 	internal unsafe static void* AllocateBytesChecked(ulong _Bytes)
 	{
-		// Requests of 4096 bytes or more go through epw and smaller ones through the plain
+		// Requests of 4096 bytes or more go through AllocateLargeBlock and smaller ones through the plain
 		// allocator. The blocks that come back must be released by the matching path.
 		if (_Bytes >= 4096)
 		{
-			return epw(_Bytes);
+			return AllocateLargeBlock(_Bytes);
 		}
 		// A zero-byte request returns null without allocating, so callers must accept a null
 		// result for an empty size.
@@ -309,8 +309,8 @@ internal partial class Module1
 	internal unsafe static sbyte* AllocateCount(CharAllocator* r, ulong _Count)
 	{
 		// Uses the same three-way split as AllocateBytesChecked: null for zero, the plain
-		// allocator below 4096, and epw from 4096 up.
-		void* result = ((_Count < 4096) ? ((_Count != 0L) ? @new(_Count) : null) : epw(_Count));
+		// allocator below 4096, and AllocateLargeBlock from 4096 up.
+		void* result = ((_Count < 4096) ? ((_Count != 0L) ? @new(_Count) : null) : AllocateLargeBlock(_Count));
 		return (sbyte*)result;
 	}
 
@@ -406,11 +406,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys through erj, and the 24-byte block is freed only when bit 0 of the flags is set.
+	/// Destroys through DestructCubicParabola, and the 24-byte block is freed only when bit 0 of the flags is set.
 	/// </summary>
 	internal unsafe static void* DestroyCubicParabola(CubicParabola* r, uint flags)
 	{
-		erj(r);
+		DestructCubicParabola(r);
 		if ((flags & 1u) != 0)
 		{
 			delete(r, 24uL);
@@ -520,7 +520,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool AreCurvesNotEqual(Curve* r, Curve* rhs)
 	{
-		return (byte)(!esu(r, rhs) ? 1 : 0) != 0;
+		return (byte)(!IsEqualCurve(r, rhs) ? 1 : 0) != 0;
 	}
 
 	/// <summary>
@@ -670,11 +670,11 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Destroys through euq, and the 24-byte block is freed only when bit 0 of the flags is set.
+	/// Destroys through DestructEllipticalArc, and the 24-byte block is freed only when bit 0 of the flags is set.
 	/// </summary>
 	internal unsafe static void* DestroyEllipticalArc(EllipticalArc* r, uint flags)
 	{
-		euq(r);
+		DestructEllipticalArc(r);
 		if ((flags & 1u) != 0)
 		{
 			delete(r, 24uL);
