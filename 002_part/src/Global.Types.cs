@@ -52,5 +52,5 @@ using System.Runtime.InteropServices;
 
 internal struct type_info { }
 
-namespace b { internal enum Progress { } }   // <CrtImplementationDetails>::Progress
+namespace CrtImplementationDetails { internal enum Progress { } }
 namespace ai { internal struct __clr_placement_new_t { } }

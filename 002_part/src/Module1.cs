@@ -18,10 +18,10 @@ internal partial class Module1
 	internal static int ExitState;
 
 	[FixedAddressValueType]
-	internal static b.Progress PrimaryProgress;
+	internal static CrtImplementationDetails.Progress PrimaryProgress;
 
 	[FixedAddressValueType]
-	internal static b.Progress SecondaryProgress;
+	internal static CrtImplementationDetails.Progress SecondaryProgress;
 
 	[FixedAddressValueType]
 	internal static int ExitListCount;
@@ -30,10 +30,10 @@ internal partial class Module1
 	internal static bool IsExiting;
 
 	[FixedAddressValueType]
-	internal static b.Progress TerminationProgress;
+	internal static CrtImplementationDetails.Progress TerminationProgress;
 
 	[FixedAddressValueType]
-	internal static b.Progress CleanupProgress;
+	internal static CrtImplementationDetails.Progress CleanupProgress;
 
 	/// <summary>
 	/// Start and end of the exit callback list; the entries are stored as encoded pointers.
