@@ -24,10 +24,10 @@ internal static partial class Module1
 
     /// <summary>
     /// Copies the factors in [_First, _Last) to _Dest through MoveLoadCaseFactors. The slot is reinterpreted as its
-    /// allocator, so WideSlot must start with an AllocatorBase layout.
+    /// allocator, so LoadCaseFactorVector must start with an AllocatorBase layout.
     /// </summary>
     internal static unsafe void CopyRange(
-        std.WideSlot* self,
+        std.LoadCaseFactorVector* self,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _First,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Last,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Dest
@@ -41,7 +41,7 @@ internal static partial class Module1
     /// the written range.
     /// </summary>
     internal static unsafe global::LoadTrans.Core.Clr.LoadCaseFactor* CopyRangeReturningEnd(
-        std.WideSlot* self,
+        std.LoadCaseFactorVector* self,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _First,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Last,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Dest
@@ -55,7 +55,7 @@ internal static partial class Module1
     /// size in bytes never wraps.
     /// </summary>
     internal static unsafe ulong GetMaxSize(
-        std.WideSlot* self
+        std.LoadCaseFactorVector* self
     )
     => 2305843009213693951; // (1ULL << 61) - 1ULL
 
@@ -93,14 +93,14 @@ internal static partial class Module1
     => self;
 
     internal static unsafe std.AllocatorBase* ToAllocatorView(
-        std.WideSlot* self)
+        std.LoadCaseFactorVector* self)
     => (std.AllocatorBase*)self;
 
     /// <summary>
     /// The tag only selects this overload; the copy is the same as CopyRange.
     /// </summary>
     internal static unsafe void CopyRangeWithTag(
-        std.WideSlot* self,
+        std.LoadCaseFactorVector* self,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _First,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Last,
         global::LoadTrans.Core.Clr.LoadCaseFactor* _Dest,

@@ -835,19 +835,19 @@ internal partial class Module1
   /// The first 8 bytes of the slot are read as the pointer to the first element. This depends on
   /// the native vector's layout starting with its begin pointer.
   /// </summary>
-  internal static unsafe LoadCaseFactor* GetVectorFirst(WideSlot* r)
+  internal static unsafe LoadCaseFactor* GetVectorFirst(LoadCaseFactorVector* r)
   {
     return (LoadCaseFactor*) *(long*) r;
   }
 
   internal static unsafe void AddLoadCaseFactor(
-    WideSlot* r,
+    LoadCaseFactorVector* r,
     LoadCaseFactor* _Val)
   {
     Module1.AppendLoadCaseFactor(r, _Val);
   }
 
-  internal static unsafe void ClearLoadCaseFactors(WideSlot* r)
+  internal static unsafe void ClearLoadCaseFactors(LoadCaseFactorVector* r)
   {
     Module1.ReleaseLoadCaseFactors(r);
   }
@@ -893,7 +893,7 @@ internal partial class Module1
   /// The vector and its allocator base share an address, so this reinterprets r without offsetting
   /// it.
   /// </summary>
-  internal static unsafe AllocatorBase* GetVectorBase(WideSlot* r)
+  internal static unsafe AllocatorBase* GetVectorBase(LoadCaseFactorVector* r)
   {
     return (AllocatorBase*) r;
   }
@@ -902,7 +902,7 @@ internal partial class Module1
   /// Does nothing, so a resize through this entry point leaves the factor storage unchanged.
   /// </summary>
   internal static unsafe void ResizeLoadCaseFactors(
-    WideSlot* r,
+    LoadCaseFactorVector* r,
     LoadCaseFactor* A_0,
     LoadCaseFactor* A_1)
   {

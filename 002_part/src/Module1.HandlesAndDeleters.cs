@@ -186,12 +186,12 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe LoadTrans.Core.Clr.XmlRepositoryWrapper* GetXmlRepositoryWrapper( std.ScaleSlot* r )
+    internal static unsafe LoadTrans.Core.Clr.XmlRepositoryWrapper* GetXmlRepositoryWrapper( std.XmlRepositoryWrapperHandle* r )
     {
       return (LoadTrans.Core.Clr.XmlRepositoryWrapper*)( *(long*)( r ) );
     }
 
-    internal static unsafe void DeleteXmlRepositoryWrapper( std.ScaleSlot* r )
+    internal static unsafe void DeleteXmlRepositoryWrapper( std.XmlRepositoryWrapperHandle* r )
     {
       // The slot holds the wrapper address as a 64-bit integer; zero means no wrapper is owned, so
       // deleting an empty slot does nothing.
@@ -212,29 +212,29 @@ static unsafe partial class Module1
     /// Each GetDeleter only reinterprets the owner's address, so the deleter is stored at the very
     /// start of the owner and takes no space of its own.
     /// </summary>
-    internal static unsafe std.IteratorHandleJh* GetDeleter( std.IteratorSourceJg* r )
+    internal static unsafe std.FoundationSuperpositionCubicPartDeleter* GetDeleter( std.FoundationSuperpositionCubicPartOwner* r )
     {
-      return (std.IteratorHandleJh*)( r );
+      return (std.FoundationSuperpositionCubicPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJj* GetDeleter( std.PairSourceJi* r )
+    internal static unsafe std.FoundationSuperpositionQuadraticPartDeleter* GetDeleter( std.FoundationSuperpositionQuadraticPartOwner* r )
     {
-      return (std.PairDeleterJj*)( r );
+      return (std.FoundationSuperpositionQuadraticPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJl* GetDeleter( std.PairSourceJk* r )
+    internal static unsafe std.FoundationSuperpositionEllipticalPartDeleter* GetDeleter( std.FoundationSuperpositionEllipticalPartOwner* r )
     {
-      return (std.PairDeleterJl*)( r );
+      return (std.FoundationSuperpositionEllipticalPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJn* GetDeleter( std.PairSourceJm* r )
+    internal static unsafe std.FoundationSuperpositionCircularPartDeleter* GetDeleter( std.FoundationSuperpositionCircularPartOwner* r )
     {
-      return (std.PairDeleterJn*)( r );
+      return (std.FoundationSuperpositionCircularPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJp* GetDeleter( std.PairSourceJo* r )
+    internal static unsafe std.FoundationSuperpositionStraightPartDeleter* GetDeleter( std.FoundationSuperpositionStraightPartOwner* r )
     {
-      return (std.PairDeleterJp*)( r );
+      return (std.FoundationSuperpositionStraightPartDeleter*)( r );
     }
 
     internal static unsafe std.FoundationSuperpositionPointDeleter* GetDeleter( std.FoundationSuperpositionPointOwner* r )
@@ -255,29 +255,29 @@ static unsafe partial class Module1
       }
     }
 
-    internal static unsafe std.PairDeleterJt* GetDeleter( std.PairSourceJs* r )
+    internal static unsafe std.FoundationCombinationCubicPartDeleter* GetDeleter( std.FoundationCombinationCubicPartOwner* r )
     {
-      return (std.PairDeleterJt*)( r );
+      return (std.FoundationCombinationCubicPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJv* GetDeleter( std.PairSourceJu* r )
+    internal static unsafe std.FoundationCombinationQuadraticPartDeleter* GetDeleter( std.FoundationCombinationQuadraticPartOwner* r )
     {
-      return (std.PairDeleterJv*)( r );
+      return (std.FoundationCombinationQuadraticPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJx* GetDeleter( std.PairSourceJw* r )
+    internal static unsafe std.FoundationCombinationEllipticalPartDeleter* GetDeleter( std.FoundationCombinationEllipticalPartOwner* r )
     {
-      return (std.PairDeleterJx*)( r );
+      return (std.FoundationCombinationEllipticalPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterJz* GetDeleter( std.PairSourceJy* r )
+    internal static unsafe std.FoundationCombinationCircularPartDeleter* GetDeleter( std.FoundationCombinationCircularPartOwner* r )
     {
-      return (std.PairDeleterJz*)( r );
+      return (std.FoundationCombinationCircularPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterKb* GetDeleter( std.PairSourceKa* r )
+    internal static unsafe std.FoundationCombinationStraightPartDeleter* GetDeleter( std.FoundationCombinationStraightPartOwner* r )
     {
-      return (std.PairDeleterKb*)( r );
+      return (std.FoundationCombinationStraightPartDeleter*)( r );
     }
 
     internal static unsafe std.FoundationCombinationPointDeleter* GetDeleter( std.FoundationCombinationPointOwner* r )
@@ -294,29 +294,29 @@ static unsafe partial class Module1
       }
     }
 
-    internal static unsafe std.PairDeleterKf* GetDeleter( std.PairSourceKe* r )
+    internal static unsafe std.LoadSuperpositionCubicPartDeleter* GetDeleter( std.LoadSuperpositionCubicPartOwner* r )
     {
-      return (std.PairDeleterKf*)( r );
+      return (std.LoadSuperpositionCubicPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterKh* GetDeleter( std.PairSourceKg* r )
+    internal static unsafe std.LoadSuperpositionQuadraticPartDeleter* GetDeleter( std.LoadSuperpositionQuadraticPartOwner* r )
     {
-      return (std.PairDeleterKh*)( r );
+      return (std.LoadSuperpositionQuadraticPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterKj* GetDeleter( std.PairSourceKi* r )
+    internal static unsafe std.LoadSuperpositionEllipticalPartDeleter* GetDeleter( std.LoadSuperpositionEllipticalPartOwner* r )
     {
-      return (std.PairDeleterKj*)( r );
+      return (std.LoadSuperpositionEllipticalPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterKl* GetDeleter( std.PairSourceKk* r )
+    internal static unsafe std.LoadSuperpositionCircularPartDeleter* GetDeleter( std.LoadSuperpositionCircularPartOwner* r )
     {
-      return (std.PairDeleterKl*)( r );
+      return (std.LoadSuperpositionCircularPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterKn* GetDeleter( std.PairSourceKm* r )
+    internal static unsafe std.LoadSuperpositionStraightPartDeleter* GetDeleter( std.LoadSuperpositionStraightPartOwner* r )
     {
-      return (std.PairDeleterKn*)( r );
+      return (std.LoadSuperpositionStraightPartDeleter*)( r );
     }
 
     internal static unsafe std.LoadSuperpositionPointDeleter* GetDeleter( std.LoadSuperpositionPointOwner* r )
@@ -333,14 +333,14 @@ static unsafe partial class Module1
       }
     }
 
-    internal static unsafe std.PairDeleterKr* GetDeleter( std.PairSourceKq* r )
+    internal static unsafe std.LoadCombinationCubicPartDeleter* GetDeleter( std.LoadCombinationCubicPartOwner* r )
     {
-      return (std.PairDeleterKr*)( r );
+      return (std.LoadCombinationCubicPartDeleter*)( r );
     }
 
-    internal static unsafe std.PairDeleterKt* GetDeleter( std.PairSourceKs* r )
+    internal static unsafe std.LoadCombinationQuadraticPartDeleter* GetDeleter( std.LoadCombinationQuadraticPartOwner* r )
     {
-      return (std.PairDeleterKt*)( r );
+      return (std.LoadCombinationQuadraticPartDeleter*)( r );
     }
 
     internal static unsafe std.PairDeleterKv* GetDeleter( std.PairSourceKu* r )
@@ -376,7 +376,7 @@ static unsafe partial class Module1
     /// The allocator has no state and sits at the owner's address, so the same pointer serves as
     /// both.
     /// </summary>
-    internal static unsafe std.DoubleAllocator* GetAllocator( std.WideBuffer* r )
+    internal static unsafe std.DoubleAllocator* GetAllocator( std.DoubleVector* r )
     {
       return (std.DoubleAllocator*)( r );
     }
@@ -385,7 +385,7 @@ static unsafe partial class Module1
     /// Doubles have no destructor, so destroying a range needs no work; the same holds for the
     /// other empty DestroyRange and DestroyElements methods on plain element types.
     /// </summary>
-    internal static unsafe void DestroyRange( std.WideBuffer* r, double* first, double* last )
+    internal static unsafe void DestroyRange( std.DoubleVector* r, double* first, double* last )
     {
     }
 
@@ -428,7 +428,7 @@ static unsafe partial class Module1
       }
     }
 
-    internal static unsafe std.LoadCaseAllocator* GetAllocator( std.WideRecord* r )
+    internal static unsafe std.LoadCaseAllocator* GetAllocator( std.LoadCaseVector* r )
     {
       return (std.LoadCaseAllocator*)( r );
     }
@@ -437,16 +437,16 @@ static unsafe partial class Module1
     /// The range is left untouched here; whatever teardown LoadCase elements need is done
     /// elsewhere.
     /// </summary>
-    internal static unsafe void DestroyRange( std.WideRecord* r, LoadTrans.Core.Clr.LoadCase* first, LoadTrans.Core.Clr.LoadCase* last )
+    internal static unsafe void DestroyRange( std.LoadCaseVector* r, LoadTrans.Core.Clr.LoadCase* first, LoadTrans.Core.Clr.LoadCase* last )
     {
     }
 
-    internal static unsafe std.LoadCaseCollectionAllocator* GetAllocator( std.WideToken* r )
+    internal static unsafe std.LoadCaseCollectionAllocator* GetAllocator( std.LoadCaseCollectionVector* r )
     {
       return (std.LoadCaseCollectionAllocator*)( r );
     }
 
-    internal static unsafe void DestroyRange( std.WideToken* r, std.LoadCaseCollection* first, std.LoadCaseCollection* last )
+    internal static unsafe void DestroyRange( std.LoadCaseCollectionVector* r, std.LoadCaseCollection* first, std.LoadCaseCollection* last )
     {
     }
 
@@ -464,21 +464,21 @@ static unsafe partial class Module1
       }
     }
 
-    internal static unsafe std.PointAllocator* GetAllocator( std.WideCell* r )
+    internal static unsafe std.PointAllocator* GetAllocator( std.PointVector* r )
     {
       return (std.PointAllocator*)( r );
     }
 
-    internal static unsafe void DestroyRange( std.WideCell* r, LoadTrans.Core.Clr.Point* first, LoadTrans.Core.Clr.Point* last )
+    internal static unsafe void DestroyRange( std.PointVector* r, LoadTrans.Core.Clr.Point* first, LoadTrans.Core.Clr.Point* last )
     {
     }
 
-    internal static unsafe std.IntAllocator* GetAllocator( std.WideStamp* r )
+    internal static unsafe std.IntAllocator* GetAllocator( std.IntVector* r )
     {
       return (std.IntAllocator*)( r );
     }
 
-    internal static unsafe void DestroyRange( std.WideStamp* r, int* first, int* last )
+    internal static unsafe void DestroyRange( std.IntVector* r, int* first, int* last )
     {
     }
 
@@ -572,7 +572,7 @@ static unsafe partial class Module1
       return (std.DoubleAllocator*)( r );
     }
 
-    internal static unsafe void DestroyElements( std.WideBuffer* r, double* _First, double* _Last )
+    internal static unsafe void DestroyElements( std.DoubleVector* r, double* _First, double* _Last )
     {
     }
 
@@ -596,11 +596,11 @@ static unsafe partial class Module1
       return (std.IntAllocator*)( r );
     }
 
-    internal static unsafe void DestroyElements( std.WideStamp* r, int* _First, int* _Last )
+    internal static unsafe void DestroyElements( std.IntVector* r, int* _First, int* _Last )
     {
     }
 
-    internal static unsafe std.PtrWord* Forward( std.PtrWord* _Arg )
+    internal static unsafe std.PointUniquePtr* Forward( std.PointUniquePtr* _Arg )
     {
       return _Arg;
     }
@@ -609,7 +609,7 @@ static unsafe partial class Module1
     /// Move construction: the source pointer is taken, the source is cleared to zero, and only then
     /// is the destination set, so exactly one holder owns the object afterwards.
     /// </summary>
-    internal static unsafe std.PtrWord* InitializePointHolder( std.PtrWord* r, std.PtrWord* _Right )
+    internal static unsafe std.PointUniquePtr* InitializePointHolder( std.PointUniquePtr* r, std.PointUniquePtr* _Right )
     {
       LoadTrans.Core.Clr.Point* s = (LoadTrans.Core.Clr.Point*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -621,7 +621,7 @@ static unsafe partial class Module1
     /// Building from a null value leaves an empty holder, meaning zero, which every delete path
     /// treats as nothing to free.
     /// </summary>
-    internal static unsafe std.PtrWord* InitializePointHolder( std.PtrWord* r, void* nullValue )
+    internal static unsafe std.PointUniquePtr* InitializePointHolder( std.PointUniquePtr* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
@@ -655,7 +655,7 @@ static unsafe partial class Module1
       return (LoadTrans.Core.Clr.CubicParabola*)( *(long*)( r ) );
     }
 
-    internal static unsafe std.MarkerWord* InitializeLoadCasePointHolder( std.MarkerWord* r, void* nullValue )
+    internal static unsafe std.LoadCasePointUniquePtr* InitializeLoadCasePointHolder( std.LoadCasePointUniquePtr* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
@@ -664,7 +664,7 @@ static unsafe partial class Module1
     /// <summary>
     /// Same move rule as InitializePointHolder: the source gives up its pointer and is left empty.
     /// </summary>
-    internal static unsafe std.MarkerWord* InitializeLoadCasePointHolder( std.MarkerWord* r, std.MarkerWord* _Right )
+    internal static unsafe std.LoadCasePointUniquePtr* InitializeLoadCasePointHolder( std.LoadCasePointUniquePtr* r, std.LoadCasePointUniquePtr* _Right )
     {
       LoadTrans.Core.Clr.LoadCasePointResult* s = (LoadTrans.Core.Clr.LoadCasePointResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -672,13 +672,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.StateWord* InitializeLoadCaseLineHolder( std.StateWord* r, void* nullValue )
+    internal static unsafe std.LoadCaseStraightPartHandle* InitializeLoadCaseLineHolder( std.LoadCaseStraightPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.StateWord* InitializeLoadCaseLineHolder( std.StateWord* r, std.StateWord* _Right )
+    internal static unsafe std.LoadCaseStraightPartHandle* InitializeLoadCaseLineHolder( std.LoadCaseStraightPartHandle* r, std.LoadCaseStraightPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCaseStraightLinePartResult* s = (LoadTrans.Core.Clr.LoadCaseStraightLinePartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -686,13 +686,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.TokenBlock* InitializeLoadCaseCircularHolder( std.TokenBlock* r, void* nullValue )
+    internal static unsafe std.LoadCaseCircularPartHandle* InitializeLoadCaseCircularHolder( std.LoadCaseCircularPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.TokenBlock* InitializeLoadCaseCircularHolder( std.TokenBlock* r, std.TokenBlock* _Right )
+    internal static unsafe std.LoadCaseCircularPartHandle* InitializeLoadCaseCircularHolder( std.LoadCaseCircularPartHandle* r, std.LoadCaseCircularPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCaseCircularArcPartResult* s = (LoadTrans.Core.Clr.LoadCaseCircularArcPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -700,13 +700,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.CursorPoint* InitializeLoadCaseEllipticalHolder( std.CursorPoint* r, void* nullValue )
+    internal static unsafe std.LoadCaseEllipticalPartHandle* InitializeLoadCaseEllipticalHolder( std.LoadCaseEllipticalPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.CursorPoint* InitializeLoadCaseEllipticalHolder( std.CursorPoint* r, std.CursorPoint* _Right )
+    internal static unsafe std.LoadCaseEllipticalPartHandle* InitializeLoadCaseEllipticalHolder( std.LoadCaseEllipticalPartHandle* r, std.LoadCaseEllipticalPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCaseEllipticalArcPartResult* s = (LoadTrans.Core.Clr.LoadCaseEllipticalArcPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -714,13 +714,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.LinkCell* InitializeLoadCaseQuadraticHolder( std.LinkCell* r, void* nullValue )
+    internal static unsafe std.LoadCaseQuadraticPartHandle* InitializeLoadCaseQuadraticHolder( std.LoadCaseQuadraticPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.LinkCell* InitializeLoadCaseQuadraticHolder( std.LinkCell* r, std.LinkCell* _Right )
+    internal static unsafe std.LoadCaseQuadraticPartHandle* InitializeLoadCaseQuadraticHolder( std.LoadCaseQuadraticPartHandle* r, std.LoadCaseQuadraticPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCaseQuadraticParabolaPartResult* s = (LoadTrans.Core.Clr.LoadCaseQuadraticParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -728,13 +728,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.OffsetRecord* InitializeLoadCaseCubicHolder( std.OffsetRecord* r, void* nullValue )
+    internal static unsafe std.LoadCaseCubicPartHandle* InitializeLoadCaseCubicHolder( std.LoadCaseCubicPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.OffsetRecord* InitializeLoadCaseCubicHolder( std.OffsetRecord* r, std.OffsetRecord* _Right )
+    internal static unsafe std.LoadCaseCubicPartHandle* InitializeLoadCaseCubicHolder( std.LoadCaseCubicPartHandle* r, std.LoadCaseCubicPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCaseCubicParabolaPartResult* s = (LoadTrans.Core.Clr.LoadCaseCubicParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -742,13 +742,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.KeyCell* InitializeLoadCombinationPointHolder( std.KeyCell* r, void* nullValue )
+    internal static unsafe std.LoadCombinationPointUniquePtr* InitializeLoadCombinationPointHolder( std.LoadCombinationPointUniquePtr* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.KeyCell* InitializeLoadCombinationPointHolder( std.KeyCell* r, std.KeyCell* _Right )
+    internal static unsafe std.LoadCombinationPointUniquePtr* InitializeLoadCombinationPointHolder( std.LoadCombinationPointUniquePtr* r, std.LoadCombinationPointUniquePtr* _Right )
     {
       LoadTrans.Core.Clr.LoadCombinationPointResult* s = (LoadTrans.Core.Clr.LoadCombinationPointResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -756,13 +756,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.TagWord* InitializeLoadCombinationLineHolder( std.TagWord* r, void* nullValue )
+    internal static unsafe std.LoadCombinationStraightPartHandle* InitializeLoadCombinationLineHolder( std.LoadCombinationStraightPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.TagWord* InitializeLoadCombinationLineHolder( std.TagWord* r, std.TagWord* _Right )
+    internal static unsafe std.LoadCombinationStraightPartHandle* InitializeLoadCombinationLineHolder( std.LoadCombinationStraightPartHandle* r, std.LoadCombinationStraightPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCombinationStraightLinePartResult* s = (LoadTrans.Core.Clr.LoadCombinationStraightLinePartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -770,13 +770,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.FlagBlock* InitializeLoadCombinationCircularHolder( std.FlagBlock* r, void* nullValue )
+    internal static unsafe std.LoadCombinationCircularPartHandle* InitializeLoadCombinationCircularHolder( std.LoadCombinationCircularPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.FlagBlock* InitializeLoadCombinationCircularHolder( std.FlagBlock* r, std.FlagBlock* _Right )
+    internal static unsafe std.LoadCombinationCircularPartHandle* InitializeLoadCombinationCircularHolder( std.LoadCombinationCircularPartHandle* r, std.LoadCombinationCircularPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCombinationCircularArcPartResult* s = (LoadTrans.Core.Clr.LoadCombinationCircularArcPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -784,13 +784,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.IndexWord* InitializeLoadCombinationEllipticalHolder( std.IndexWord* r, void* nullValue )
+    internal static unsafe std.LoadCombinationEllipticalPartHandle* InitializeLoadCombinationEllipticalHolder( std.LoadCombinationEllipticalPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.IndexWord* InitializeLoadCombinationEllipticalHolder( std.IndexWord* r, std.IndexWord* _Right )
+    internal static unsafe std.LoadCombinationEllipticalPartHandle* InitializeLoadCombinationEllipticalHolder( std.LoadCombinationEllipticalPartHandle* r, std.LoadCombinationEllipticalPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCombinationEllipticalArcPartResult* s = (LoadTrans.Core.Clr.LoadCombinationEllipticalArcPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -798,13 +798,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.SeedBlock* InitializeLoadCombinationQuadraticHolder( std.SeedBlock* r, void* nullValue )
+    internal static unsafe std.LoadCombinationQuadraticPartHandle* InitializeLoadCombinationQuadraticHolder( std.LoadCombinationQuadraticPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.SeedBlock* InitializeLoadCombinationQuadraticHolder( std.SeedBlock* r, std.SeedBlock* _Right )
+    internal static unsafe std.LoadCombinationQuadraticPartHandle* InitializeLoadCombinationQuadraticHolder( std.LoadCombinationQuadraticPartHandle* r, std.LoadCombinationQuadraticPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCombinationQuadraticParabolaPartResult* s = (LoadTrans.Core.Clr.LoadCombinationQuadraticParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -812,13 +812,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.CounterSlot* InitializeLoadCombinationCubicHolder( std.CounterSlot* r, void* nullValue )
+    internal static unsafe std.LoadCombinationCubicPartHandle* InitializeLoadCombinationCubicHolder( std.LoadCombinationCubicPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.CounterSlot* InitializeLoadCombinationCubicHolder( std.CounterSlot* r, std.CounterSlot* _Right )
+    internal static unsafe std.LoadCombinationCubicPartHandle* InitializeLoadCombinationCubicHolder( std.LoadCombinationCubicPartHandle* r, std.LoadCombinationCubicPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadCombinationCubicParabolaPartResult* s = (LoadTrans.Core.Clr.LoadCombinationCubicParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -826,13 +826,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.PosWord* InitializeLoadSuperpositionPointHolder( std.PosWord* r, void* nullValue )
+    internal static unsafe std.LoadSuperpositionPointHandle* InitializeLoadSuperpositionPointHolder( std.LoadSuperpositionPointHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.PosWord* InitializeLoadSuperpositionPointHolder( std.PosWord* r, std.PosWord* _Right )
+    internal static unsafe std.LoadSuperpositionPointHandle* InitializeLoadSuperpositionPointHolder( std.LoadSuperpositionPointHandle* r, std.LoadSuperpositionPointHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadSuperpositionPointResult* s = (LoadTrans.Core.Clr.LoadSuperpositionPointResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -840,13 +840,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.NodeCell* InitializeLoadSuperpositionLineHolder( std.NodeCell* r, void* nullValue )
+    internal static unsafe std.LoadSuperpositionStraightPartHandle* InitializeLoadSuperpositionLineHolder( std.LoadSuperpositionStraightPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.NodeCell* InitializeLoadSuperpositionLineHolder( std.NodeCell* r, std.NodeCell* _Right )
+    internal static unsafe std.LoadSuperpositionStraightPartHandle* InitializeLoadSuperpositionLineHolder( std.LoadSuperpositionStraightPartHandle* r, std.LoadSuperpositionStraightPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadSuperpositionStraightLinePartResult* s = (LoadTrans.Core.Clr.LoadSuperpositionStraightLinePartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -854,13 +854,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.MaskCell* InitializeLoadSuperpositionCircularHolder( std.MaskCell* r, void* nullValue )
+    internal static unsafe std.LoadSuperpositionCircularPartHandle* InitializeLoadSuperpositionCircularHolder( std.LoadSuperpositionCircularPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.MaskCell* InitializeLoadSuperpositionCircularHolder( std.MaskCell* r, std.MaskCell* _Right )
+    internal static unsafe std.LoadSuperpositionCircularPartHandle* InitializeLoadSuperpositionCircularHolder( std.LoadSuperpositionCircularPartHandle* r, std.LoadSuperpositionCircularPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadSuperpositionCircularArcPartResult* s = (LoadTrans.Core.Clr.LoadSuperpositionCircularArcPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -868,13 +868,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.RefSlot* InitializeLoadSuperpositionEllipticalHolder( std.RefSlot* r, void* nullValue )
+    internal static unsafe std.LoadSuperpositionEllipticalPartHandle* InitializeLoadSuperpositionEllipticalHolder( std.LoadSuperpositionEllipticalPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.RefSlot* InitializeLoadSuperpositionEllipticalHolder( std.RefSlot* r, std.RefSlot* _Right )
+    internal static unsafe std.LoadSuperpositionEllipticalPartHandle* InitializeLoadSuperpositionEllipticalHolder( std.LoadSuperpositionEllipticalPartHandle* r, std.LoadSuperpositionEllipticalPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadSuperpositionEllipticalArcPartResult* s = (LoadTrans.Core.Clr.LoadSuperpositionEllipticalArcPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -882,13 +882,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.CodeBlock* InitializeLoadSuperpositionQuadraticHolder( std.CodeBlock* r, void* nullValue )
+    internal static unsafe std.LoadSuperpositionQuadraticPartHandle* InitializeLoadSuperpositionQuadraticHolder( std.LoadSuperpositionQuadraticPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.CodeBlock* InitializeLoadSuperpositionQuadraticHolder( std.CodeBlock* r, std.CodeBlock* _Right )
+    internal static unsafe std.LoadSuperpositionQuadraticPartHandle* InitializeLoadSuperpositionQuadraticHolder( std.LoadSuperpositionQuadraticPartHandle* r, std.LoadSuperpositionQuadraticPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadSuperpositionQuadraticParabolaPartResult* s = (LoadTrans.Core.Clr.LoadSuperpositionQuadraticParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -896,13 +896,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.LengthWord* InitializeLoadSuperpositionCubicHolder( std.LengthWord* r, void* nullValue )
+    internal static unsafe std.LoadSuperpositionCubicPartHandle* InitializeLoadSuperpositionCubicHolder( std.LoadSuperpositionCubicPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.LengthWord* InitializeLoadSuperpositionCubicHolder( std.LengthWord* r, std.LengthWord* _Right )
+    internal static unsafe std.LoadSuperpositionCubicPartHandle* InitializeLoadSuperpositionCubicHolder( std.LoadSuperpositionCubicPartHandle* r, std.LoadSuperpositionCubicPartHandle* _Right )
     {
       LoadTrans.Core.Clr.LoadSuperpositionCubicParabolaPartResult* s = (LoadTrans.Core.Clr.LoadSuperpositionCubicParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -994,13 +994,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.BufferCell* InitializeFoundationSuperpositionPointHolder( std.BufferCell* r, void* nullValue )
+    internal static unsafe std.FoundationSuperpositionPointHandle* InitializeFoundationSuperpositionPointHolder( std.FoundationSuperpositionPointHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.BufferCell* InitializeFoundationSuperpositionPointHolder( std.BufferCell* r, std.BufferCell* _Right )
+    internal static unsafe std.FoundationSuperpositionPointHandle* InitializeFoundationSuperpositionPointHolder( std.FoundationSuperpositionPointHandle* r, std.FoundationSuperpositionPointHandle* _Right )
     {
       LoadTrans.Core.Clr.FoundationDesignSuperpositionPointResult* s = (LoadTrans.Core.Clr.FoundationDesignSuperpositionPointResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -1008,13 +1008,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.AddressWord* InitializeFoundationSuperpositionLineHolder( std.AddressWord* r, void* nullValue )
+    internal static unsafe std.FoundationSuperpositionStraightPartHandle* InitializeFoundationSuperpositionLineHolder( std.FoundationSuperpositionStraightPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.AddressWord* InitializeFoundationSuperpositionLineHolder( std.AddressWord* r, std.AddressWord* _Right )
+    internal static unsafe std.FoundationSuperpositionStraightPartHandle* InitializeFoundationSuperpositionLineHolder( std.FoundationSuperpositionStraightPartHandle* r, std.FoundationSuperpositionStraightPartHandle* _Right )
     {
       LoadTrans.Core.Clr.FoundationDesignSuperpositionStraightLinePartResult* s = (LoadTrans.Core.Clr.FoundationDesignSuperpositionStraightLinePartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;
@@ -1050,13 +1050,13 @@ static unsafe partial class Module1
       return r;
     }
 
-    internal static unsafe std.ValueSlot* InitializeFoundationSuperpositionQuadraticHolder( std.ValueSlot* r, void* nullValue )
+    internal static unsafe std.FoundationSuperpositionQuadraticPartHandle* InitializeFoundationSuperpositionQuadraticHolder( std.FoundationSuperpositionQuadraticPartHandle* r, void* nullValue )
     {
       *(long*)( r ) = 0L;
       return r;
     }
 
-    internal static unsafe std.ValueSlot* InitializeFoundationSuperpositionQuadraticHolder( std.ValueSlot* r, std.ValueSlot* _Right )
+    internal static unsafe std.FoundationSuperpositionQuadraticPartHandle* InitializeFoundationSuperpositionQuadraticHolder( std.FoundationSuperpositionQuadraticPartHandle* r, std.FoundationSuperpositionQuadraticPartHandle* _Right )
     {
       LoadTrans.Core.Clr.FoundationDesignSuperpositionQuadraticParabolaPartResult* s = (LoadTrans.Core.Clr.FoundationDesignSuperpositionQuadraticParabolaPartResult*)( *(long*)( _Right ) );
       *(long*)( _Right ) = 0L;

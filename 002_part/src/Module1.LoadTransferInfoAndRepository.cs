@@ -303,12 +303,12 @@ internal unsafe partial class Module1 {
     /// Construction is delegated to InitRepositoryHandle, which treats r as a handle slot.
     /// </summary>
     internal static LoadTrans.Core.Clr.XmlRepository* InitXmlRepository(LoadTrans.Core.Clr.XmlRepository* r) {
-        InitRepositoryHandle((global::std.ScaleSlot*)r);
+        InitRepositoryHandle((global::std.XmlRepositoryWrapperHandle*)r);
         return r;
     }
 
     internal static void DestroyXmlRepository(LoadTrans.Core.Clr.XmlRepository* r) {
-        DeleteXmlRepositoryWrapper((global::std.ScaleSlot*)r);
+        DeleteXmlRepositoryWrapper((global::std.XmlRepositoryWrapperHandle*)r);
     }
 
     /// <summary>
@@ -383,7 +383,7 @@ internal unsafe partial class Module1 {
         return (LoadTrans.Core.Clr.FoundationDesignSuperpositionCubicParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.FoundationDesignSuperpositionQuadraticParabolaPartResult* UnwrapFoundationSuperpositionQuadraticPart(global::std.ValueSlot* r) {
+    internal static LoadTrans.Core.Clr.FoundationDesignSuperpositionQuadraticParabolaPartResult* UnwrapFoundationSuperpositionQuadraticPart(global::std.FoundationSuperpositionQuadraticPartHandle* r) {
         return (LoadTrans.Core.Clr.FoundationDesignSuperpositionQuadraticParabolaPartResult*)(*(void**)r);
     }
 
@@ -395,11 +395,11 @@ internal unsafe partial class Module1 {
         return (LoadTrans.Core.Clr.FoundationDesignSuperpositionCircularArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.FoundationDesignSuperpositionStraightLinePartResult* UnwrapFoundationSuperpositionStraightPart(global::std.AddressWord* r) {
+    internal static LoadTrans.Core.Clr.FoundationDesignSuperpositionStraightLinePartResult* UnwrapFoundationSuperpositionStraightPart(global::std.FoundationSuperpositionStraightPartHandle* r) {
         return (LoadTrans.Core.Clr.FoundationDesignSuperpositionStraightLinePartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.FoundationDesignSuperpositionPointResult* UnwrapFoundationSuperpositionPoint(global::std.BufferCell* r) {
+    internal static LoadTrans.Core.Clr.FoundationDesignSuperpositionPointResult* UnwrapFoundationSuperpositionPoint(global::std.FoundationSuperpositionPointHandle* r) {
         return (LoadTrans.Core.Clr.FoundationDesignSuperpositionPointResult*)(*(void**)r);
     }
 
@@ -407,7 +407,7 @@ internal unsafe partial class Module1 {
     /// Release order matters: the contained result is disposed first and its 8-byte holder is
     /// deleted second. A null slot is skipped.
     /// </summary>
-    internal static void ReleaseFoundationSuperpositionPoint(global::std.BufferCell* r) {
+    internal static void ReleaseFoundationSuperpositionPoint(global::std.FoundationSuperpositionPointHandle* r) {
         void* ptr;
         ptr = *(void**)r;
         if (ptr != null) {
@@ -452,31 +452,31 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static LoadTrans.Core.Clr.LoadSuperpositionCubicParabolaPartResult* UnwrapLoadSuperpositionCubicPart(global::std.LengthWord* r) {
+    internal static LoadTrans.Core.Clr.LoadSuperpositionCubicParabolaPartResult* UnwrapLoadSuperpositionCubicPart(global::std.LoadSuperpositionCubicPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadSuperpositionCubicParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadSuperpositionQuadraticParabolaPartResult* UnwrapLoadSuperpositionQuadraticPart(global::std.CodeBlock* r) {
+    internal static LoadTrans.Core.Clr.LoadSuperpositionQuadraticParabolaPartResult* UnwrapLoadSuperpositionQuadraticPart(global::std.LoadSuperpositionQuadraticPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadSuperpositionQuadraticParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadSuperpositionEllipticalArcPartResult* UnwrapLoadSuperpositionEllipticalPart(global::std.RefSlot* r) {
+    internal static LoadTrans.Core.Clr.LoadSuperpositionEllipticalArcPartResult* UnwrapLoadSuperpositionEllipticalPart(global::std.LoadSuperpositionEllipticalPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadSuperpositionEllipticalArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadSuperpositionCircularArcPartResult* UnwrapLoadSuperpositionCircularPart(global::std.MaskCell* r) {
+    internal static LoadTrans.Core.Clr.LoadSuperpositionCircularArcPartResult* UnwrapLoadSuperpositionCircularPart(global::std.LoadSuperpositionCircularPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadSuperpositionCircularArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadSuperpositionStraightLinePartResult* UnwrapLoadSuperpositionStraightPart(global::std.NodeCell* r) {
+    internal static LoadTrans.Core.Clr.LoadSuperpositionStraightLinePartResult* UnwrapLoadSuperpositionStraightPart(global::std.LoadSuperpositionStraightPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadSuperpositionStraightLinePartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadSuperpositionPointResult* UnwrapLoadSuperpositionPoint(global::std.PosWord* r) {
+    internal static LoadTrans.Core.Clr.LoadSuperpositionPointResult* UnwrapLoadSuperpositionPoint(global::std.LoadSuperpositionPointHandle* r) {
         return (LoadTrans.Core.Clr.LoadSuperpositionPointResult*)(*(void**)r);
     }
 
-    internal static void ReleaseLoadSuperpositionPoint(global::std.PosWord* r) {
+    internal static void ReleaseLoadSuperpositionPoint(global::std.LoadSuperpositionPointHandle* r) {
         void* ptr;
         ptr = *(void**)r;
         if (ptr != null) {
@@ -486,31 +486,31 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static LoadTrans.Core.Clr.LoadCombinationCubicParabolaPartResult* UnwrapLoadCombinationCubicPart(global::std.CounterSlot* r) {
+    internal static LoadTrans.Core.Clr.LoadCombinationCubicParabolaPartResult* UnwrapLoadCombinationCubicPart(global::std.LoadCombinationCubicPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCombinationCubicParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCombinationQuadraticParabolaPartResult* UnwrapLoadCombinationQuadraticPart(global::std.SeedBlock* r) {
+    internal static LoadTrans.Core.Clr.LoadCombinationQuadraticParabolaPartResult* UnwrapLoadCombinationQuadraticPart(global::std.LoadCombinationQuadraticPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCombinationQuadraticParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCombinationEllipticalArcPartResult* UnwrapLoadCombinationEllipticalPart(global::std.IndexWord* r) {
+    internal static LoadTrans.Core.Clr.LoadCombinationEllipticalArcPartResult* UnwrapLoadCombinationEllipticalPart(global::std.LoadCombinationEllipticalPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCombinationEllipticalArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCombinationCircularArcPartResult* UnwrapLoadCombinationCircularPart(global::std.FlagBlock* r) {
+    internal static LoadTrans.Core.Clr.LoadCombinationCircularArcPartResult* UnwrapLoadCombinationCircularPart(global::std.LoadCombinationCircularPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCombinationCircularArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCombinationStraightLinePartResult* UnwrapLoadCombinationStraightPart(global::std.TagWord* r) {
+    internal static LoadTrans.Core.Clr.LoadCombinationStraightLinePartResult* UnwrapLoadCombinationStraightPart(global::std.LoadCombinationStraightPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCombinationStraightLinePartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCombinationPointResult* UnwrapLoadCombinationPoint(global::std.KeyCell* r) {
+    internal static LoadTrans.Core.Clr.LoadCombinationPointResult* UnwrapLoadCombinationPoint(global::std.LoadCombinationPointUniquePtr* r) {
         return (LoadTrans.Core.Clr.LoadCombinationPointResult*)(*(void**)r);
     }
 
-    internal static void ReleaseLoadCombinationPoint(global::std.KeyCell* r) {
+    internal static void ReleaseLoadCombinationPoint(global::std.LoadCombinationPointUniquePtr* r) {
         void* ptr;
         ptr = *(void**)r;
         if (ptr != null) {
@@ -524,39 +524,39 @@ internal unsafe partial class Module1 {
     /// Forwards to StoreDoubleValue; _Val is passed by pointer, so it must stay valid for the
     /// duration of the call.
     /// </summary>
-    internal static void SetDoubleValue(global::std.WideBuffer* r, double* _Val) {
+    internal static void SetDoubleValue(global::std.DoubleVector* r, double* _Val) {
         StoreDoubleValue(r, _Val);
     }
 
-    internal static void ClearDoubleValue(global::std.WideBuffer* r) {
+    internal static void ClearDoubleValue(global::std.DoubleVector* r) {
         ResetDoubleValue(r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCaseCubicParabolaPartResult* UnwrapLoadCaseCubicPart(global::std.OffsetRecord* r) {
+    internal static LoadTrans.Core.Clr.LoadCaseCubicParabolaPartResult* UnwrapLoadCaseCubicPart(global::std.LoadCaseCubicPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCaseCubicParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCaseQuadraticParabolaPartResult* UnwrapLoadCaseQuadraticPart(global::std.LinkCell* r) {
+    internal static LoadTrans.Core.Clr.LoadCaseQuadraticParabolaPartResult* UnwrapLoadCaseQuadraticPart(global::std.LoadCaseQuadraticPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCaseQuadraticParabolaPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCaseEllipticalArcPartResult* UnwrapLoadCaseEllipticalPart(global::std.CursorPoint* r) {
+    internal static LoadTrans.Core.Clr.LoadCaseEllipticalArcPartResult* UnwrapLoadCaseEllipticalPart(global::std.LoadCaseEllipticalPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCaseEllipticalArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCaseCircularArcPartResult* UnwrapLoadCaseCircularPart(global::std.TokenBlock* r) {
+    internal static LoadTrans.Core.Clr.LoadCaseCircularArcPartResult* UnwrapLoadCaseCircularPart(global::std.LoadCaseCircularPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCaseCircularArcPartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCaseStraightLinePartResult* UnwrapLoadCaseStraightPart(global::std.StateWord* r) {
+    internal static LoadTrans.Core.Clr.LoadCaseStraightLinePartResult* UnwrapLoadCaseStraightPart(global::std.LoadCaseStraightPartHandle* r) {
         return (LoadTrans.Core.Clr.LoadCaseStraightLinePartResult*)(*(void**)r);
     }
 
-    internal static LoadTrans.Core.Clr.LoadCasePointResult* UnwrapLoadCasePoint(global::std.MarkerWord* r) {
+    internal static LoadTrans.Core.Clr.LoadCasePointResult* UnwrapLoadCasePoint(global::std.LoadCasePointUniquePtr* r) {
         return (LoadTrans.Core.Clr.LoadCasePointResult*)(*(void**)r);
     }
 
-    internal static void ReleaseLoadCasePoint(global::std.MarkerWord* r) {
+    internal static void ReleaseLoadCasePoint(global::std.LoadCasePointUniquePtr* r) {
         void* ptr;
         ptr = *(void**)r;
         if (ptr != null) {
@@ -566,27 +566,27 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void SetLoadCase(global::std.WideRecord* r, LoadTrans.Core.Clr.LoadCase* _Val) {
+    internal static void SetLoadCase(global::std.LoadCaseVector* r, LoadTrans.Core.Clr.LoadCase* _Val) {
         StoreLoadCase(r, _Val);
     }
 
-    internal static void ClearLoadCase(global::std.WideRecord* r) {
+    internal static void ClearLoadCase(global::std.LoadCaseVector* r) {
         ResetLoadCase(r);
     }
 
-    internal static void SetLoadCaseCollection(global::std.WideToken* r, global::std.LoadCaseCollection* _Val) {
+    internal static void SetLoadCaseCollection(global::std.LoadCaseCollectionVector* r, global::std.LoadCaseCollection* _Val) {
         StoreLoadCaseCollection(r, _Val);
     }
 
-    internal static void ClearLoadCaseCollection(global::std.WideToken* r) {
+    internal static void ClearLoadCaseCollection(global::std.LoadCaseCollectionVector* r) {
         ResetLoadCaseCollection(r);
     }
 
-    internal static LoadTrans.Core.Clr.Point* UnwrapPoint(global::std.PtrWord* r) {
+    internal static LoadTrans.Core.Clr.Point* UnwrapPoint(global::std.PointUniquePtr* r) {
         return (LoadTrans.Core.Clr.Point*)(*(void**)r);
     }
 
-    internal static void ReleasePoint(global::std.PtrWord* r) {
+    internal static void ReleasePoint(global::std.PointUniquePtr* r) {
         void* ptr;
         ptr = *(void**)r;
         if (ptr != null) {
@@ -596,19 +596,19 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void SetPoint(global::std.WideCell* r, LoadTrans.Core.Clr.Point* _Val) {
+    internal static void SetPoint(global::std.PointVector* r, LoadTrans.Core.Clr.Point* _Val) {
         StorePoint(r, _Val);
     }
 
-    internal static void ClearPoint(global::std.WideCell* r) {
+    internal static void ClearPoint(global::std.PointVector* r) {
         ResetPoint(r);
     }
 
-    internal static void SetIntValue(global::std.WideStamp* r, int* _Val) {
+    internal static void SetIntValue(global::std.IntVector* r, int* _Val) {
         StoreIntValue(r, _Val);
     }
 
-    internal static void ClearIntValue(global::std.WideStamp* r) {
+    internal static void ClearIntValue(global::std.IntVector* r) {
         ResetIntValue(r);
     }
 

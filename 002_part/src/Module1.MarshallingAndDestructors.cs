@@ -51,7 +51,7 @@ internal partial class Module1
     /// unique_ptr&lt;XmlRepositoryWrapper&gt; constructor: a new 8-byte cell holding a handle to a
     /// new XmlRepository, stored in r. The cell is freed again if the repository cannot be made.
     /// </summary>
-    internal static unsafe ScaleSlot* InitRepositoryHandle(ScaleSlot* r)
+    internal static unsafe XmlRepositoryWrapperHandle* InitRepositoryHandle(XmlRepositoryWrapperHandle* r)
     {
         XmlRepositoryWrapper* wrapper = (XmlRepositoryWrapper*)@new(8ul);
         try
@@ -164,43 +164,43 @@ internal partial class Module1
         p[1] = p[0];
     }
 
-    internal static unsafe void AppendLoadCaseFactor(WideSlot* r, LoadCaseFactor* _Val) => PushBack(r, _Val, &AssignLoadCaseFactor);
+    internal static unsafe void AppendLoadCaseFactor(LoadCaseFactorVector* r, LoadCaseFactor* _Val) => PushBack(r, _Val, &AssignLoadCaseFactor);
 
-    internal static unsafe void ReleaseLoadCaseFactors(WideSlot* r) => Clear<LoadCaseFactor>(r, &DestroyLoadCaseFactor);
+    internal static unsafe void ReleaseLoadCaseFactors(LoadCaseFactorVector* r) => Clear<LoadCaseFactor>(r, &DestroyLoadCaseFactor);
 
-    internal static unsafe void StoreDoubleValue(WideBuffer* r, double* _Val) => PushBack<double>(r, _Val, null);
+    internal static unsafe void StoreDoubleValue(DoubleVector* r, double* _Val) => PushBack<double>(r, _Val, null);
 
-    internal static unsafe void ResetDoubleValue(WideBuffer* r) => Clear<double>(r, null);
+    internal static unsafe void ResetDoubleValue(DoubleVector* r) => Clear<double>(r, null);
 
-    internal static unsafe void StoreIntValue(WideStamp* r, int* _Val) => PushBack<int>(r, _Val, null);
+    internal static unsafe void StoreIntValue(IntVector* r, int* _Val) => PushBack<int>(r, _Val, null);
 
-    internal static unsafe void ResetIntValue(WideStamp* r) => Clear<int>(r, null);
+    internal static unsafe void ResetIntValue(IntVector* r) => Clear<int>(r, null);
 
-    internal static unsafe void StoreLoadCase(WideRecord* r, LoadCase* _Val) => PushBack(r, _Val, &CopyLoadCase);
+    internal static unsafe void StoreLoadCase(LoadCaseVector* r, LoadCase* _Val) => PushBack(r, _Val, &CopyLoadCase);
 
-    internal static unsafe void ResetLoadCase(WideRecord* r) => Clear<LoadCase>(r, &DisposeLoadCase);
+    internal static unsafe void ResetLoadCase(LoadCaseVector* r) => Clear<LoadCase>(r, &DisposeLoadCase);
 
-    internal static unsafe void StorePoint(WideCell* r, Point* _Val) => PushBack(r, _Val, &CopyConstructPoint);
+    internal static unsafe void StorePoint(PointVector* r, Point* _Val) => PushBack(r, _Val, &CopyConstructPoint);
 
-    internal static unsafe void ResetPoint(WideCell* r) => Clear<Point>(r, &DestroyPoint);
+    internal static unsafe void ResetPoint(PointVector* r) => Clear<Point>(r, &DestroyPoint);
 
     // A LoadCaseCollection is a vector of LoadCase: copied element by element, destroyed with its block.
-    internal static unsafe void StoreLoadCaseCollection(WideToken* r, LoadCaseCollection* _Val) => PushBack(r, _Val, &CopyLoadCaseCollection);
+    internal static unsafe void StoreLoadCaseCollection(LoadCaseCollectionVector* r, LoadCaseCollection* _Val) => PushBack(r, _Val, &CopyLoadCaseCollection);
 
-    internal static unsafe void ResetLoadCaseCollection(WideToken* r) => Clear<LoadCaseCollection>(r, &DestroyLoadCaseCollection);
+    internal static unsafe void ResetLoadCaseCollection(LoadCaseCollectionVector* r) => Clear<LoadCaseCollection>(r, &DestroyLoadCaseCollection);
 
     private static unsafe LoadCaseCollection* CopyLoadCaseCollection(LoadCaseCollection* r, LoadCaseCollection* rhs)
     {
         NativeMemory.Clear(r, (nuint)sizeof(LoadCaseCollection));
         for (LoadCase* e = ((LoadCase**)rhs)[0]; e != ((LoadCase**)rhs)[1]; e++)
-            StoreLoadCase((WideRecord*)r, e);
+            StoreLoadCase((LoadCaseVector*)r, e);
         return r;
     }
 
     private static unsafe void DestroyLoadCaseCollection(LoadCaseCollection* r)
     {
         LoadCase** p = (LoadCase**)r;
-        ResetLoadCase((WideRecord*)r);
+        ResetLoadCase((LoadCaseVector*)r);
         if (p[0] != null)
             delete(p[0], (ulong)((byte*)p[2] - (byte*)p[0]));
     }

@@ -19,7 +19,7 @@ internal partial class Module1
     /// this overload and is never read. Each InitializePair below follows the same rule for its own
     /// result type.
     /// </summary>
-    internal static unsafe PairSourceKs* InitializePair(PairSourceKs* r, _Zero_then_variadic_args_t tag, LoadCombinationQuadraticParabolaPartResult** s)
+    internal static unsafe LoadCombinationQuadraticPartOwner* InitializePair(LoadCombinationQuadraticPartOwner* r, _Zero_then_variadic_args_t tag, LoadCombinationQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -31,7 +31,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LoadCombinationCubicParabolaPartResult** Forward(LoadCombinationCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKq* InitializePair(PairSourceKq* r, _Zero_then_variadic_args_t tag, LoadCombinationCubicParabolaPartResult** s)
+    internal static unsafe LoadCombinationCubicPartOwner* InitializePair(LoadCombinationCubicPartOwner* r, _Zero_then_variadic_args_t tag, LoadCombinationCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -47,7 +47,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionStraightLinePartResult** Forward(LoadSuperpositionStraightLinePartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKm* InitializePair(PairSourceKm* r, _Zero_then_variadic_args_t tag, LoadSuperpositionStraightLinePartResult** s)
+    internal static unsafe LoadSuperpositionStraightPartOwner* InitializePair(LoadSuperpositionStraightPartOwner* r, _Zero_then_variadic_args_t tag, LoadSuperpositionStraightLinePartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -55,7 +55,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionCircularArcPartResult** Forward(LoadSuperpositionCircularArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKk* InitializePair(PairSourceKk* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCircularArcPartResult** s)
+    internal static unsafe LoadSuperpositionCircularPartOwner* InitializePair(LoadSuperpositionCircularPartOwner* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCircularArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -63,7 +63,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionEllipticalArcPartResult** Forward(LoadSuperpositionEllipticalArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKi* InitializePair(PairSourceKi* r, _Zero_then_variadic_args_t tag, LoadSuperpositionEllipticalArcPartResult** s)
+    internal static unsafe LoadSuperpositionEllipticalPartOwner* InitializePair(LoadSuperpositionEllipticalPartOwner* r, _Zero_then_variadic_args_t tag, LoadSuperpositionEllipticalArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -71,7 +71,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionQuadraticParabolaPartResult** Forward(LoadSuperpositionQuadraticParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKg* InitializePair(PairSourceKg* r, _Zero_then_variadic_args_t tag, LoadSuperpositionQuadraticParabolaPartResult** s)
+    internal static unsafe LoadSuperpositionQuadraticPartOwner* InitializePair(LoadSuperpositionQuadraticPartOwner* r, _Zero_then_variadic_args_t tag, LoadSuperpositionQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -79,7 +79,7 @@ internal partial class Module1
 
     internal static unsafe LoadSuperpositionCubicParabolaPartResult** Forward(LoadSuperpositionCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKe* InitializePair(PairSourceKe* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCubicParabolaPartResult** s)
+    internal static unsafe LoadSuperpositionCubicPartOwner* InitializePair(LoadSuperpositionCubicPartOwner* r, _Zero_then_variadic_args_t tag, LoadSuperpositionCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -95,7 +95,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationStraightLinePartResult** Forward(FoundationDesignCombinationStraightLinePartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceKa* InitializePair(PairSourceKa* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationStraightLinePartResult** s)
+    internal static unsafe FoundationCombinationStraightPartOwner* InitializePair(FoundationCombinationStraightPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationStraightLinePartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -103,7 +103,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationCircularArcPartResult** Forward(FoundationDesignCombinationCircularArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJy* InitializePair(PairSourceJy* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCircularArcPartResult** s)
+    internal static unsafe FoundationCombinationCircularPartOwner* InitializePair(FoundationCombinationCircularPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCircularArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -111,7 +111,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationEllipticalArcPartResult** Forward(FoundationDesignCombinationEllipticalArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJw* InitializePair(PairSourceJw* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationEllipticalArcPartResult** s)
+    internal static unsafe FoundationCombinationEllipticalPartOwner* InitializePair(FoundationCombinationEllipticalPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationEllipticalArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -119,7 +119,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationQuadraticParabolaPartResult** Forward(FoundationDesignCombinationQuadraticParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJu* InitializePair(PairSourceJu* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationQuadraticParabolaPartResult** s)
+    internal static unsafe FoundationCombinationQuadraticPartOwner* InitializePair(FoundationCombinationQuadraticPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -127,7 +127,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignCombinationCubicParabolaPartResult** Forward(FoundationDesignCombinationCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJs* InitializePair(PairSourceJs* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCubicParabolaPartResult** s)
+    internal static unsafe FoundationCombinationCubicPartOwner* InitializePair(FoundationCombinationCubicPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignCombinationCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -143,7 +143,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionStraightLinePartResult** Forward(FoundationDesignSuperpositionStraightLinePartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJo* InitializePair(PairSourceJo* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionStraightLinePartResult** s)
+    internal static unsafe FoundationSuperpositionStraightPartOwner* InitializePair(FoundationSuperpositionStraightPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionStraightLinePartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -151,7 +151,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionCircularArcPartResult** Forward(FoundationDesignSuperpositionCircularArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJm* InitializePair(PairSourceJm* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionCircularArcPartResult** s)
+    internal static unsafe FoundationSuperpositionCircularPartOwner* InitializePair(FoundationSuperpositionCircularPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionCircularArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -159,7 +159,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionEllipticalArcPartResult** Forward(FoundationDesignSuperpositionEllipticalArcPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJk* InitializePair(PairSourceJk* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionEllipticalArcPartResult** s)
+    internal static unsafe FoundationSuperpositionEllipticalPartOwner* InitializePair(FoundationSuperpositionEllipticalPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionEllipticalArcPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -167,7 +167,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionQuadraticParabolaPartResult** Forward(FoundationDesignSuperpositionQuadraticParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe PairSourceJi* InitializePair(PairSourceJi* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionQuadraticParabolaPartResult** s)
+    internal static unsafe FoundationSuperpositionQuadraticPartOwner* InitializePair(FoundationSuperpositionQuadraticPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionQuadraticParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;
@@ -175,7 +175,7 @@ internal partial class Module1
 
     internal static unsafe FoundationDesignSuperpositionCubicParabolaPartResult** Forward(FoundationDesignSuperpositionCubicParabolaPartResult** _Arg) => _Arg;
 
-    internal static unsafe IteratorSourceJg* InitializePair(IteratorSourceJg* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionCubicParabolaPartResult** s)
+    internal static unsafe FoundationSuperpositionCubicPartOwner* InitializePair(FoundationSuperpositionCubicPartOwner* r, _Zero_then_variadic_args_t tag, FoundationDesignSuperpositionCubicParabolaPartResult** s)
     {
         *(long*)r = *(long*)s;
         return r;

@@ -10,38 +10,38 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct StringCompressedPair { }
 
     // vectors: begin, end, end of capacity.
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideSlot { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideBuffer { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideRecord { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideToken { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideCell { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct WideStamp { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct LoadCaseFactorVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct DoubleVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct LoadCaseVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct LoadCaseCollectionVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct PointVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct IntVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct LoadCaseCollection { }
 
     // unique_ptr holders: one owned pointer.
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct AddressWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct BufferCell { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CodeBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CounterSlot { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CursorPoint { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FlagBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct IndexWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct KeyCell { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LengthWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LinkCell { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MarkerWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MaskCell { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NodeCell { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct OffsetRecord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PosWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PtrWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct RefSlot { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ScaleSlot { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SeedBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StateWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TagWord { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TokenBlock { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ValueSlot { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionStraightPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionPointHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionQuadraticPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationCubicPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseEllipticalPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationCircularPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationEllipticalPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationPointUniquePtr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCubicPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseQuadraticPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCasePointUniquePtr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCircularPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionStraightPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseCubicPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionPointHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PointUniquePtr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionEllipticalPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct XmlRepositoryWrapperHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationQuadraticPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseStraightPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationStraightPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseCircularPartHandle { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionQuadraticPartHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationCircularPartHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationCubicPartHandle { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationEllipticalPartHandle { }
@@ -63,23 +63,23 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationPointOwner { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionPointOwner { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct XmlRepositoryWrapperOwner { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct IteratorSourceJg { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJi { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJk { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJm { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJo { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJs { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJu { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJw { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceJy { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKa { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKe { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKg { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKi { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKk { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKm { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKq { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKs { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionCubicPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionQuadraticPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionEllipticalPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionCircularPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationSuperpositionStraightPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationCubicPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationQuadraticPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationEllipticalPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationCircularPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationCombinationStraightPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCubicPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionQuadraticPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionEllipticalPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCircularPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionStraightPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationCubicPartOwner { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCombinationQuadraticPartOwner { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKu { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKw { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceKy { }
@@ -90,23 +90,23 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct PairSourceLl { }
 
     // Empty (1-byte) deleters, allocators and tags.
-    internal struct IteratorHandleJh { }
-    internal struct PairDeleterJj { }
-    internal struct PairDeleterJl { }
-    internal struct PairDeleterJn { }
-    internal struct PairDeleterJp { }
-    internal struct PairDeleterJt { }
-    internal struct PairDeleterJv { }
-    internal struct PairDeleterJx { }
-    internal struct PairDeleterJz { }
-    internal struct PairDeleterKb { }
-    internal struct PairDeleterKf { }
-    internal struct PairDeleterKh { }
-    internal struct PairDeleterKj { }
-    internal struct PairDeleterKl { }
-    internal struct PairDeleterKn { }
-    internal struct PairDeleterKr { }
-    internal struct PairDeleterKt { }
+    internal struct FoundationSuperpositionCubicPartDeleter { }
+    internal struct FoundationSuperpositionQuadraticPartDeleter { }
+    internal struct FoundationSuperpositionEllipticalPartDeleter { }
+    internal struct FoundationSuperpositionCircularPartDeleter { }
+    internal struct FoundationSuperpositionStraightPartDeleter { }
+    internal struct FoundationCombinationCubicPartDeleter { }
+    internal struct FoundationCombinationQuadraticPartDeleter { }
+    internal struct FoundationCombinationEllipticalPartDeleter { }
+    internal struct FoundationCombinationCircularPartDeleter { }
+    internal struct FoundationCombinationStraightPartDeleter { }
+    internal struct LoadSuperpositionCubicPartDeleter { }
+    internal struct LoadSuperpositionQuadraticPartDeleter { }
+    internal struct LoadSuperpositionEllipticalPartDeleter { }
+    internal struct LoadSuperpositionCircularPartDeleter { }
+    internal struct LoadSuperpositionStraightPartDeleter { }
+    internal struct LoadCombinationCubicPartDeleter { }
+    internal struct LoadCombinationQuadraticPartDeleter { }
     internal struct PairDeleterKv { }
     internal struct PairDeleterKx { }
     internal struct PairDeleterKz { }
