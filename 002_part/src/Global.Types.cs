@@ -5,19 +5,19 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CaseResultHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CircularArcHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CircularArcPartHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CircularArcPartHandle2 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCircularArcPartHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CircularArcResultHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CubicParabolaHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CubicParabolaPartHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CubicParabolaPartHandle2 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCubicParabolaPartHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CubicParabolaResultHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CurveHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CurvePartHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CurvePartHandle2 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionCurvePartHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct EllipticalArcHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct EllipticalArcHandle2 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionEllipticalArcPartHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct EllipticalArcPartHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct EllipticalArcPartHandle2 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct FoundationDesignSuperpositionEllipticalArcPartHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct EllipticalArcResultHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadCaseFactorHandle { }
@@ -47,8 +47,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct LoadSuperpositionStraightPartHolder { }
 
 // msclr marshal_context buffers: one pointer.
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MarshalBufferA { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MarshalBufferB { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NarrowMarshalBuffer { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct WideMarshalBuffer { }
 
 internal struct type_info { }
 

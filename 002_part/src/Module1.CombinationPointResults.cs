@@ -976,20 +976,20 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// The wrapper is reinterpreted as CurvePartHandle2, so the two must keep the same single-slot
+    /// The wrapper is reinterpreted as LoadSuperpositionCurvePartHandle, so the two must keep the same single-slot
     /// layout.
     /// </summary>
     internal static unsafe void AssignCurvePartResult(
         global::LoadTrans.Core.Clr.LoadSuperpositionCurvePartResultWrapper* self,
         SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCurvePartResult result)
     {
-        SetCurvePart((CurvePartHandle2*)self, result);
+        SetCurvePart((LoadSuperpositionCurvePartHandle*)self, result);
     }
 
     internal static unsafe void DisposeCurvePartResultWrapper(
         global::LoadTrans.Core.Clr.LoadSuperpositionCurvePartResultWrapper* self)
     {
-        FreeCurvePart((CurvePartHandle2*)self);
+        FreeCurvePart((LoadSuperpositionCurvePartHandle*)self);
     }
 
     /// <summary>

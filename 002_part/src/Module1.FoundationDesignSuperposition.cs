@@ -80,7 +80,7 @@ internal partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal unsafe static CurvePartHandle2* SetCurvePart(CurvePartHandle2* r, LoadSuperpositionCurvePartResult v)
+    internal unsafe static LoadSuperpositionCurvePartHandle* SetCurvePart(LoadSuperpositionCurvePartHandle* r, LoadSuperpositionCurvePartResult v)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -94,7 +94,7 @@ internal partial class Module1
     /// </summary>
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal unsafe static void FreeCurvePart(CurvePartHandle2* r)
+    internal unsafe static void FreeCurvePart(LoadSuperpositionCurvePartHandle* r)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -105,7 +105,7 @@ internal partial class Module1
     /// <summary>
     /// Stores a fresh GCHandle for v in r. Any earlier handle in r is overwritten and not freed.
     /// </summary>
-    internal unsafe static CurvePartHandle2* InitCurvePart(CurvePartHandle2* r, LoadSuperpositionCurvePartResult v)
+    internal unsafe static LoadSuperpositionCurvePartHandle* InitCurvePart(LoadSuperpositionCurvePartHandle* r, LoadSuperpositionCurvePartResult v)
     {
         IntPtr intPtr = (IntPtr)GCHandle.Alloc(v);
         *(long*)r = (long)intPtr.ToPointer();
@@ -235,7 +235,7 @@ internal partial class Module1
         *(long*)r = (long)result;
         // rhs stores a pointer to a wrapper, so its slot is read once more to reach the handle.
         // The target is read through that handle.
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((CurvePartHandle2*)(*(long*)rhs));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)rhs));
         // result is the wrapper just allocated, and its first slot holds the new null-target handle.
         IntPtr handlePtr = new IntPtr(*(long*)result);
         GCHandle gchandle = (GCHandle)handlePtr;
@@ -264,7 +264,7 @@ internal partial class Module1
         long wrapper = *(long*)r;
         if (wrapper != 0)
         {
-            Module1.FreeCurvePart((CurvePartHandle2*)wrapper);
+            Module1.FreeCurvePart((LoadSuperpositionCurvePartHandle*)wrapper);
             Module1.delete((void*)wrapper, (ulong)8);
             *(long*)r = (long)0;
         }
@@ -280,8 +280,8 @@ internal partial class Module1
         // rhs's wrapper pointer is read up front and its target fetched before r's handle changes.
         // With r and rhs the same, the handle is just reset to its own target.
         long rhsWrapper = *(long*)rhs;
-        CurvePartHandle2* ptr = (CurvePartHandle2*)(*(long*)r);
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((CurvePartHandle2*)rhsWrapper);
+        LoadSuperpositionCurvePartHandle* ptr = (LoadSuperpositionCurvePartHandle*)(*(long*)r);
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart((LoadSuperpositionCurvePartHandle*)rhsWrapper);
         IntPtr intPtr = new IntPtr(*(long*)ptr);
         GCHandle gchandle = (GCHandle)intPtr;
         gchandle.Target = loadSuperpositionCurvePartResult;
@@ -307,13 +307,13 @@ internal partial class Module1
     /// </summary>
     internal unsafe static int GetCurveNumber(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.CurveNumber;
     }
 
     internal unsafe static void SetCurveNumber(FoundationDesignSuperpositionCurvePartResult* r, int curveNumber)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         // The write goes straight to the shared managed object. Any other handle targeting the
         // same object sees the new value.
         loadSuperpositionCurvePartResult.CurveNumber = curveNumber;
@@ -324,127 +324,127 @@ internal partial class Module1
     /// </summary>
     internal unsafe static CurveType GetCurveType(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.CurveType;
     }
 
     internal unsafe static int GetStartPointId(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.StartPointId;
     }
 
     internal unsafe static void SetStartPointId(FoundationDesignSuperpositionCurvePartResult* r, int pointId)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.StartPointId = pointId;
     }
 
     internal unsafe static double GetStartPointX(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.StartPointX;
     }
 
     internal unsafe static void SetStartPointX(FoundationDesignSuperpositionCurvePartResult* r, double pointX)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.StartPointX = pointX;
     }
 
     internal unsafe static double GetStartPointY(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.StartPointY;
     }
 
     internal unsafe static void SetStartPointY(FoundationDesignSuperpositionCurvePartResult* r, double pointY)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.StartPointY = pointY;
     }
 
     internal unsafe static double GetStartPointZ(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.StartPointZ;
     }
 
     internal unsafe static void SetStartPointZ(FoundationDesignSuperpositionCurvePartResult* r, double pointZ)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.StartPointZ = pointZ;
     }
 
     internal unsafe static int GetEndPointId(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.EndPointId;
     }
 
     internal unsafe static void SetEndPointId(FoundationDesignSuperpositionCurvePartResult* r, int pointId)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.EndPointId = pointId;
     }
 
     internal unsafe static double GetEndPointX(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.EndPointX;
     }
 
     internal unsafe static void SetEndPointX(FoundationDesignSuperpositionCurvePartResult* r, double pointX)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.EndPointX = pointX;
     }
 
     internal unsafe static double GetEndPointY(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.EndPointY;
     }
 
     internal unsafe static void SetEndPointY(FoundationDesignSuperpositionCurvePartResult* r, double pointY)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.EndPointY = pointY;
     }
 
     internal unsafe static double GetEndPointZ(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.EndPointZ;
     }
 
     internal unsafe static void SetEndPointZ(FoundationDesignSuperpositionCurvePartResult* r, double pointZ)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.EndPointZ = pointZ;
     }
 
     internal unsafe static int GetLoadSuperpositionNumber(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.LoadSuperpositionNumber;
     }
 
     internal unsafe static void SetLoadSuperpositionNumber(FoundationDesignSuperpositionCurvePartResult* r, int loadSuperpositionNumber)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.LoadSuperpositionNumber = loadSuperpositionNumber;
     }
 
     internal unsafe static SupportType GetCurveSupportType(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.CurveSupportType;
     }
 
     internal unsafe static void SetCurveSupportType(FoundationDesignSuperpositionCurvePartResult* r, SupportType supportType)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.CurveSupportType = supportType;
     }
 
@@ -454,7 +454,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void SetLoadSuperpositionDescription(FoundationDesignSuperpositionCurvePartResult* r, NativeString* description)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         // The conversion runs before the assignment, so the property is never left half-set if the
         // conversion throws.
         string text = Module1.ToManagedString(description);
@@ -463,37 +463,37 @@ internal partial class Module1
 
     internal unsafe static CombinationCriterion GetCombinationCriterion(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.CombinationCriterion;
     }
 
     internal unsafe static void SetCombinationCriterion(FoundationDesignSuperpositionCurvePartResult* r, CombinationCriterion criterion)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.CombinationCriterion = criterion;
     }
 
     internal unsafe static LeadingResultCriterion GetLeadingResultCriterion(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.LeadingResultCriterion;
     }
 
     internal unsafe static void SetLeadingResultCriterion(FoundationDesignSuperpositionCurvePartResult* r, LeadingResultCriterion criterion)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.LeadingResultCriterion = criterion;
     }
 
     internal unsafe static int GetPartNumber(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartNumber;
     }
 
     internal unsafe static void SetPartNumber(FoundationDesignSuperpositionCurvePartResult* r, int partNumber)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartNumber = partNumber;
     }
 
@@ -503,157 +503,157 @@ internal partial class Module1
     /// </summary>
     internal unsafe static double GetPartXStartPosition(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartXStartPosition;
     }
 
     internal unsafe static void SetPartXStartPosition(FoundationDesignSuperpositionCurvePartResult* r, double position)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartXStartPosition = position;
     }
 
     internal unsafe static double GetPartAxStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartAxStart;
     }
 
     internal unsafe static void SetPartAxStart(FoundationDesignSuperpositionCurvePartResult* r, double ax)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartAxStart = ax;
     }
 
     internal unsafe static double GetPartAyStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartAyStart;
     }
 
     internal unsafe static void SetPartAyStart(FoundationDesignSuperpositionCurvePartResult* r, double ay)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartAyStart = ay;
     }
 
     internal unsafe static double GetPartAzStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartAzStart;
     }
 
     internal unsafe static void SetPartAzStart(FoundationDesignSuperpositionCurvePartResult* r, double az)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartAzStart = az;
     }
 
     internal unsafe static double GetPartMxStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartMxStart;
     }
 
     internal unsafe static void SetPartMxStart(FoundationDesignSuperpositionCurvePartResult* r, double mx)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartMxStart = mx;
     }
 
     internal unsafe static double GetPartMyStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartMyStart;
     }
 
     internal unsafe static void SetPartMyStart(FoundationDesignSuperpositionCurvePartResult* r, double my)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartMyStart = my;
     }
 
     internal unsafe static double GetPartMzStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartMzStart;
     }
 
     internal unsafe static void SetPartMzStart(FoundationDesignSuperpositionCurvePartResult* r, double mz)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartMzStart = mz;
     }
 
     internal unsafe static double GetPartDAxStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDAxStart;
     }
 
     internal unsafe static void SetPartDAxStart(FoundationDesignSuperpositionCurvePartResult* r, double ax)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDAxStart = ax;
     }
 
     internal unsafe static double GetPartDAyStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDAyStart;
     }
 
     internal unsafe static void SetPartDAyStart(FoundationDesignSuperpositionCurvePartResult* r, double ay)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDAyStart = ay;
     }
 
     internal unsafe static double GetPartDAzStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDAzStart;
     }
 
     internal unsafe static void SetPartDAzStart(FoundationDesignSuperpositionCurvePartResult* r, double az)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDAzStart = az;
     }
 
     internal unsafe static double GetPartDMxStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDMxStart;
     }
 
     internal unsafe static void SetPartDMxStart(FoundationDesignSuperpositionCurvePartResult* r, double mx)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDMxStart = mx;
     }
 
     internal unsafe static double GetPartDMyStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDMyStart;
     }
 
     internal unsafe static void SetPartDMyStart(FoundationDesignSuperpositionCurvePartResult* r, double my)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDMyStart = my;
     }
 
     internal unsafe static double GetPartDMzStart(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDMzStart;
     }
 
     internal unsafe static void SetPartDMzStart(FoundationDesignSuperpositionCurvePartResult* r, double mz)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDMzStart = mz;
     }
 
@@ -663,157 +663,157 @@ internal partial class Module1
     /// </summary>
     internal unsafe static double GetPartXEndPosition(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartXEndPosition;
     }
 
     internal unsafe static void SetPartXEndPosition(FoundationDesignSuperpositionCurvePartResult* r, double position)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartXEndPosition = position;
     }
 
     internal unsafe static double GetPartAxEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartAxEnd;
     }
 
     internal unsafe static void SetPartAxEnd(FoundationDesignSuperpositionCurvePartResult* r, double ax)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartAxEnd = ax;
     }
 
     internal unsafe static double GetPartAyEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartAyEnd;
     }
 
     internal unsafe static void SetPartAyEnd(FoundationDesignSuperpositionCurvePartResult* r, double ay)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartAyEnd = ay;
     }
 
     internal unsafe static double GetPartAzEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartAzEnd;
     }
 
     internal unsafe static void SetPartAzEnd(FoundationDesignSuperpositionCurvePartResult* r, double az)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartAzEnd = az;
     }
 
     internal unsafe static double GetPartMxEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartMxEnd;
     }
 
     internal unsafe static void SetPartMxEnd(FoundationDesignSuperpositionCurvePartResult* r, double mx)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartMxEnd = mx;
     }
 
     internal unsafe static double GetPartMyEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartMyEnd;
     }
 
     internal unsafe static void SetPartMyEnd(FoundationDesignSuperpositionCurvePartResult* r, double my)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartMyEnd = my;
     }
 
     internal unsafe static double GetPartMzEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartMzEnd;
     }
 
     internal unsafe static void SetPartMzEnd(FoundationDesignSuperpositionCurvePartResult* r, double mz)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartMzEnd = mz;
     }
 
     internal unsafe static double GetPartDAxEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDAxEnd;
     }
 
     internal unsafe static void SetPartDAxEnd(FoundationDesignSuperpositionCurvePartResult* r, double ax)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDAxEnd = ax;
     }
 
     internal unsafe static double GetPartDAyEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDAyEnd;
     }
 
     internal unsafe static void SetPartDAyEnd(FoundationDesignSuperpositionCurvePartResult* r, double ay)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDAyEnd = ay;
     }
 
     internal unsafe static double GetPartDAzEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDAzEnd;
     }
 
     internal unsafe static void SetPartDAzEnd(FoundationDesignSuperpositionCurvePartResult* r, double az)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDAzEnd = az;
     }
 
     internal unsafe static double GetPartDMxEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDMxEnd;
     }
 
     internal unsafe static void SetPartDMxEnd(FoundationDesignSuperpositionCurvePartResult* r, double mx)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDMxEnd = mx;
     }
 
     internal unsafe static double GetPartDMyEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDMyEnd;
     }
 
     internal unsafe static void SetPartDMyEnd(FoundationDesignSuperpositionCurvePartResult* r, double my)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDMyEnd = my;
     }
 
     internal unsafe static double GetPartDMzEnd(FoundationDesignSuperpositionCurvePartResult* r)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         return loadSuperpositionCurvePartResult.PartDMzEnd;
     }
 
     internal unsafe static void SetPartDMzEnd(FoundationDesignSuperpositionCurvePartResult* r, double mz)
     {
-        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((CurvePartHandle2*)(*(long*)r));
+        LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)(*(long*)r));
         loadSuperpositionCurvePartResult.PartDMzEnd = mz;
     }
 
@@ -822,7 +822,7 @@ internal partial class Module1
     /// curve-part result type.
     /// </summary>
     [SecuritySafeCritical]
-    internal unsafe static LoadSuperpositionCurvePartResult GetCurvePart(CurvePartHandle2* r)
+    internal unsafe static LoadSuperpositionCurvePartResult GetCurvePart(LoadSuperpositionCurvePartHandle* r)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -832,7 +832,7 @@ internal partial class Module1
     /// <summary>
     /// Points s's handle at r's target. Both handles stay allocated and owned separately.
     /// </summary>
-    internal unsafe static CurvePartHandle2* SetCurvePart(CurvePartHandle2* s, CurvePartHandle2* r)
+    internal unsafe static LoadSuperpositionCurvePartHandle* SetCurvePart(LoadSuperpositionCurvePartHandle* s, LoadSuperpositionCurvePartHandle* r)
     {
         IntPtr intPtr;
         LoadSuperpositionCurvePartResult loadSuperpositionCurvePartResult = Module1.ReadCurvePart(r);
@@ -843,7 +843,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static LoadSuperpositionCurvePartResult ReadCurvePart(CurvePartHandle2* r)
+    internal unsafe static LoadSuperpositionCurvePartResult ReadCurvePart(LoadSuperpositionCurvePartHandle* r)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -855,7 +855,7 @@ internal partial class Module1
     /// target of the first-slot handle.
     /// </summary>
     [SecuritySafeCritical]
-    internal unsafe static FoundationDesignSuperpositionEllipticalArcPartResult GetEllipticalArcPart(EllipticalArcPartHandle2* r)
+    internal unsafe static FoundationDesignSuperpositionEllipticalArcPartResult GetEllipticalArcPart(FoundationDesignSuperpositionEllipticalArcPartHandle* r)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -863,7 +863,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static FoundationDesignSuperpositionEllipticalArcPartResult ReadEllipticalArcPart(EllipticalArcPartHandle2* r)
+    internal unsafe static FoundationDesignSuperpositionEllipticalArcPartResult ReadEllipticalArcPart(FoundationDesignSuperpositionEllipticalArcPartHandle* r)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -874,7 +874,7 @@ internal partial class Module1
     /// Retargets s's existing handle to r's target, using the same ownership rules as the other
     /// part setters.
     /// </summary>
-    internal unsafe static EllipticalArcPartHandle2* SetFoundationSuperpositionEllipticalPart(EllipticalArcPartHandle2* s, EllipticalArcPartHandle2* r)
+    internal unsafe static FoundationDesignSuperpositionEllipticalArcPartHandle* SetFoundationSuperpositionEllipticalPart(FoundationDesignSuperpositionEllipticalArcPartHandle* s, FoundationDesignSuperpositionEllipticalArcPartHandle* r)
     {
         IntPtr intPtr;
         FoundationDesignSuperpositionEllipticalArcPartResult foundationDesignSuperpositionEllipticalArcPartResult = Module1.ReadEllipticalArcPart(r);
@@ -890,7 +890,7 @@ internal partial class Module1
     /// </summary>
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal unsafe static void FreeEllipticalArcPart(EllipticalArcPartHandle2* r)
+    internal unsafe static void FreeEllipticalArcPart(FoundationDesignSuperpositionEllipticalArcPartHandle* r)
     {
         IntPtr intPtr = new IntPtr(*(long*)r);
         GCHandle gchandle = (GCHandle)intPtr;
@@ -902,7 +902,7 @@ internal partial class Module1
     /// Allocates a handle for v and stores it in r, overwriting any previous handle without freeing
     /// it.
     /// </summary>
-    internal unsafe static EllipticalArcPartHandle2* InitEllipticalArcPart(EllipticalArcPartHandle2* r, FoundationDesignSuperpositionEllipticalArcPartResult v)
+    internal unsafe static FoundationDesignSuperpositionEllipticalArcPartHandle* InitEllipticalArcPart(FoundationDesignSuperpositionEllipticalArcPartHandle* r, FoundationDesignSuperpositionEllipticalArcPartResult v)
     {
         IntPtr intPtr = (IntPtr)GCHandle.Alloc(v);
         *(long*)r = (long)intPtr.ToPointer();

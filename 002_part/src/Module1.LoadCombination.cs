@@ -517,20 +517,20 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static ManagedCircularArcPartResult GetCircularArcPartResult(CircularArcPartHandle2* r)
+    internal static ManagedCircularArcPartResult GetCircularArcPartResult(LoadSuperpositionCircularArcPartHandle* r)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)r);
         return (ManagedCircularArcPartResult)handle.Target;
     }
 
     [SecuritySafeCritical]
-    internal static ManagedCircularArcPartResult ReadCircularArcPartResult(CircularArcPartHandle2* r)
+    internal static ManagedCircularArcPartResult ReadCircularArcPartResult(LoadSuperpositionCircularArcPartHandle* r)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)r);
         return (ManagedCircularArcPartResult)handle.Target;
     }
 
-    internal static CircularArcPartHandle2* AssignCircularArcPartHandle(CircularArcPartHandle2* s, CircularArcPartHandle2* r)
+    internal static LoadSuperpositionCircularArcPartHandle* AssignCircularArcPartHandle(LoadSuperpositionCircularArcPartHandle* s, LoadSuperpositionCircularArcPartHandle* r)
     {
         ManagedCircularArcPartResult source = ReadCircularArcPartResult(r);
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)s);
@@ -540,14 +540,14 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void FreeCircularArcPartHandle(CircularArcPartHandle2* r)
+    internal static void FreeCircularArcPartHandle(LoadSuperpositionCircularArcPartHandle* r)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)r);
         handle.Free();
         *(IntPtr*)r = IntPtr.Zero;
     }
 
-    internal static CircularArcPartHandle2* AllocateCircularArcPartHandle(CircularArcPartHandle2* r, ManagedCircularArcPartResult result)
+    internal static LoadSuperpositionCircularArcPartHandle* AllocateCircularArcPartHandle(LoadSuperpositionCircularArcPartHandle* r, ManagedCircularArcPartResult result)
     {
         *(IntPtr*)r = GCHandle.ToIntPtr(GCHandle.Alloc(result));
         return r;
@@ -571,20 +571,20 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static ManagedCubicParabolaPartResult GetCubicParabolaPartResult(CubicParabolaPartHandle2* r)
+    internal static ManagedCubicParabolaPartResult GetCubicParabolaPartResult(LoadSuperpositionCubicParabolaPartHandle* r)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)r);
         return (ManagedCubicParabolaPartResult)handle.Target;
     }
 
     [SecuritySafeCritical]
-    internal static ManagedCubicParabolaPartResult ReadCubicParabolaPartResult(CubicParabolaPartHandle2* r)
+    internal static ManagedCubicParabolaPartResult ReadCubicParabolaPartResult(LoadSuperpositionCubicParabolaPartHandle* r)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)r);
         return (ManagedCubicParabolaPartResult)handle.Target;
     }
 
-    internal static CubicParabolaPartHandle2* AssignCubicParabolaPartHandle(CubicParabolaPartHandle2* s, CubicParabolaPartHandle2* r)
+    internal static LoadSuperpositionCubicParabolaPartHandle* AssignCubicParabolaPartHandle(LoadSuperpositionCubicParabolaPartHandle* s, LoadSuperpositionCubicParabolaPartHandle* r)
     {
         ManagedCubicParabolaPartResult source = ReadCubicParabolaPartResult(r);
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)s);
@@ -594,14 +594,14 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void FreeCubicParabolaPartHandle(CubicParabolaPartHandle2* r)
+    internal static void FreeCubicParabolaPartHandle(LoadSuperpositionCubicParabolaPartHandle* r)
     {
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)r);
         handle.Free();
         *(IntPtr*)r = IntPtr.Zero;
     }
 
-    internal static CubicParabolaPartHandle2* AllocateCubicParabolaPartHandle(CubicParabolaPartHandle2* r, ManagedCubicParabolaPartResult result)
+    internal static LoadSuperpositionCubicParabolaPartHandle* AllocateCubicParabolaPartHandle(LoadSuperpositionCubicParabolaPartHandle* r, ManagedCubicParabolaPartResult result)
     {
         *(IntPtr*)r = GCHandle.ToIntPtr(GCHandle.Alloc(result));
         return r;
@@ -647,7 +647,7 @@ internal unsafe partial class Module1
         }
         *(LoadSuperpositionCurvePartResultWrapper**)r = wrapper;
         // The target is taken from rhs's handle, so both results share one managed object.
-        ManagedCurvePartResult source = ReadCurvePart(*(CurvePartHandle2**)rhs);
+        ManagedCurvePartResult source = ReadCurvePart(*(LoadSuperpositionCurvePartHandle**)rhs);
         // wrapper is dereferenced here without the null check used above, so this step relies on
         // @new having succeeded.
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)wrapper);
@@ -681,8 +681,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static LoadSuperpositionCurvePartResult* SetCurvePartResultTarget(LoadSuperpositionCurvePartResult* r, LoadSuperpositionCurvePartResult* rhs)
     {
-        CurvePartHandle2* target = *(CurvePartHandle2**)r;
-        ManagedCurvePartResult source = ReadCurvePart(*(CurvePartHandle2**)rhs);
+        LoadSuperpositionCurvePartHandle* target = *(LoadSuperpositionCurvePartHandle**)r;
+        ManagedCurvePartResult source = ReadCurvePart(*(LoadSuperpositionCurvePartHandle**)rhs);
         GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*)target);
         handle.Target = source;
         return r;
@@ -701,12 +701,12 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int GetCurveNumber(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).CurveNumber;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).CurveNumber;
     }
 
     internal static void SetCurveNumber(LoadSuperpositionCurvePartResult* r, int curveNumber)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).CurveNumber = curveNumber;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).CurveNumber = curveNumber;
     }
 
     /// <summary>
@@ -715,7 +715,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void SetCurveName(LoadSuperpositionCurvePartResult* r, NativeString* curveName)
     {
-        ManagedCurvePartResult result = GetCurvePart(*(CurvePartHandle2**)r);
+        ManagedCurvePartResult result = GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r);
         string name = ToManagedString(curveName);
         ((CurvePartResult)result).CurveName = name;
     }
@@ -725,97 +725,97 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CurveType GetCurveType(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).CurveType;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).CurveType;
     }
 
     internal static int GetStartPointId(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointId;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointId;
     }
 
     internal static void SetStartPointId(LoadSuperpositionCurvePartResult* r, int pointId)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointId = pointId;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointId = pointId;
     }
 
     internal static double GetStartPointX(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointX;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointX;
     }
 
     internal static void SetStartPointX(LoadSuperpositionCurvePartResult* r, double pointX)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointX = pointX;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointX = pointX;
     }
 
     internal static double GetStartPointY(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointY;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointY;
     }
 
     internal static void SetStartPointY(LoadSuperpositionCurvePartResult* r, double pointY)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointY = pointY;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointY = pointY;
     }
 
     internal static double GetStartPointZ(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointZ;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointZ;
     }
 
     internal static void SetStartPointZ(LoadSuperpositionCurvePartResult* r, double pointZ)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).StartPointZ = pointZ;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).StartPointZ = pointZ;
     }
 
     internal static int GetEndPointId(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointId;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointId;
     }
 
     internal static void SetEndPointId(LoadSuperpositionCurvePartResult* r, int pointId)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointId = pointId;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointId = pointId;
     }
 
     internal static double GetEndPointX(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointX;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointX;
     }
 
     internal static void SetEndPointX(LoadSuperpositionCurvePartResult* r, double pointX)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointX = pointX;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointX = pointX;
     }
 
     internal static double GetEndPointY(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointY;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointY;
     }
 
     internal static void SetEndPointY(LoadSuperpositionCurvePartResult* r, double pointY)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointY = pointY;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointY = pointY;
     }
 
     internal static double GetEndPointZ(LoadSuperpositionCurvePartResult* r)
     {
-        return ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointZ;
+        return ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointZ;
     }
 
     internal static void SetEndPointZ(LoadSuperpositionCurvePartResult* r, double pointZ)
     {
-        ((CurvePartResult)GetCurvePart(*(CurvePartHandle2**)r)).EndPointZ = pointZ;
+        ((CurvePartResult)GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r)).EndPointZ = pointZ;
     }
 
     internal static int GetLoadSuperpositionNumber(LoadSuperpositionCurvePartResult* r)
     {
-        return GetCurvePart(*(CurvePartHandle2**)r).LoadSuperpositionNumber;
+        return GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r).LoadSuperpositionNumber;
     }
 
     internal static void SetLoadSuperpositionNumber(LoadSuperpositionCurvePartResult* r, int loadSuperpositionNumber)
     {
-        GetCurvePart(*(CurvePartHandle2**)r).LoadSuperpositionNumber = loadSuperpositionNumber;
+        GetCurvePart(*(LoadSuperpositionCurvePartHandle**)r).LoadSuperpositionNumber = loadSuperpositionNumber;
     }
 
     #endregion

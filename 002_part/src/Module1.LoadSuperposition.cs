@@ -14,137 +14,137 @@ internal partial class Module1
     /// handle's target is cast to CurvePartResult, so this throws InvalidCastException if the
     /// handle holds some other part result type.
     /// </summary>
-    internal static unsafe SupportType GetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (SupportType)((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r)).CurveSupportType;
+    internal static unsafe SupportType GetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (SupportType)((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r)).CurveSupportType;
 
     /// <summary>
     /// The enum is converted by its numeric value with no range check, so the native and managed
     /// SupportType values must stay in step. The same cast rule applies to every criterion getter
     /// and setter below.
     /// </summary>
-    internal static unsafe void SetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, SupportType supportType) { ((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r)).CurveSupportType = (SupportType)supportType; }
+    internal static unsafe void SetCurveSupportType(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, SupportType supportType) { ((SolreVex.LoadTransferCore.LoadCaseResults.CurvePartResult)Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r)).CurveSupportType = (SupportType)supportType; }
 
     /// <summary>
     /// The native string is turned into a new managed string on each call. Later changes to the
     /// native buffer do not reach the result object.
     /// </summary>
-    internal static unsafe void SetCurvePartDescription(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, NativeString* description) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).LoadSuperpositionDescription = Module1.ToManagedString(description); }
+    internal static unsafe void SetCurvePartDescription(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, NativeString* description) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).LoadSuperpositionDescription = Module1.ToManagedString(description); }
     /// <summary>
     /// This converts between the managed and native CombinationCriterion by number, so both enums
     /// must keep matching values.
     /// </summary>
-    internal static unsafe CombinationCriterion GetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (CombinationCriterion)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).CombinationCriterion;
+    internal static unsafe CombinationCriterion GetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (CombinationCriterion)Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).CombinationCriterion;
 
-    internal static unsafe void SetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, CombinationCriterion criterion) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).CombinationCriterion = (CombinationCriterion)criterion; }
+    internal static unsafe void SetCombinationCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, CombinationCriterion criterion) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).CombinationCriterion = (CombinationCriterion)criterion; }
 
-    internal static unsafe LeadingResultCriterion GetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (LeadingResultCriterion)Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).LeadingResultCriterion;
+    internal static unsafe LeadingResultCriterion GetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => (LeadingResultCriterion)Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).LeadingResultCriterion;
 
-    internal static unsafe void SetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, LeadingResultCriterion criterion) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).LeadingResultCriterion = (LeadingResultCriterion)criterion; }
-    internal static unsafe int GetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartNumber;
+    internal static unsafe void SetLeadingResultCriterion(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, LeadingResultCriterion criterion) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).LeadingResultCriterion = (LeadingResultCriterion)criterion; }
+    internal static unsafe int GetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartNumber;
 
-    internal static unsafe void SetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, int partNumber) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartNumber = partNumber; }
-    internal static unsafe double GetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXStartPosition;
+    internal static unsafe void SetPartNumber(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, int partNumber) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartNumber = partNumber; }
+    internal static unsafe double GetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartXStartPosition;
 
-    internal static unsafe void SetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXStartPosition = position; }
+    internal static unsafe void SetPartXStartPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartXStartPosition = position; }
 
-    internal static unsafe double GetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxStart;
+    internal static unsafe double GetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAxStart;
 
-    internal static unsafe void SetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxStart = ax; }
+    internal static unsafe void SetPartAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAxStart = ax; }
 
-    internal static unsafe double GetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyStart;
+    internal static unsafe double GetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAyStart;
 
-    internal static unsafe void SetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyStart = ay; }
+    internal static unsafe void SetPartAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAyStart = ay; }
 
-    internal static unsafe double GetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzStart;
+    internal static unsafe double GetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAzStart;
 
-    internal static unsafe void SetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzStart = az; }
+    internal static unsafe void SetPartAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAzStart = az; }
 
-    internal static unsafe double GetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxStart;
+    internal static unsafe double GetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMxStart;
 
-    internal static unsafe void SetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxStart = mx; }
+    internal static unsafe void SetPartMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMxStart = mx; }
 
-    internal static unsafe double GetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyStart;
+    internal static unsafe double GetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMyStart;
 
-    internal static unsafe void SetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyStart = my; }
+    internal static unsafe void SetPartMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMyStart = my; }
 
-    internal static unsafe double GetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzStart;
+    internal static unsafe double GetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMzStart;
 
-    internal static unsafe void SetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzStart = mz; }
+    internal static unsafe void SetPartMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMzStart = mz; }
 
-    internal static unsafe double GetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxStart;
+    internal static unsafe double GetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAxStart;
 
-    internal static unsafe void SetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxStart = ax; }
+    internal static unsafe void SetPartDAxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAxStart = ax; }
 
-    internal static unsafe double GetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyStart;
+    internal static unsafe double GetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAyStart;
 
-    internal static unsafe void SetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyStart = ay; }
+    internal static unsafe void SetPartDAyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAyStart = ay; }
 
-    internal static unsafe double GetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzStart;
+    internal static unsafe double GetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAzStart;
 
-    internal static unsafe void SetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzStart = az; }
+    internal static unsafe void SetPartDAzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAzStart = az; }
 
-    internal static unsafe double GetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxStart;
+    internal static unsafe double GetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMxStart;
 
-    internal static unsafe void SetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxStart = mx; }
+    internal static unsafe void SetPartDMxStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMxStart = mx; }
 
-    internal static unsafe double GetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyStart;
+    internal static unsafe double GetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMyStart;
 
-    internal static unsafe void SetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyStart = my; }
+    internal static unsafe void SetPartDMyStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMyStart = my; }
 
-    internal static unsafe double GetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzStart;
+    internal static unsafe double GetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMzStart;
 
-    internal static unsafe void SetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzStart = mz; }
+    internal static unsafe void SetPartDMzStart(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMzStart = mz; }
 
-    internal static unsafe double GetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXEndPosition;
+    internal static unsafe double GetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartXEndPosition;
 
-    internal static unsafe void SetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartXEndPosition = position; }
+    internal static unsafe void SetPartXEndPosition(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double position) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartXEndPosition = position; }
 
-    internal static unsafe double GetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxEnd;
+    internal static unsafe double GetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAxEnd;
 
-    internal static unsafe void SetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAxEnd = ax; }
+    internal static unsafe void SetPartAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAxEnd = ax; }
 
-    internal static unsafe double GetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyEnd;
+    internal static unsafe double GetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAyEnd;
 
-    internal static unsafe void SetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAyEnd = ay; }
+    internal static unsafe void SetPartAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAyEnd = ay; }
 
-    internal static unsafe double GetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzEnd;
+    internal static unsafe double GetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAzEnd;
 
-    internal static unsafe void SetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartAzEnd = az; }
+    internal static unsafe void SetPartAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartAzEnd = az; }
 
-    internal static unsafe double GetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxEnd;
+    internal static unsafe double GetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMxEnd;
 
-    internal static unsafe void SetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMxEnd = mx; }
+    internal static unsafe void SetPartMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMxEnd = mx; }
 
-    internal static unsafe double GetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyEnd;
+    internal static unsafe double GetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMyEnd;
 
-    internal static unsafe void SetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMyEnd = my; }
+    internal static unsafe void SetPartMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMyEnd = my; }
 
-    internal static unsafe double GetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzEnd;
+    internal static unsafe double GetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMzEnd;
 
-    internal static unsafe void SetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartMzEnd = mz; }
+    internal static unsafe void SetPartMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartMzEnd = mz; }
 
-    internal static unsafe double GetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxEnd;
+    internal static unsafe double GetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAxEnd;
 
-    internal static unsafe void SetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAxEnd = ax; }
+    internal static unsafe void SetPartDAxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ax) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAxEnd = ax; }
 
-    internal static unsafe double GetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyEnd;
+    internal static unsafe double GetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAyEnd;
 
-    internal static unsafe void SetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAyEnd = ay; }
+    internal static unsafe void SetPartDAyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double ay) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAyEnd = ay; }
 
-    internal static unsafe double GetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzEnd;
+    internal static unsafe double GetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAzEnd;
 
-    internal static unsafe void SetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDAzEnd = az; }
+    internal static unsafe void SetPartDAzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double az) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDAzEnd = az; }
 
-    internal static unsafe double GetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxEnd;
+    internal static unsafe double GetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMxEnd;
 
-    internal static unsafe void SetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMxEnd = mx; }
+    internal static unsafe void SetPartDMxEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mx) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMxEnd = mx; }
 
-    internal static unsafe double GetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyEnd;
+    internal static unsafe double GetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMyEnd;
 
-    internal static unsafe void SetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMyEnd = my; }
+    internal static unsafe void SetPartDMyEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double my) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMyEnd = my; }
 
-    internal static unsafe double GetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzEnd;
+    internal static unsafe double GetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r) => Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMzEnd;
 
-    internal static unsafe void SetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((CurvePartHandle2*)*(long*)r).PartDMzEnd = mz; }
+    internal static unsafe void SetPartDMzEnd(LoadTrans.Core.Clr.LoadSuperpositionCurvePartResult* r, double mz) { Module1.GetCurvePart((LoadSuperpositionCurvePartHandle*)*(long*)r).PartDMzEnd = mz; }
 
     /// <summary>
     /// Bit 0 of flags decides whether the 24-byte native object is deleted after its contents are
@@ -165,21 +165,21 @@ internal partial class Module1
     /// null.
     /// </summary>
     [SecuritySafeCritical]
-    internal static unsafe LoadSuperpositionEllipticalArcPartResult GetEllipticalArcPartResult(EllipticalArcHandle2* r) => (LoadSuperpositionEllipticalArcPartResult)GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target;
+    internal static unsafe LoadSuperpositionEllipticalArcPartResult GetEllipticalArcPartResult(LoadSuperpositionEllipticalArcPartHandle* r) => (LoadSuperpositionEllipticalArcPartResult)GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target;
 
     /// <summary>
     /// This does the same as GetEllipticalArcPartResult. AssignEllipticalArcPartResult uses it to
     /// read the source side.
     /// </summary>
     [SecuritySafeCritical]
-    internal static unsafe LoadSuperpositionEllipticalArcPartResult ReadEllipticalArcPartResult(EllipticalArcHandle2* r) => (LoadSuperpositionEllipticalArcPartResult)GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target;
+    internal static unsafe LoadSuperpositionEllipticalArcPartResult ReadEllipticalArcPartResult(LoadSuperpositionEllipticalArcPartHandle* r) => (LoadSuperpositionEllipticalArcPartResult)GCHandle.FromIntPtr(new IntPtr(*(long*)r)).Target;
 
     /// <summary>
     /// The destination keeps its own handle and only retargets it to the source's object. No handle
     /// is allocated or freed, and afterwards both handles point to the same managed object, so
     /// changes through one show through the other.
     /// </summary>
-    internal static unsafe EllipticalArcHandle2* AssignEllipticalArcPartResult(EllipticalArcHandle2* s, EllipticalArcHandle2* r)
+    internal static unsafe LoadSuperpositionEllipticalArcPartHandle* AssignEllipticalArcPartResult(LoadSuperpositionEllipticalArcPartHandle* s, LoadSuperpositionEllipticalArcPartHandle* r)
     {
         LoadSuperpositionEllipticalArcPartResult target = Module1.ReadEllipticalArcPartResult(r);
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)s));
@@ -193,7 +193,7 @@ internal partial class Module1
     /// </summary>
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static unsafe void FreeEllipticalArcHandle(EllipticalArcHandle2* r)
+    internal static unsafe void FreeEllipticalArcHandle(LoadSuperpositionEllipticalArcPartHandle* r)
     {
         GCHandle fromIntPtr = GCHandle.FromIntPtr(new IntPtr(*(long*)r));
         fromIntPtr.Free();
@@ -205,7 +205,7 @@ internal partial class Module1
     /// is called. Any existing value in the slot is overwritten without being freed, so the slot
     /// must be empty or already freed.
     /// </summary>
-    internal static unsafe EllipticalArcHandle2* AllocEllipticalArcHandle(EllipticalArcHandle2* r, LoadSuperpositionEllipticalArcPartResult t)
+    internal static unsafe LoadSuperpositionEllipticalArcPartHandle* AllocEllipticalArcHandle(LoadSuperpositionEllipticalArcPartHandle* r, LoadSuperpositionEllipticalArcPartResult t)
     {
         *(long*)r = GCHandle.ToIntPtr(GCHandle.Alloc((object)t)).ToInt64();
         return r;

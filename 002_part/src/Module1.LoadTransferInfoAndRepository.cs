@@ -635,7 +635,7 @@ internal unsafe partial class Module1 {
 
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static global::EllipticalArcPartHandle2* SetFoundationSuperpositionEllipticalPart(global::EllipticalArcPartHandle2* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionEllipticalArcPartResult value) {
+    internal static global::FoundationDesignSuperpositionEllipticalArcPartHandle* SetFoundationSuperpositionEllipticalPart(global::FoundationDesignSuperpositionEllipticalArcPartHandle* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionEllipticalArcPartResult value) {
         global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)((global::System.IntPtr)(*(void**)r));
         handle.Target = value;
         return r;
@@ -715,7 +715,7 @@ internal unsafe partial class Module1 {
 
     [global::System.Security.SecurityCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
-    internal static global::CubicParabolaPartHandle2* SetLoadSuperpositionCubicPart(global::CubicParabolaPartHandle2* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCubicParabolaPartResult value) {
+    internal static global::LoadSuperpositionCubicParabolaPartHandle* SetLoadSuperpositionCubicPart(global::LoadSuperpositionCubicParabolaPartHandle* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCubicParabolaPartResult value) {
         global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)((global::System.IntPtr)(*(void**)r));
         handle.Target = value;
         return r;
@@ -731,7 +731,7 @@ internal unsafe partial class Module1 {
 
     [global::System.Security.SecurityCritical]
     [global::System.Diagnostics.DebuggerStepThrough]
-    internal static global::EllipticalArcHandle2* SetLoadSuperpositionEllipticalPart(global::EllipticalArcHandle2* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionEllipticalArcPartResult value) {
+    internal static global::LoadSuperpositionEllipticalArcPartHandle* SetLoadSuperpositionEllipticalPart(global::LoadSuperpositionEllipticalArcPartHandle* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionEllipticalArcPartResult value) {
         global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)((global::System.IntPtr)(*(void**)r));
         handle.Target = value;
         return r;
@@ -739,7 +739,7 @@ internal unsafe partial class Module1 {
 
     [global::System.Diagnostics.DebuggerStepThrough]
     [global::System.Security.SecurityCritical]
-    internal static global::CircularArcPartHandle2* SetLoadSuperpositionCircularPart(global::CircularArcPartHandle2* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCircularArcPartResult value) {
+    internal static global::LoadSuperpositionCircularArcPartHandle* SetLoadSuperpositionCircularPart(global::LoadSuperpositionCircularArcPartHandle* r, global::SolreVex.LoadTransferCore.LoadSuperpositionResults.LoadSuperpositionCircularArcPartResult value) {
         global::System.Runtime.InteropServices.GCHandle handle = (global::System.Runtime.InteropServices.GCHandle)((global::System.IntPtr)(*(void**)r));
         handle.Target = value;
         return r;

@@ -21,7 +21,7 @@ internal partial class Module1
         ulong size = *(ulong*)((byte*)s + 16);
         sbyte* chars = NativeStringChars(s);
         ulong count = MeasureWideString(chars, size);
-        MarshalBufferB buffer;
+        WideMarshalBuffer buffer;
         AllocateWideBuffer(&buffer, count);
         try
         {

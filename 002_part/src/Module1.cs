@@ -527,14 +527,14 @@ internal partial class Module1
 	/// Ownership passes to the caller: the slot is cleared, so a later FreeNarrowBuffer frees
 	/// nothing that the caller now holds.
 	/// </summary>
-	internal unsafe static sbyte* ReleaseNarrowBuffer(MarshalBufferA* r)
+	internal unsafe static sbyte* ReleaseNarrowBuffer(NarrowMarshalBuffer* r)
 	{
 		long result = *(long*)r;
 		*(long*)r = 0L;
 		return (sbyte*)result;
 	}
 
-	internal unsafe static sbyte* GetNarrowBuffer(MarshalBufferA* r)
+	internal unsafe static sbyte* GetNarrowBuffer(NarrowMarshalBuffer* r)
 	{
 		return (sbyte*)*(long*)r;
 	}
@@ -543,18 +543,18 @@ internal partial class Module1
 	/// Frees the stored pointer but does not zero the slot, so the buffer must not be freed again
 	/// or used after this call.
 	/// </summary>
-	internal unsafe static void FreeNarrowBuffer(MarshalBufferA* r)
+	internal unsafe static void FreeNarrowBuffer(NarrowMarshalBuffer* r)
 	{
 		FreeMemoryBlock((void*)*(long*)r);
 	}
 
-	internal unsafe static MarshalBufferA* AllocateNarrowBuffer(MarshalBufferA* r, ulong _size)
+	internal unsafe static NarrowMarshalBuffer* AllocateNarrowBuffer(NarrowMarshalBuffer* r, ulong _size)
 	{
 		*(long*)r = (long)AllocateMemory(_size);
 		return r;
 	}
 
-	internal unsafe static char* GetWideBuffer(MarshalBufferB* r)
+	internal unsafe static char* GetWideBuffer(WideMarshalBuffer* r)
 	{
 		return (char*)*(long*)r;
 	}
@@ -562,12 +562,12 @@ internal partial class Module1
 	/// <summary>
 	/// The slot is left unchanged after freeing, so it must not be freed a second time.
 	/// </summary>
-	internal unsafe static void FreeWideBuffer(MarshalBufferB* r)
+	internal unsafe static void FreeWideBuffer(WideMarshalBuffer* r)
 	{
 		FreeMemoryBlock((void*)*(long*)r);
 	}
 
-	internal unsafe static MarshalBufferB* AllocateWideBuffer(MarshalBufferB* r, ulong _size)
+	internal unsafe static WideMarshalBuffer* AllocateWideBuffer(WideMarshalBuffer* r, ulong _size)
 	{
 		// Sizes above long.MaxValue saturate to ulong.MaxValue instead of doubling, because
 		// doubling would wrap to a small value and allocate a buffer too short for the characters.

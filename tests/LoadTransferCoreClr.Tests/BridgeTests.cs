@@ -283,7 +283,7 @@ public unsafe class BridgeTests
     {
         var part = new SolreVex.LoadTransferCore.LoadSuperpositionResults.FoundationDesignSuperpositionCircularArcPartResult();
         var wrapper = Module1.InitCurvePartWrapper(New<Clr.FoundationDesignSuperpositionCurvePartResultWrapper>());
-        Module1.SetCurvePart((CurvePartHandle2*)wrapper, part);
+        Module1.SetCurvePart((LoadSuperpositionCurvePartHandle*)wrapper, part);
         var source = New<Clr.FoundationDesignSuperpositionCurvePartResult>();
         *(void**)source = wrapper;
         var copy = Module1.ConstructCurvePartResult(New<Clr.FoundationDesignSuperpositionCurvePartResult>(), source);
