@@ -71,7 +71,7 @@ namespace SolreVex.Report.Output
             {
                 if (xmlXaml != null)
                 {
-                    gridHeaderFooter = (Grid)XamlReader.Parse(xmlXaml.FirstNode.ToString());
+                    gridHeaderFooter = (Grid)XamlReader.Parse(xmlXaml.FirstNode.ToString(), true);
                     var width = double.Parse(((XElement)((XElement)xmlXaml.FirstNode)).Attribute("Width").Value);
                     var height = double.Parse(((XElement)((XElement)xmlXaml.FirstNode)).Attribute("Height").Value);
                     sizeHeaderFooter = new Size(width, height);

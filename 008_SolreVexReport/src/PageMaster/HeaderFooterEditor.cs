@@ -3861,7 +3861,7 @@ namespace SolreVex.Report.PageMaster
       try
       {
         grdTemp =
-          XamlReader.Parse(mainGrid.ToString()) as Grid;
+          XamlReader.Parse(mainGrid.ToString(), true) as Grid;
       }
       catch(XamlParseException ex)
       {

@@ -283,7 +283,7 @@ namespace SolreVex.Report.PageMaster
             Grid grdMain = null;
             try
             {
-                grdMain = XamlReader.Parse(node.ToString()) as Grid;
+                grdMain = XamlReader.Parse(node.ToString(), true) as Grid;
             }
             catch (System.Windows.Markup.XamlParseException ex)
             {
@@ -600,7 +600,7 @@ namespace SolreVex.Report.PageMaster
             StringBuilder sb = null;
             try
             {
-                Grid grdMain = XamlReader.Parse(node.ToString()) as Grid;
+                Grid grdMain = XamlReader.Parse(node.ToString(), true) as Grid;
                 if (grdMain == null)
                 {
                     return headerFooterContent;
