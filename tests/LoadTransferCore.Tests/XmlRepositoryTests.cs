@@ -101,6 +101,8 @@ namespace SolreVex.LoadTransferCore.Tests
         {
             XmlRepository store = new XmlRepository();
             List<StoredResult> stored = StoreFamily(store, "LoadCase", 1, 10);
+            // Exporting again sets every part a second time; it replaces the stored part.
+            StoreFamily(store, "LoadCase", 1, 10);
             AssertStored(SaveAndLoad(store), stored);
         }
 
@@ -109,6 +111,8 @@ namespace SolreVex.LoadTransferCore.Tests
         {
             XmlRepository store = new XmlRepository();
             List<StoredResult> stored = StoreFamily(store, "LoadCombination", 2, 10);
+            // Exporting again sets every part a second time; it replaces the stored part.
+            StoreFamily(store, "LoadCombination", 2, 10);
             AssertStored(SaveAndLoad(store), stored);
         }
 
@@ -117,6 +121,8 @@ namespace SolreVex.LoadTransferCore.Tests
         {
             XmlRepository store = new XmlRepository();
             List<StoredResult> stored = StoreFamily(store, "LoadSuperposition", 3, 10);
+            // Exporting again sets every part a second time; it replaces the stored part.
+            StoreFamily(store, "LoadSuperposition", 3, 10);
             AssertStored(SaveAndLoad(store), stored);
         }
 

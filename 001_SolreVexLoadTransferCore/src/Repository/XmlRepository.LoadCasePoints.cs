@@ -236,9 +236,8 @@ namespace SolreVex.LoadTransferCore.Repository
 				}
 				else
 				{
-					// An existing curve result gets another part appended on every call; a part
-					// with the same number or start position is not replaced, so repeated writes
-					// leave duplicates.
+					// An existing curve result gets the part; a stored part with the same number
+					// is replaced, so repeated writes leave no duplicates.
 					insertNewPartTheory1stOrder(cpResult, curveResult);
 				}
 			}
@@ -329,6 +328,7 @@ namespace SolreVex.LoadTransferCore.Repository
 			part.MyEnd = cpResult.PartMyEnd;
 			part.MzEnd = cpResult.PartMzEnd;
 
+			curveResult.Parts.RemoveAll(p => p.PartNumber == part.PartNumber);
 			curveResult.Parts.Add(part);
 		}
 

@@ -364,16 +364,15 @@ namespace SolreVex.LoadTransferCore.Repository
                 }
                 else
                 {
-                    // The part is appended even when the curve result already has parts. Nothing
-                    // checks for an existing part with the same number or start position, and a
-                    // later SingleOrDefault lookup throws if two parts match.
+                    // The part is added beside the curve result's other parts; one with the same
+                    // number is replaced, so later SingleOrDefault lookups find a single part.
                     insertNewPartTheory1stPlusDelta2ndOrder(result, curveResult);
                 }
             }
         }
 
         /// <summary>
-        /// Always appends a new part. It copies the start and end positions and, at both ends, the
+        /// Replaces the part with the same number, or appends a new one. It copies the start and end positions and, at both ends, the
         /// first-order forces and moments together with their second-order increments.
         /// </summary>
         private void insertNewPartTheory1stPlusDelta2ndOrder(LoadCombinationCurvePartResult result, CurveResult curveResult)
@@ -412,6 +411,7 @@ namespace SolreVex.LoadTransferCore.Repository
             part.DMyEnd = result.PartDMyEnd;
             part.DMzEnd = result.PartDMzEnd;
             
+            curveResult.Parts.RemoveAll(p => p.PartNumber == part.PartNumber);
             curveResult.Parts.Add(part);
         }
 

@@ -8,9 +8,8 @@ namespace SolreVex.LoadTransferCore.Repository {
   public partial class XmlRepository : ILoadTransferRepository {
     /// <summary>
     /// Copies every start and end value of the computed part into a new stored part and appends it
-    /// to the curve result. Nothing here checks whether a part with the same number or start
-    /// position already exists, so calling it twice for one part leaves two records that the
-    /// lookups by part number or start position would then both match.
+    /// to the curve result, in place of a stored part with the same number, so calling it twice
+    /// for one part leaves one record for the lookups by part number or start position.
     /// </summary>
     private void insertNewPartTheory1stPlusDelta2ndOrder(LoadSuperpositionCurvePartResult cpResult, CurveResult curveResult) {
       PartTheory1stPlusDelta2ndOrder part = new PartTheory1stPlusDelta2ndOrder();
@@ -48,6 +47,7 @@ namespace SolreVex.LoadTransferCore.Repository {
 
       // The part is only attached to the given curve result; the caller must already hold that
       // curve result, since this method neither creates nor looks one up.
+      curveResult.Parts.RemoveAll(p => p.PartNumber == part.PartNumber);
       curveResult.Parts.Add(part);
     }
 

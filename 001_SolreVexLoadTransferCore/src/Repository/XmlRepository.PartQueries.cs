@@ -345,8 +345,8 @@ namespace SolreVex.LoadTransferCore.Repository
                 }
                 else
                 {
-                    // Unlike the point setter, an existing curve result always gets another part
-                    // added, so repeating a call for the same part may store it twice.
+                    // An existing curve result gets the part; repeating a call for the same part
+                    // replaces the stored one.
                     insertNewPartTheory1stPlusDelta2ndOrder(result, curveResult2);
                 }
             }
