@@ -23,9 +23,10 @@ namespace SolreVex.Report.Ui
         var infoFilter = this.ElementAt(item);
         var convertedFilter = ConvertItemFormat(infoFilter);
         var indxColumnName = columnNames.IndexOf(convertedFilter.ColumnName);
-        // The column type is found by position: every filter column must appear in columnNames in
-        // the same order as the table's data infos, or the index is -1 and the lookup throws.
-        convertedFilter.ColumnKind = layoutTable.DataInfos.DataInfos[indxColumnName].DataType;
+        // The column type is found by position, so columnNames must follow the order of the
+        // table's data infos; a column missing from it gives -1 and keeps its ColumnKind.
+        if (indxColumnName >= 0)
+          convertedFilter.ColumnKind = layoutTable.DataInfos.DataInfos[indxColumnName].DataType;
         returnValue.Add(convertedFilter);
       }
 

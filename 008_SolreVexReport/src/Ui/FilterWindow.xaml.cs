@@ -92,12 +92,13 @@ namespace SolreVex.Report.Ui
                 }
             }
 
-            // Headers are looked up by ColumnIndex, so every incoming item's ColumnIndex must lie
-            // within the headers list. These items belong to the caller's collection, so the
-            // caller's objects get their Header overwritten here.
+            // Headers are looked up by ColumnIndex; an item whose column is gone (-1) keeps its
+            // Header. These items belong to the caller's collection, so the caller's objects get
+            // their Header overwritten here.
             foreach (FilterInfo item in filterInfos)
             {
-                item.Header = headers[item.ColumnIndex];
+                if (item.ColumnIndex >= 0)
+                    item.Header = headers[item.ColumnIndex];
             }
 
             // Set the UI as filter conditions from xml 
@@ -144,7 +145,8 @@ namespace SolreVex.Report.Ui
             // Set the UI as group by conditions from xml 
             foreach (GroupByInfo item in groupByInfos)
             {
-                item.Header = headers[item.ColumnIndex];
+                if (item.ColumnIndex >= 0)
+                    item.Header = headers[item.ColumnIndex];
             }
 
             GroupBysListView.ItemsSource = groupByInfos;

@@ -138,10 +138,11 @@ namespace SolreVex.Report.Ui
 			{
 				GroupByInfo infoGroupBy = this.ElementAt(index);
 				TableGroupBy groupByEntry = ConvertItemFormat(infoGroupBy);
-        // A column name that is not in columnNames gives -1 here, which the DataInfos indexer then
-        // receives.
+        // A column name that is not in columnNames gives -1 here and keeps its ColumnKind, as in
+        // Table.ApplyModification.
         int groupByColumnIndex = columnNames.IndexOf(groupByEntry.ColumnName);
-        groupByEntry.ColumnKind = layoutTable.DataInfos.DataInfos[groupByColumnIndex].DataType;
+        if (groupByColumnIndex >= 0)
+          groupByEntry.ColumnKind = layoutTable.DataInfos.DataInfos[groupByColumnIndex].DataType;
 
         newItemsList.Add(groupByEntry);
 			}
