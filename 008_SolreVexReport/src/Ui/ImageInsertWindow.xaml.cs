@@ -594,9 +594,8 @@ namespace SolreVex.Report.Ui
             if (this.HaveImage)
             {
                 string path = ResourceHelpers.RootedResourcePath(this.ImagePath, false);
-                // The extension comparison is case-sensitive, so only a lowercase ".emf" takes the
-                // vector path.
-                if (vectorExtension.Contains(System.IO.Path.GetExtension(path)))
+                // The extension is compared in lowercase, so ".EMF" takes the vector path too.
+                if (vectorExtension.Contains(System.IO.Path.GetExtension(path).ToLowerInvariant()))
                 {
                     // IsVector is set here as a side effect of building the preview.
                     this.IsVector = true;
