@@ -1021,9 +1021,12 @@ namespace SolreVex.Report.PageMaster
 
             PageMasterHelper.GetInstance().Begin();
 
-            OverwritePageMasterFile(pageMasterPath);
+            bool saved = OverwritePageMasterFile(pageMasterPath);
 
             PageMasterHelper.GetInstance().End();
+
+            if (!saved)
+                return false;
 
 
             if (App.DataModel.Document.ConfirmSaving() && App.DataModel.Configuration.HasDataFilePath)
