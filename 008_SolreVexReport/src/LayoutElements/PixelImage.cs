@@ -147,8 +147,7 @@ namespace SolreVex.Report.LayoutElements
                 if (rotation != ImagerLayoutRotation.Rotate0)
                 {
                     // The rotated copy is loaded only to read its swapped width and height. The
-                    // XAML node still points at the unrotated file path, so the rotation does not
-                    // reach the generated XAML.
+                    // XAML node points at the unrotated file and rotates it in its BitmapImage.
                     BitmapImage rotatedImageSource = Images.MakeCachedBitmapImage(imagePath, rotation);
                     imageWidth  = rotatedImageSource.Width;
                     imageHeight = rotatedImageSource.Height;
@@ -158,7 +157,7 @@ namespace SolreVex.Report.LayoutElements
                 // after a successful load the layout's width rules replace it.
                 targetWidth = base.ComputeWidth(imageWidth, null);
 
-                CreateXamlImageNode(nodeXaml, imagePath, targetWidth, imageWidth, imageHeight);
+                CreateXamlImageNode(nodeXaml, imagePath, targetWidth, imageWidth, imageHeight, rotation);
             }
             catch (Exception ex)
             {
@@ -218,7 +217,7 @@ namespace SolreVex.Report.LayoutElements
             }
         }
 
-        private void CreateXamlImageNode(XElement nodeXaml, string imagePath, double targetWidth, double imageWidth, double imageHeight)
+        private void CreateXamlImageNode(XElement nodeXaml, string imagePath, double targetWidth, double imageWidth, double imageHeight, ImagerLayoutRotation rotation = ImagerLayoutRotation.Rotate0)
         {
             // Height keeps the picture's aspect ratio. For example, a 400x200 picture at a 600
             // target width gives 300. A zero imageWidth yields infinity or NaN, and the cap below
@@ -249,7 +248,7 @@ namespace SolreVex.Report.LayoutElements
             XElement XImageSourceNode = new XElement(pNs + "BitmapImage");
             // With OnLoad, the file is read completely at load time instead of being kept open for
             // the image's lifetime.
-            XImageSourceNode.Add(new XAttribute("UriSource", imagePath), new XAttribute("CacheOption", "OnLoad"));
+            XImageSourceNode.Add(new XAttribute("UriSource", imagePath), new XAttribute("CacheOption", "OnLoad"), new XAttribute("Rotation", rotation));
             XImagePropNode.Add(XImageSourceNode);
 
             XElement xnodeInlineContainer = new XElement(pNs + "InlineUIContainer");
@@ -464,6 +463,8 @@ namespace SolreVex.Report.LayoutElements
 
         protected override void SerializeToXElementInner(XElement xnodeImage)
         {
+            // Written as ReadLayoutNodeInner reads it: "0", "90", "180", "270" or "auto".
+            xnodeImage.Add(new XAttribute("Rotation", Rotation == LayoutRotation.Auto ? "auto" : Rotation.ToString().Substring("Rotate".Length)));
         }
     }
 }
