@@ -91,7 +91,7 @@ TableCell cell = currRow.Cells[cell_index];
 
 var clonedCell = Cloner.MakeClone(cell.Entry);
 // Cells whose content the Cloner cannot copy (for example images or nested dynamic tables) produce
-// null and are skipped; in that case x is not advanced here.
+// null and are skipped; x still advances past their columns.
 if (clonedCell != null) {
 clonedCell.LeftTop = cellLeftTop;
 // With a parent section the cloned cell is registered both on the page and in the section;
@@ -102,10 +102,10 @@ parentSection.Entries.Add(clonedCell);
 }
 else
 lastPage.Entries.AddRange(clonedCell.Entries);
+}
 
 for (int col_ = 0; col_ < cell.ColumnSpan; col_++)
 cellLeftTop.X += colWidths[col + col_];
-}
 
 // Every spanned column is marked to be skipped for the next RowSpan - 1 rows, so RowSpan 1 sets
 // zero.
