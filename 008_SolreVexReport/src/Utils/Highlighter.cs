@@ -9,6 +9,13 @@ namespace SolreVex.Report.Utils
 	internal static class Highlighter
 	{
 		/// <summary>
+		/// Backgrounds as they were before tinting. A highlight channel of 0 (pure yellow has no
+		/// blue) wipes that channel, so only the kept brush can give it back.
+		/// </summary>
+		private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<TextElement, Brush> untintedBackgrounds =
+			new System.Runtime.CompilerServices.ConditionalWeakTable<TextElement, Brush>();
+
+		/// <summary>
 		/// Tints every text element in the logical subtree below and including the node.
 		/// </summary>
 		public static void HighlightNode(DependencyObject selectedNode, SolidColorBrush highlightBrush)
@@ -77,13 +84,14 @@ namespace SolreVex.Report.Utils
 					float red = background.Color.ScR * highlightBrush.Color.ScR;
 					float green = background.Color.ScG * highlightBrush.Color.ScG;
 					float blue = background.Color.ScB * highlightBrush.Color.ScB;
+					untintedBackgrounds.AddOrUpdate(textElement, background);
 					textElement.Background = new SolidColorBrush(System.Windows.Media.Color.FromScRgb(alpha, red, green, blue));
 				}
 			}
 		}
 		/// <summary>
-		/// Dividing by the highlight channels reverses the multiplication done when tinting, e.g.
-		/// 0.4 / 0.5 gives back 0.8.
+		/// A tinted element gets its kept background back. Otherwise dividing by the highlight
+		/// channels reverses the multiplication done when tinting, e.g. 0.4 / 0.5 gives back 0.8.
 		/// </summary>
 		public static void BleachTextElement(TextElement textElement, SolidColorBrush highlightBrush)
 		{
@@ -101,6 +109,12 @@ namespace SolreVex.Report.Utils
 						if (textElement.Background == highlightBrush)
 						{
 							textElement.Background = null; 
+							return;
+						}
+						if (untintedBackgrounds.TryGetValue(textElement, out Brush untinted))
+						{
+							untintedBackgrounds.Remove(textElement);
+							textElement.Background = untinted;
 							return;
 						}
 						var background = textElement.Background as System.Windows.Media.SolidColorBrush;
