@@ -1226,7 +1226,7 @@ internal class Support : IGrafix
 
 	/// <summary>
 	/// Three hatch lines under a horizontal short baseline. They start at its right end, leftTop +
-	/// 90, and step left.
+	/// 90, step left and slant left, so the last one ends at leftTop.
 	/// </summary>
 	private Point DrawShortDiagonalsNew(Point leftTop, DrawingGroup drawing, double dPenScale, bool goUp = false)
 	{
@@ -1247,7 +1247,7 @@ internal class Support : IGrafix
 		for (int i = 0; i < count; i++)
 		{
 			Point v1 = ptCenterOfBaseline + new Vector(-1 * i * delta_s, 0);
-			Point v2 = v1 + new Vector(direction * delta_x, direction * delta_y);
+			Point v2 = v1 + new Vector(-1 * delta_x, direction * delta_y);
 			geometryGroup.Children.Add(new LineGeometry(v1, v2));
 		}
 
