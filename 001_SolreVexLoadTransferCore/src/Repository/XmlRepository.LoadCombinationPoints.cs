@@ -372,8 +372,9 @@ namespace SolreVex.LoadTransferCore.Repository
         }
 
         /// <summary>
-        /// Replaces the part with the same number, or appends a new one. It copies the start and end positions and, at both ends, the
-        /// first-order forces and moments together with their second-order increments.
+        /// Replaces the part with the same number, or appends a new one. It copies the start and end
+        /// positions and, at both ends, the first-order forces and moments together with their
+        /// second-order increments.
         /// </summary>
         private void insertNewPartTheory1stPlusDelta2ndOrder(LoadCombinationCurvePartResult result, CurveResult curveResult)
         {

@@ -1028,7 +1028,6 @@ namespace SolreVex.Report.PageMaster
             if (!saved)
                 return false;
 
-
             if (App.DataModel.Document.ConfirmSaving() && App.DataModel.Configuration.HasDataFilePath)
             {
                 App.LayoutsModule.OpenReport(
